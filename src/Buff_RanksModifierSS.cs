@@ -1,0 +1,66 @@
+using UnityEngine;
+
+/// <summary>
+/// Changes ranks on both sides: the target gets modifyRanks and the creature hit by the last damage
+/// gets RightPkmRanks.
+/// </summary>
+public class Buff_RanksModifierSS : BattleBuff
+{
+	public ModifyRanks modifyRanks = new ModifyRanks();
+
+	public ModifyRanks RightPkmRanks = new ModifyRanks();
+
+	public override BattleBuff Create()
+	{
+		return new Buff_RanksModifierSS();
+	}
+
+	public void Init(ModifyRanks modifyRanks, ModifyRanks RightPkmRanks)
+	{
+		this.modifyRanks = modifyRanks;
+		this.RightPkmRanks = RightPkmRanks;
+	}
+
+	public override void OnCopyFrom(BattleBuff rawBuff)
+	{
+		base.OnCopyFrom(rawBuff);
+		modifyRanks = (rawBuff as Buff_RanksModifierSS).modifyRanks.Clone();
+		RightPkmRanks = (rawBuff as Buff_RanksModifierSS).RightPkmRanks.Clone();
+	}
+
+	public override void Affect(System.Action callback)
+	{
+		BattlePkm battlePkm = Target();
+		BattlePkm oneDmgTargets = MonoSingleton<BattleMgr>.Instance.GetOneDmgTargets();
+		// If either creature is missing, the buff ends at once and neither side's ranks change.
+		if (battlePkm == null || oneDmgTargets == null)
+		{
+			lifeTime = 0;
+			if (oneDmgTargets == null)
+			{
+				Debug.LogWarning("对方精灵为：" + oneDmgTargets);
+			}
+		}
+		else
+		{
+			battlePkm.ModifyRanksAddValue(modifyRanks);
+			oneDmgTargets.ModifyRanksAddValue(RightPkmRanks);
+		}
+		base.Affect(callback);
+	}
+
+	public override void LAffect()
+	{
+		LBattlePkm lBattlePkm = LTarget();
+		if (lBattlePkm == null)
+		{
+			lifeTime = 0;
+		}
+		else
+		{
+			// The networked path applies only RightPkmRanks, and applies it to the buff's own
+			// target.
+			lBattlePkm.ModifyRanksAddValue(RightPkmRanks);
+		}
+	}
+}

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Adds speed rank changes for a number of rounds; skill 1222 removes its added speed on the last
+/// tick, taking into account how many times the buff has stacked.
+/// </summary>
+public class Buff_SpeedChange : BattleBuff
+{
+	private int scRound;
+
+	private int bSpe;
+
+	/// <summary>
+	/// This holds the SPE value from one application, not the creature's speed before the buff.
+	/// </summary>
+	private int befSpe;
+
+	private int overSpeed;
+
+	public bool mExistence;
+
+	private List<UIPkmInBag> bagList;
+
+	public ModifyRanks modifyRanks = new ModifyRanks();
+
+	private int mNum = 1;
+
+	public override BattleBuff Create()
+	{
+		return new Buff_SpeedChange();
+	}
+
+	public void Init(ModifyRanks modifyRanks, int round)
+	{
+		this.modifyRanks = modifyRanks;
+		scRound = round;
+	}
+
+	public override void OnCopyFrom(BattleBuff rawBuff)
+	{
+		base.OnCopyFrom(rawBuff);
+		modifyRanks = (rawBuff as Buff_SpeedChange).modifyRanks.Clone();
+	}
+
+	public override void Affect(System.Action callback)
+	{
+		BattlePkm battlePkm = Target();
+		// Target() is used here before the null check that follows.
+		bSpe = battlePkm.GetModifyRanks().SPE;
+		if (battlePkm == null)
+		{
+			lifeTime = 0;
+		}
+		else
+		{
+			battlePkm.ModifyRanksAddValue(modifyRanks);
+			befSpe = modifyRanks.SPE;
+		}
+		base.Affect(callback);
+	}
+
+	public override void Tick(System.Action callback)
+	{
+		BattlePkm battlePkm = Target();
+		if (hashId == 1222)
+		{
+			// Only on the final tick, when lifeTime is about to reach 0, is the speed taken back.
+			if (lifeTime - 1 == 0)
+			{
+				if (mNum == 1)
+				{
+					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
+					modifyRanks.SPE -= befSpe;
+				}
+				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
+				{
+					battlePkm.GetModifyRanks().SPE = bSpe;
+				}
+				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
+				{
+					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
+					modifyRanks.SPE -= overSpeed;
+					overSpeed = 0;
+				}
+			}
+			else
+			{
+				mExistence = true;
+			}
+		}
+		base.Tick(callback);
+	}
+
+	public override void Overlap(BattleBuff same)
+	{
+		mNum++;
+		// The stacked amount equals the stack count times the per-application SPE: with 2 stacks
+		// and SPE 1, that is 2.
+		overSpeed = mNum * modifyRanks.SPE;
+		Buff_SpeedChange buff_SpeedChange = (Buff_SpeedChange)same;
+		// Each stack adds another full scRound to the remaining life of the existing instance.
+		buff_SpeedChange.lifeTime += scRound;
+		buff_SpeedChange.scRound = scRound;
+		buff_SpeedChange.overSpeed = overSpeed;
+		buff_SpeedChange.mNum = mNum;
+		// Affect is called again so the existing instance applies its ranks once more and saves
+		// bSpe and befSpe again.
+		buff_SpeedChange.Affect(null);
+		base.Overlap(same);
+	}
+
+	public override void LAffect()
+	{
+		LBattlePkm battlePkm = LTarget();
+		if (battlePkm == null)
+		{
+			lifeTime = 0;
+		}
+		else
+		{
+			battlePkm.ModifyRanksAddValue(modifyRanks);
+		}
+	}
+
+	public override void LTick()
+	{
+		LBattlePkm battlePkm = LTarget();
+		if (hashId == 1222)
+		{
+			if (lifeTime - 1 == 0)
+			{
+				if (mNum == 1)
+				{
+					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
+					modifyRanks.SPE -= befSpe;
+				}
+				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
+				{
+					battlePkm.GetModifyRanks().SPE = bSpe;
+				}
+				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
+				{
+					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
+					modifyRanks.SPE -= overSpeed;
+					overSpeed = 0;
+				}
+			}
+			else
+			{
+				mExistence = true;
+			}
+		}
+	}
+
+	public override void LOverlap(BattleBuff same)
+	{
+		mNum++;
+		overSpeed = mNum * modifyRanks.SPE;
+		Buff_SpeedChange buff_SpeedChange = (Buff_SpeedChange)same;
+		buff_SpeedChange.lifeTime += scRound;
+		buff_SpeedChange.scRound = scRound;
+		// The networked overlap does not copy overSpeed or mNum onto the existing instance.
+		buff_SpeedChange.LAffect();
+		base.LOverlap(same);
+	}
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class CloudKey
+{
+	public string deviceID = string.Empty;
+}

@@ -1,0 +1,4 @@
+public class GameCenterHandler:MonoSingleton<GameCenterHandler> 
+{
+	
+}

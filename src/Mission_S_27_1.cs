@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Mission_S_27_1 : Mission {
+    NPCBase Kevin;
+
+    public override void HandleParam(MissionParam mp)
+    {
+        // Fetched on every call so Step1 can clear the sign after the dialog.
+        Kevin = RoleManager.Instance.GetNPCByNameKey("k10056");
+        // State 1 accepts; state 2 replays the unfinished dialog; other states are ignored.
+        if (state == 1) {
+            UIDialogMenu.Instance.Open(pickUpDialogId, Step1);
+        } else if(state == 2) {
+            UIDialogMenu.Instance.Open(undoneDialogId, () => {
+                GameUIControl.Instance.AllowControl();
+            });
+        }
+    }
+
+
+    void Step1 () {
+        SetState(2);
+        UIDialogMenu.Instance.PlayTaskTips(true);
+        Kevin.RemoveTaskSign();
+        // Uses the first pickup entry's id, so whenPickUped must not be empty.
+        MapManager.Instance.ActiveTaskMutObj(MapAreaType.TM_Machinery, GameAreaType.MA_T1, whenPickUped[0].id);
+        GameUIControl.Instance.AllowControl();
+    }
+
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class Mission_S_27_2 : Mission {
+
+    public override void HandleParam(MissionParam mp)
+    {
+        // Non-PickItem parameters skip counting but still reach the state check.
+        PickItem _msg = mp as PickItem;
+        if(_msg != null)
+        {
+            Item item = ItemMgr.Instance.GetItem(_msg.item_hashId);
+            if (item != null)
+            {
+                GetAwardsManager.Instance.SetAwardsItem(1, item.database.icon, item.GetName());
+                // Each valid item adds a step; reaching state 3 shows the confirmation below.
+                AddStep();
+            }
+            else
+            {
+                Debug.LogWarning("参数有误");
+            }
+        }
+        if (state >= 3)
+        {
+            UIConfirmationBox.Instance.Show(Localization.Get("k130006"), Step1);
+        }
+    }
+
+    void Step1()
+    {
+        // Places k10056 in MA_T1, active, without battle, showing an AcceptS sign.
+        NPCLoadData nldata = DataManager.I.currData.GetTaskNPCLoadData("k10056");
+        nldata.areaType = GameAreaType.MA_T1;
+        nldata.loadState = LoadState.LoadAndActive;
+        nldata.battleState = NPCBattleState.DoNotBattle;
+        nldata.taskSignType = TaskSignType.AcceptS;
+    }
+}

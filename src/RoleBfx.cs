@@ -1,0 +1,205 @@
+using System.Collections.Generic;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+
+/// <summary>
+/// Keeps one stat-boost effect per slot, attack, defence and experience, attached to the player.
+/// </summary>
+public class RoleBfx:MonoBehaviour {
+    public GameObject AtkSatk;
+    public GameObject DefSdef;
+    public GameObject exp;
+    /// <summary>
+    /// Loading is asynchronous, so the effect is created in the callback. Small and big boosts
+    /// share a slot, and a new one replaces the effect already there.
+    /// </summary>
+    public void RoleFX(RankTypeCount count)
+    {
+        switch (count)
+        {
+            case RankTypeCount.SmallAtkSatk:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3603",()=>
+            {
+            GameObject xp=MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3603");
+            if(xp!=null)
+            {
+
+                if (AtkSatk != null)
+                {
+                    Destroy(AtkSatk);
+                    AtkSatk = null;
+                }
+                // The old effect is removed before the new one is added so the slot never holds
+                // two effects.
+                AtkSatk=NGUITools.AddChild(PlayerControl.Instance.gameObject,xp);
+                AtkSatk.transform.localPosition=new Vector3(0f,0f,0f);
+
+                    // The loaded prefab is released once the instance exists, and each later use
+                    // loads it again.
+                    MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+            }
+            
+            });
+                break;
+            case RankTypeCount.BigAtkSatk:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3604", () =>
+                {
+                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3604");
+                    if (xp != null)
+                    {
+                        if (AtkSatk != null)
+                        {
+                            Destroy(AtkSatk);
+                            AtkSatk = null;
+                        }
+                        AtkSatk = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        AtkSatk.transform.localPosition = new Vector3(0f, 0f, 0f);
+
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+                    }
+                });
+                break;
+            case RankTypeCount.SmallDefSdef:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3605", () =>
+                {
+                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3605");
+                    if (xp != null)
+                    {
+
+                        if (DefSdef != null)
+                        {
+                            Destroy(DefSdef);
+                            DefSdef = null;
+                        }
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
+
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                    }
+
+                });
+                break;
+            case RankTypeCount.BigDefSdef:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3606", () =>
+            {
+                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3606");
+                    if (xp != null)
+                    {
+
+                        if (DefSdef != null)
+                        {
+                            Destroy(DefSdef);
+                            DefSdef = null;
+                        }
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
+
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                    }
+
+            });
+                break;
+            case RankTypeCount.SmallExp:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3607",()=>
+            {
+                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3607");
+                    if (xp != null)
+                    {
+
+
+                        if (exp != null)
+                        {
+                            Destroy(exp);
+                            exp = null;
+                        }
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp.transform.localPosition = new Vector3(0f, 0f, 0f);
+
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                    }
+
+            });
+                break;
+            case RankTypeCount.BigExp:
+                MonoSingleton<BattleBuffMgr>.Instance.Load("3608",()=>
+            {
+                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3608");
+                    if (xp != null)
+                    {
+
+                        if (exp != null)
+                        {
+                            Destroy(exp);
+                            exp = null;
+                        }
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp.transform.localPosition = new Vector3(0f, 0f, 0f);
+
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                    }
+
+            });
+                break;
+            
+        }
+    }
+    /// <summary>
+    /// A slot is cleared and its rank reset only when its item count has run out. Experience uses
+    /// &lt;= 0 while the other two need exactly 0.
+    /// </summary>
+    public void endFbx()
+    {
+            GameData dd = DataManager.I.currData;
+            if (dd.atkItemCount == 0)
+            {
+                dd.listRTC.Remove(dd.Yatk);
+                dd.Yatk = RankTypeCount.Reset;
+                if (AtkSatk != null)
+                {
+                    // The reference is not set to null here, so it keeps pointing at the destroyed
+                    // object until RoleFX replaces it.
+                    Destroy(AtkSatk);
+                }
+            }
+            if (dd.defItemCount == 0)
+            {
+                dd.listRTC.Remove(dd.Ydef);
+                dd.Ydef = RankTypeCount.Reset;
+                if (DefSdef != null)
+                {
+                    Destroy(DefSdef);
+                }
+            }
+            if (dd.expCount <= 0)
+            {
+                dd.listRTC.Remove(dd.Yexp);
+                dd.Yexp = RankTypeCount.Reset;
+                if (exp != null)
+                {
+                    Destroy(exp);
+                }
+
+            }
+    }
+    /// <summary>
+    /// Every entry equal to oldRank is replaced; newrank is added only when none matched, so the
+    /// list gains no duplicate for that slot.
+    /// </summary>
+    private void loadFbx(RankTypeCount newrank,RankTypeCount oldRank)
+    {
+        GameData dd = DataManager.I.currData;
+        bool found = false;
+        for(int i=0;i<dd.listRTC.Count;i++)
+        {
+            if(dd.listRTC[i]==oldRank)
+            {
+                dd.listRTC[i]=newrank;
+                found = true;
+            }
+        }
+        if (!found)
+        {
+            dd.listRTC.Add(newrank);
+        }
+    }
+}

@@ -1,0 +1,311 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+
+public class TCPSendNode
+{
+    public byte[] mData;
+
+    public bool useEvent;
+    public Action<byte[]> callback;
+
+
+    public TCPSendNode(string type, byte[] dat, float time)
+    {
+        mData = dat;
+        mType = type;
+        rcTime = time;
+    }
+
+
+    public string mType { get; private set; }
+    public float rcTime { get; private set; }
+
+
+    public void Clear()
+    {
+        mData = null;
+        callback = null;
+    }
+}
+
+
+/// <summary>
+/// TCP客户端管理，用于TCP通讯。
+/// 
+/// 继承自MonoBehaviour
+/// </summary>
+public class TCPManager : MonoBehaviour
+{
+    TcpClient mClient;
+    NetworkStream rwStream;
+
+    Queue<TCPSendNode> sendQueue;      // 等待发送的数据
+    List<TCPSendNode> handleList;      // 等待获取返回的数据
+
+    Queue<byte[]> resQueue;            // 读取到的数据
+
+    byte[] bufData;
+    const int BUF_SIZE = 128;          // buf大小
+
+    bool bInit = false;
+    bool isReading = false;
+
+    float deftimeout = 10;            // 默认超时时间10s
+
+
+    public static TCPManager Instance { get; private set; }
+
+
+    #region Init
+    void Awake()
+    {
+        Instance = this;
+
+        sendQueue = new Queue<TCPSendNode>();
+        handleList = new List<TCPSendNode>();
+        resQueue = new Queue<byte[]>();
+    }
+
+
+    void OnDestroy()
+    {
+        Instance = null;
+
+        if(rwStream != null)
+        {
+            rwStream.Close();
+        }
+
+        if (mClient != null)
+        {
+            mClient.Close();
+        }
+    }
+    #endregion
+
+
+    #region Public Method
+    public void ConnectToServer(string ip, int port)
+    {
+        if (bInit)
+        {
+            Debug.LogWarning("请不要重复创建TCP连接。");
+            return;
+        }
+
+        try
+        {
+            mClient = new TcpClient(ip, port);
+            rwStream = mClient.GetStream();
+            Debug.Log("TCP连接成功。");
+
+            bInit = true;
+        }
+        catch (Exception e)
+        {
+            Debug.LogWarning("TCP创建错误：" + e);
+        }
+    }
+
+
+    public void CloseClient()
+    {
+        rwStream.Close();
+        mClient.Close();
+
+        bInit = false;
+        Debug.Log("关闭TCP连接。");
+    }
+
+
+    void Update()
+    {
+        if (mClient == null)
+        {
+            return;
+        }
+
+        if (rwStream.CanWrite && sendQueue.Count > 0)
+        {
+            try
+            {
+                TCPSendNode node = sendQueue.Dequeue();
+
+                rwStream.Write(node.mData, 0, node.mData.Length);
+                node.mData = null;
+
+                if (node.useEvent || node.callback != null)
+                {
+                    handleList.Add(node);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogWarning("TCP写入错误：" + e);
+            }
+        }
+        else if (rwStream.CanRead && rwStream.DataAvailable && !isReading)
+        {
+            bufData = new byte[BUF_SIZE];
+            isReading = true;
+
+            rwStream.BeginRead(bufData, 0, bufData.Length, ReceiveAsyncCB, null);
+        }
+
+        if (resQueue.Count > 0)
+        {
+            byte[] data = resQueue.Dequeue();
+
+            byte[] nData;
+            int pos = ByteTool.PullBytesFromByteArr(data, 0, out nData);
+            string type = Encoding.UTF8.GetString(nData);
+
+            TCPSendNode sNode = GetAndRemoveSendNode(type);
+
+            if (sNode != null)
+            {
+                byte[] vData;
+                ByteTool.PullBytesFromByteArr(data, pos, out vData);
+
+                if(sNode.useEvent)
+                {
+                    EventManager.TriggerEvent(type, null, vData);
+                }
+                else if(sNode.callback != null)
+                {
+                    sNode.callback(vData);
+                }
+
+                sNode.Clear();
+            }
+
+            CheckTimeOut();
+        }
+    }
+
+
+    void CheckTimeOut()
+    {
+        int listCount = handleList.Count;
+        TCPSendNode sNode = null;
+
+        for (int a = 0; a < listCount; a++)
+        {
+            sNode = handleList[a];
+
+            if(Time.time - sNode.rcTime >= deftimeout)  // 当等待时间超过了超时时间即认定为超时
+            {
+                // 超时，不再等待
+                handleList.RemoveAt(a); --listCount; --a;
+
+                if (sNode.useEvent)
+                {
+                    EventManager.TriggerEvent(sNode.mType, null, null);
+                }
+                else if (sNode.callback != null)
+                {
+                    sNode.callback(null);
+                }
+
+                sNode.Clear();
+            }
+        }
+    }
+    #endregion
+
+
+    #region Private Method
+    private void ReceiveAsyncCB(IAsyncResult ar)
+    {
+        try
+        {
+            List<byte> list = new List<byte>();
+
+            int rcVal = rwStream.EndRead(ar);
+            AddArrToList(bufData, list, rcVal);
+
+            while (rwStream.DataAvailable)
+            {
+                rcVal = rwStream.Read(bufData, 0, BUF_SIZE);
+                AddArrToList(bufData, list, rcVal);
+            }
+
+            resQueue.Enqueue(list.ToArray());
+            bufData = null;
+        }
+        catch (Exception e)
+        {
+            Debug.LogWarning("TCP读取错误：" + e);
+        }
+
+        isReading = false;
+    }
+
+
+    void AddArrToList(byte[] src, List<byte> dst, int count)
+    {
+        if (count <= 0)
+        {
+            return;
+        }
+
+        if (count < BUF_SIZE)
+        {
+            ArrCpyToList(dst, src, count);
+        }
+        else
+        {
+            dst.AddRange(src);
+        }
+    }
+
+
+    void ArrCpyToList(List<byte> ls, byte[] arr, int size)
+    {
+        for (int a = 0; a < size; a++)
+        {
+            ls.Add(arr[a]);
+        }
+    }
+
+
+    public void SendMsg(string sdType, byte[] sendData, Action<byte[]> cb)
+    {
+        TCPSendNode node = new TCPSendNode(sdType, sendData, Time.time);
+        node.callback = cb;
+        sendQueue.Enqueue(node);
+    }
+
+
+    public void SendMsg(string sdType, byte[] sendData, bool useEvent = false)
+    {
+        TCPSendNode node = new TCPSendNode(sdType, sendData, Time.time);
+        node.useEvent = useEvent;
+        sendQueue.Enqueue(node);
+    }
+
+
+    TCPSendNode GetAndRemoveSendNode(string type)
+    {
+        int listCount = handleList.Count;
+        TCPSendNode node = null;
+
+        for(int a = 0; a < listCount; a++)
+        {
+            node = handleList[a];
+            
+            if(node.mType == type)
+            {
+                handleList.RemoveAt(a);
+                return node;
+            }
+        }
+
+        return null;
+    }
+    #endregion
+}
