@@ -89,9 +89,7 @@ public class Buff_Block : BattleBuff
         if (affectRound < 0)
         {
             BattlePkm p = Target();
-            // Shown side resets to 0 while the logic side resets to 1, so the two sides differ
-            // after the buff.
-            p.atkscale = 0;
+            p.atkscale = 1;
             lifeTime = 0;
         }
         base.End(callback);

@@ -158,9 +158,7 @@ public class Buff_ForceSwitchPkm : BattleBuff
 		m_LTarget = LTarget();
 		m_Teamleft = m_LTarget.teamLeft;
 		SkillMissHitDeal.Instance.skillUseNum++;
-		// The user is found on the side opposite the target, using this buff's own player and
-		// slot.
-		m_LSelf = MonoSingleton<LBattleMgr>.Instance.GetPkmInTeam(playerId, !m_Teamleft, inBagIndex);
+		m_LSelf = MonoSingleton<RPCInBattle>.Instance.GetLastSkillActioner();
 		if (!m_LSelf.skilllapse)
 		{
 			LConfirmNextAction();

@@ -41,6 +41,7 @@ public class Buff_SpeedChange : BattleBuff
 	{
 		base.OnCopyFrom(rawBuff);
 		modifyRanks = (rawBuff as Buff_SpeedChange).modifyRanks.Clone();
+		scRound = (rawBuff as Buff_SpeedChange).scRound;
 	}
 
 	public override void Affect(System.Action callback)

@@ -230,9 +230,10 @@ public class GiftScript : MonoBehaviour
                 UISingleton<MoreAppHandler>.Instance.ShowRewardedVideo();
             };
 
-            // The video is only shown after the save attempt's callback, so progress is persisted
-            // before the ad takes over.
-            DataManager.I.TrySaveGameData(cb);
+            // The video is shown once the save attempt is done, so progress is persisted before
+            // the ad takes over.
+            DataManager.I.TrySaveGameData(null);
+            cb();
         }
         else
         {

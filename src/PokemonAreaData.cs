@@ -310,7 +310,7 @@ public class PokemonAreaSettings
     int WeightPM(List<int> aiSi, List<int> aiSiWeight)
     {
         int totalWeight = 0;                     //权值总和
-        for (int i = 0; i < aiSiWeight.Count - dateCount; i++)
+        for (int i = 0; i < aiSiWeight.Count; i++)
         {
             totalWeight += aiSiWeight[i];        //计算权值总和                    
         }

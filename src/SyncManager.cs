@@ -183,6 +183,7 @@ public class SyncManager : MonoBehaviour
         SyncDataNode dataNode = syncDataList[cType];
 
         Transform oj = Instantiate(dataNode.preNode.syncObject);
+        oj.position = position;
         SyncObject so = oj.GetComponent<SyncObject>();
         so.GetComponent<NetworkView>().viewID = viewID;
         dataNode.syncObjList.Add(so);

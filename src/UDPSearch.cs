@@ -76,7 +76,7 @@ public class UDPSearch : MonoBehaviour
     {
         EventManager.AddEventListener(EventType.ServerInited, HandleServerInited);
 
-        searchIPAddress = IPAddress.Broadcast;
+        searchIPAddress = IPAddress.Parse(GameSettings.Current.searchAddress);
     }
 
     void OnDestroy()

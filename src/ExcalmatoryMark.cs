@@ -1,0 +1,33 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The "!" that pops over a role for a moment (MapManager.GetExcalmatoryMark).
+/// </summary>
+public class ExcalmatoryMark : MonoBehaviour
+{
+    public float showSeconds = 0.5f;
+    // The role it is over while shown.
+    public RoleBase target;
+
+    public void Play(RoleBase role, Action finished = null)
+    {
+        StartCoroutine(Show(role, finished));
+    }
+
+    IEnumerator Show(RoleBase role, Action finished)
+    {
+        target = role;
+        transform.position = role.transform.position + new Vector3(0f, 1f, 0f);
+        yield return new WaitForSeconds(showSeconds);
+        if (target == role)
+        {
+            target = null;
+        }
+        if (finished != null)
+        {
+            finished();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Which build this is.
+/// </summary>
+public static class InstanceHolder
+{
+    public static bool IsVersion2()
+    {
+        return GameSettings.Current.version2;
+    }
+}

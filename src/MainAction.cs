@@ -1,0 +1,9 @@
+/// <summary>
+/// What a side does in a round.
+/// </summary>
+public enum MainAction
+{
+    UseSkill,
+    Switch,
+    Escape,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Rarity of a creature kind.
+/// </summary>
+public enum PkmRare
+{
+    Normal,
+    Rare,
+    UltraRare,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What an NPC does: talk, or fight the player.
+/// </summary>
+public enum RoleFunType
+{
+    Normal,
+    Fight
+}

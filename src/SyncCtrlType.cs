@@ -1,0 +1,8 @@
+/// <summary>
+/// Who controls a networked object SyncManager creates: the server, or the player who asked for it.
+/// </summary>
+public enum SyncCtrlType
+{
+	CtrlByServer,
+	CtrlByOwner
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// The connection to the game's account server (GameSettings serverHost/serverPort). On connecting it asks
+/// for the session's init data and fills initClient; each answer is handed, on the player loop, to
+/// UserDispatch (type 1) or ItemPurchaseDispatcher (type 2).
+/// </summary>
+public class TCPHandler : MonoBehaviour
+{
+	private static TCPHandler instance;
+
+	private TcpClient client;
+	private StreamWriter writer;
+	private UserDispatch userDispatch;
+	private ItemPurchaseDispatcher itemPurchaseDispatcher;
+
+	public static TCPHandler GetInstance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				GameObject go = new GameObject ("TCPHandler");
+				DontDestroyOnLoad (go);
+				instance = go.AddComponent<TCPHandler> ();
+			}
+			return instance;
+		}
+	}
+
+	void Awake()
+	{
+		userDispatch = gameObject.AddComponent<UserDispatch> ();
+		itemPurchaseDispatcher = gameObject.AddComponent<ItemPurchaseDispatcher> ();
+		Connect ();
+	}
+
+	void OnDestroy()
+	{
+		if (client != null)
+		{
+			client.Close ();
+			client = null;
+		}
+	}
+
+	private void Connect()
+	{
+		try
+		{
+			client = new TcpClient (GameSettings.Current.serverHost, GameSettings.Current.serverPort);
+			NetworkStream stream = client.GetStream ();
+			writer = new StreamWriter (stream, new UTF8Encoding (false));
+			writer.NewLine = "\n";
+			writer.AutoFlush = true;
+			StreamReader reader = new StreamReader (stream, Encoding.UTF8);
+			Thread thread = new Thread (() => Receive (reader));
+			thread.IsBackground = true;
+			thread.Start ();
+
+			// ask for the session's init data
+			initClient ic = initClient.GetInstance ();
+			MsgFormart msg = new MsgFormart ();
+			msg.SetType (0);
+			msg.SetMessage (new List<string> { ic.GetGameID (), ic.GetClientPlatform ().ToString (), ic.GetClientLanguage () });
+			writer.WriteLine (msg.ToLine ());
+		}
+		catch (Exception e)
+		{
+			Debug.LogWarning ("TCPHandler: cannot reach the account server: " + e.Message);
+			client = null;
+		}
+	}
+
+	public void SendMessage(MsgFormart msg)
+	{
+		if (client == null || !client.Connected)
+		{
+			Connect ();
+		}
+		try
+		{
+			writer.WriteLine (msg.ToLine ());
+		}
+		catch (Exception e)
+		{
+			Debug.LogWarning ("TCPHandler: send failed: " + e.Message);
+			GameUIControl.Instance.ShowTips (false, null);
+		}
+	}
+
+	// reading thread: every answer goes to the player loop
+	private void Receive(StreamReader reader)
+	{
+		try
+		{
+			string line;
+			while ((line = reader.ReadLine ()) != null)
+			{
+				MsgFormart msg = MsgFormart.FromLine (line);
+				Engine.Post (() => Dispatch (msg));
+			}
+		}
+		catch (Exception)
+		{
+		}
+	}
+
+	private void Dispatch(MsgFormart msg)
+	{
+		if (this == null)
+		{
+			return;
+		}
+		switch (msg.GetMsgType ())
+		{
+		case 0:
+			List<string> init = msg.GetMessage ();
+			initClient ic = initClient.GetInstance ();
+			ic.SetUUID (init [0]);
+			ic.SetUploadURL (init [1]);
+			ic.SetDownloadURL (init [2]);
+			ic.SetZipEncryptCode (init [3]);
+			ic.SetServerVersion (init [4]);
+			ic.SetMaintenanceStatus (init [5]);
+			break;
+		case 1:
+			GameUIControl.Instance.ShowTips (false, null);
+			userDispatch.dispatch_response (msg);
+			break;
+		case 2:
+			GameUIControl.Instance.ShowTips (false, null);
+			itemPurchaseDispatcher.dispatch_response (msg);
+			break;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a time stamp is turned into (PokemonAreaSettings.TimeToChange).
+/// </summary>
+public enum ToChangeType
+{
+    Week,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Mask texture of an area transition.
+/// </summary>
+public enum TranTexType
+{
+    Fighting,
+}

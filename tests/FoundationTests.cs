@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+// Issue 3's self-contained jobs, each from its start through the first commit's code.
+public class FoundationTests
+{
+    readonly string dir;
+
+    public FoundationTests()
+    {
+        Engine.Reset();
+        dir = Path.Combine(Path.GetTempPath(), "FoundationTests_" + Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = dir;
+        GameSettings.Current.version2 = false;
+    }
+
+    [Fact]
+    public void SaveOrLoad_PlainAndDes()
+    {
+        string path = Paths.savePath + "Save/User/Key.unity3d";
+        SaveOrLoad.Save(path, new DeviceKey { deviceID = "d1", verification = true });
+        Assert.True(SaveOrLoad.Load(path, false, out DeviceKey k));
+        Assert.Equal("d1", k.deviceID);
+        Assert.True(k.verification);
+        Assert.False(SaveOrLoad.Load(path + ".none", false, out k));
+
+        SaveOrLoad.Save2(path, new DeviceKey { deviceID = "d2" }, "abcdefgh", "12345678");
+        Assert.True(SaveOrLoad.Load2(path, false, out k, "abcdefgh", "12345678"));
+        Assert.Equal("d2", k.deviceID);
+        Assert.False(SaveOrLoad.Load2(path, false, out k, "hgfedcba", "12345678"));
+        Assert.False(SaveOrLoad.Load2(path, false, out k, null, "12345678"));
+    }
+
+    [Fact]
+    public void AESUtils_RoundTripAndKeyFallback()
+    {
+        string key = MD5Hash.Get("secret");
+        Assert.Equal("hello world", AESUtils.Decrypt(AESUtils.Encrypt("hello world", key), key));
+        // No DeviceKey file: Decrypt(input) uses the device id's key, the one Encrypt(input) uses.
+        Assert.Equal("save data", AESUtils.Decrypt(AESUtils.Encrypt("save data")));
+        // Written with the phone's device-id key (the bridge answers no id): found by the fallback.
+        string phone = AESUtils.Encrypt("from phone", MD5Hash.Get(""));
+        Assert.Equal("from phone", AESUtils.Decrypt(phone));
+    }
+
+    [Fact]
+    public void ByteTool_CombinAndPull()
+    {
+        byte[] arr = ByteTool.CombinData("is48b", 7, "hi", 5u, 9UL, new byte[] { 1, 2 });
+        int pos = ByteTool.PullInt32FromByteArr(arr, 0, out int i);
+        pos = ByteTool.PullBytesFromByteArr(arr, pos, out byte[] s);
+        pos = ByteTool.PullUInt32FromByteArr(arr, pos, out uint u);
+        pos = ByteTool.PullUInt64FromByteArr(arr, pos, out ulong l);
+        pos = ByteTool.PullBytesFromByteArr(arr, pos, out byte[] b);
+        Assert.Equal(new object[] { 7, "hi", 5u, 9UL }, new object[] { i, System.Text.Encoding.UTF8.GetString(s), u, l });
+        Assert.Equal(new byte[] { 1, 2 }, b);
+        Assert.Equal(arr.Length - 1, pos);
+        Assert.Null(ByteTool.CombinData("is", 1));
+
+        // A length beyond the array is refused (logged, no bytes, position 0).
+        ByteTool.PushInt32ToByteArr(arr, 4, 100);
+        Assert.Equal(0, ByteTool.PullBytesFromByteArr(arr, 4, out s));
+        Assert.Null(s);
+    }
+
+    [Fact]
+    public void BerDecodeException_MessageAndSerialization()
+    {
+        var e = new BerDecodeException("Bad length", 12);
+        Assert.Equal("Bad length (Position 12)" + Environment.NewLine, e.Message);
+        var f = new BinaryFormatter();
+        var ms = new MemoryStream();
+        f.Serialize(ms, e);
+        ms.Position = 0;
+        var back = (BerDecodeException)f.Deserialize(ms);
+        Assert.Equal(12, back.Position);
+        Assert.Equal(e.Message, back.Message);
+    }
+
+    [Fact]
+    public void PokemonAbility_StrugglingCapsAndIndexOrder()
+    {
+        var a = new PokemonAbility { health = 250, attack = 250 };
+        a.AddStruggling(new PokemonAbility { health = 10, attack = 20, speed = 10 });
+        // health stops at 255, attack takes the last 5 of the 510 budget, speed gets nothing.
+        Assert.Equal(new[] { 255, 255, 0 }, new[] { a.health, a.attack, a.speed });
+        Assert.Equal(0, a.CanAllowStrugglingPoints());
+        a.SetAbilityParam(5, 7);
+        Assert.Equal(7, a.speed);
+        Assert.Equal(255, a.GetAbilityParam(1));
+        Assert.Equal(0, a.GetAbilityParam(6));
+        Assert.Equal(128, a.Scale(0.5f).health);
+        Assert.Equal(4, a.Scale(0.5f).speed);
+    }
+
+    [Fact]
+    public void ModifyRanks_AndUIInfo()
+    {
+        var m = new ModifyRanks { ATK = 2 };
+        m.AddValue(new ModifyRanks { ATK = -4, SPE = 1, DEX = 3 });
+        var c = m.Clone();
+        c.SubValue(new ModifyRanks { SPE = 1 });
+        Assert.Equal(new[] { -1, 0, 0, 0, 1, 1, 0 }, m.GetAbnAnims());
+        Assert.Equal(new List<string> { "atk_down", "spe_up" }, m.GetIcons());
+        Assert.Equal(0, c.SPE);
+        ModifyRanks.ResetModifyRanks(m, 0);
+        Assert.Equal(0, m.ATK);
+
+        var info = new UIInfo { oldLevel = 3, newLevel = 4, oldExp = 90, curExp = 10, expMax = 40 };
+        Assert.True(info.ExpUped());
+        Assert.Equal(0.25f, info.ExpRate());
+        info.newLevel = 3;
+        Assert.False(info.ExpUped());
+    }
+
+    [Fact]
+    public void SkillData_TimesFromSkillData()
+    {
+        var s = new SkillData { hashId = 1001, times = 5 };
+        int max = SkillDataMgr.Instance.GetData(1001).times;
+        Assert.Equal(max, s.MaxTimes());
+        Assert.Equal(0, s.ChangTimes(-9));
+        Assert.Equal(max, s.SetTimes(max + 3));
+        Assert.True(s.IsMaxTimes());
+        s.times = 1;
+        s.ResetTimes();
+        Assert.Equal(max + "/" + max, s.ToString());
+    }
+
+    [Fact]
+    public void PokemonAreaSettings_Rules()
+    {
+        var p = new PokemonAreaSettings
+        {
+            aiSettings = new List<int> { 1, 2, 3, 9 },
+            areaTypes = new List<int> { 1, 1, 2, 5 },
+            aiSettingsWeight = new List<int> { 10, 20, 30, 40 },
+            dateOfEmergence = new List<int> { 3 },
+            runawayProbability = new List<float> { 0.2f, 0.1f },
+            elveCharacteristic = new List<RareElfImmuneState> { RareElfImmuneState.ImmuneSleep, RareElfImmuneState.ImmuneBurn },
+        };
+        Assert.Equal(9, p.GetRareElvPkmId(5));
+        Assert.Equal(-1, p.GetRareElvPkmId(1));
+        Assert.Equal(5, p.GetFightSceneType());
+        Assert.Equal(40f, p.GetRareElvesAppearProbability());
+        Assert.Equal(3, p.GetAssetsWeek());
+        Assert.Equal(0.4f, p.ElvesRunWayRate(3));
+        Assert.Equal(new List<AbnormalState> { AbnormalState.Sleep, AbnormalState.Burn }, p.SetImmune());
+        Assert.Equal(3, p.GetPokemonAIId(2));
+        Assert.Equal(-1, p.GetPokemonAIId(7));
+        // Weighted among the area's two (10 and 20): both come up.
+        var seen = new HashSet<int>();
+        UnityEngine.Random.InitState(5);
+        for (int n = 0; n < 40; n++) seen.Add(p.GetPokemonAIId(1));
+        Assert.Equal(new HashSet<int> { 1, 2 }, seen);
+        Assert.Equal(12, p.GetMaxLvInArea());
+
+        new GameObject("Map").AddComponent<MapManager>();
+        // 2026-12-13 (a Sunday) 12:00 UTC in milliseconds, after the server's two characters.
+        p.GetStampTime("xx" + new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
+        Assert.Equal(0, MapManager.Instance.date);
+    }
+
+    [Fact]
+    public void Tables_RandomName_PlayerNode_Keys()
+    {
+        Assert.Equal(BattleProp.Wood, SkillTypeData.GetSkilTypeData("skillfx1025"));
+        Assert.Equal(BattleSound.WaterXL, SkillTypeData.HasSJ2XL("skillfx1047"));
+        Assert.Equal((BattleSound)0, SkillTypeData.HasSJ2XL("skillfx9999"));
+
+        Assert.Equal(new[] { 10070, 10178, 10128 }, new[] { CeleMonCahllange.WaterId, CeleMonCahllange.WrestleId, CeleMonCahllange.TimeSpaceId });
+        GameSettings.Current.version2 = true;
+        Assert.Equal(new[] { 10156, 10178, 10128 }, new[] { CeleMonCahllange.WaterId, CeleMonCahllange.WrestleId, CeleMonCahllange.TimeSpaceId });
+
+        var rn = new GameObject("Names").AddComponent<RandomName>();
+        rn.NameType1.Add("A"); rn.NameType2.Add("b"); rn.NameType3.Add("c");
+        Assert.Equal(new[] { "Ab", "Ac", "A" }, new[] { rn.GetRandomName(0), rn.GetRandomName(1), rn.GetRandomName(2) });
+
+        var node = new PlayerNode(Network.player, 0, false, 0, 0, "", 0);
+        NetworkPlayer peer = Network.SimulateConnect();
+        node.Copy(new PlayerNode(peer, 2, true, 4, 3, "nick", 1));
+        Assert.True(node.id == peer);
+        Assert.Equal("2 True 4 3 nick 1", $"{node.state} {node.left} {node.icon} {node.pkmNum} {node.nick} {node.get5014}");
+
+        Application.systemLanguage = SystemLanguage.ChineseTraditional;
+        Assert.Equal("zh", initClient.GetInstance().GetClientLanguage());
+        Application.systemLanguage = SystemLanguage.English;
+        Assert.Equal("en", initClient.GetInstance().GetClientLanguage());
+        GlobeKEY.GetInstance.init();
+        Assert.Equal(MD5Hash.Get(SystemInfo.deviceUniqueIdentifier), GlobeKEY.GetInstance.device_key);
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Hash.Get("abc"));
+    }
+
+    [Fact]
+    public void DataManager_SaveLoadsBack_AndOlderSaveIsUpgraded()
+    {
+        var dm = new GameObject("Data").AddComponent<DataManager>();
+        Assert.NotNull(dm.currData.GetTaskNPCLoadData("k16111"));
+        dm.currData.ChangeGold(500);
+        dm.currData.missions.Add(new MissionData { hashId = 1091, state = 3 });
+        dm.currData.version = "2.1.0";   // as an older build wrote it
+        dm.currData.nami_cd = null;
+        dm.currData.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState = LoadState.LoadAndActive;
+        bool failed = false;
+        SaveOrLoad.Save(DataManager.SaveFile, dm.currData);
+
+        Engine.Reset();
+        dm = new GameObject("Data").AddComponent<DataManager>();
+        Assert.Equal(500, dm.currData.GetGold());
+        NPCLoadData tl = dm.currData.GetTaskNPCLoadData("k16111");
+        Assert.Equal(new object[] { LoadState.LoadAndActive, 2185 }, new object[] { tl.loadState, tl.missionId });
+        Assert.Equal(LoadState.DoNotLoad, dm.currData.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1).loadState);
+        Assert.Equal(LoadState.LoadAndInactive, dm.currData.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState);
+        Assert.Equal(string.Empty, dm.currData.nami_cd);
+        Assert.Equal((int)Mission.State.PickUped, MissionManager.Instance.GetMission(2185).state);
+        Assert.Equal(DataManager.GameVersion, dm.currData.version);
+
+        dm.currData.ChangeGold(1);
+        dm.TrySaveGameData(() => failed = true);
+        Assert.False(failed);
+        dm.currData = null;
+        Assert.True(dm.LoadGameData());
+        Assert.Equal(501, dm.currData.GetGold());
+    }
+
+    [Fact]
+    public void Dialog_ConfirmationBox_Panels_AndWaits()
+    {
+        bool done = false;
+        UIDialogMenu.Instance.Open(40667, () => done = true);
+        UICamera.Notify(UIDialogMenu.Instance.gameObject, "OnClick", null);
+        Assert.False(done);
+        UICamera.Notify(UIDialogMenu.Instance.gameObject, "OnClick", null);
+        Assert.True(done);
+
+        GameObject box = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
+        string picked = null;
+        UIConfirmationBox.Instance.Show("k1", () => picked = "ok", () => picked = "cancel");
+        UICamera.Notify(box.transform.Find("Btn_Cancel").gameObject, "OnClick", null);
+        Assert.Equal("cancel", picked);
+        Assert.False(box.activeSelf);
+
+        GameObject panel = null;
+        GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_Signup, go => panel = go);
+        GameUIControl.Instance.DeletePanel(panel);
+        GameObject again = null;
+        GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_Signup, go => again = go);
+        Assert.Same(panel, again);
+        Assert.True(again.activeSelf);
+
+        int calls = 0;
+        LogicHelper.WaitOneFrame(() => calls++);
+        LogicHelper.WaitForSeconds(() => calls += 10, 0.5f);
+        Assert.Equal(0, calls);
+        Engine.Frame();
+        Assert.Equal(1, calls);
+        Engine.Run(0.6f);
+        Assert.Equal(11, calls);
+    }
+}

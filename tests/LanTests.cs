@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+// LAN play: TCPManager against a TCP peer, UDPSearch's room search, SyncManager over the legacy-network stand-in.
+public class LanTests : IDisposable
+{
+    readonly List<string> log = new List<string>();
+
+    public LanTests()
+    {
+        Engine.Reset();
+        Application.logMessageReceived += OnLog;
+    }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        Engine.Reset();
+    }
+
+    void OnLog(string c, string s, LogType t) { log.Add(c); }
+
+    static byte[] Read(NetworkStream s)
+    {
+        byte[] buf = new byte[64];
+        int n = s.Read(buf, 0, buf.Length);
+        return new List<byte>(buf).GetRange(0, n).ToArray();
+    }
+
+    static void Answer(NetworkStream s, string type, string value)
+    {
+        byte[] data = ByteTool.CombinData("sb", type, Encoding.UTF8.GetBytes(value));
+        s.Write(data, 0, data.Length);
+    }
+
+    [Fact]
+    public void TCPManager_AnswersReachTheirMessages_UnansweredTimesOut_Close()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        TCPManager tcp = new GameObject("TCPManager").AddComponent<TCPManager>();
+        tcp.ConnectToServer("127.0.0.1", port);
+        tcp.ConnectToServer("127.0.0.1", port);
+        Assert.Contains("请不要重复创建TCP连接。", log);
+        using (TcpClient peer = listener.AcceptTcpClient())
+        {
+            NetworkStream s = peer.GetStream();
+            s.ReadTimeout = 5000;
+            byte[] gotA = null, gotC = new byte[1];
+            object gotB = null;
+            EventManager.AddEventListener("B", (sender, e) => gotB = e.datas[0]);
+            tcp.SendMsg("A", Encoding.UTF8.GetBytes("ping"), b => gotA = b);
+            Engine.Frame();
+            Assert.Equal("ping", Encoding.UTF8.GetString(Read(s)));
+            tcp.SendMsg("B", Encoding.UTF8.GetBytes("hello"), true);
+            tcp.SendMsg("C", Encoding.UTF8.GetBytes("never"), b => gotC = b);
+            Engine.Run(0.2f);
+            Read(s);
+
+            Answer(s, "B", "world");
+            Assert.True(Engine.RunUntil(() => gotB != null, 5f));
+            Assert.Equal("world", Encoding.UTF8.GetString((byte[])gotB));
+            Assert.Null(gotA);
+            Answer(s, "A", "pong");
+            Assert.True(Engine.RunUntil(() => gotA != null, 5f));
+            Assert.Equal("pong", Encoding.UTF8.GetString(gotA));
+            Assert.NotNull(gotC);
+
+            Engine.Run(10f);                            // C waits past its 10 s: checked when the next answer comes
+            tcp.SendMsg("D", Encoding.UTF8.GetBytes("late"), true);
+            Engine.Run(0.1f);
+            Read(s);
+            Answer(s, "D", "ok");
+            Assert.True(Engine.RunUntil(() => gotC == null, 5f));
+
+            tcp.CloseClient();
+            Assert.Equal(0, s.Read(new byte[8], 0, 8));  // the peer sees the connection closed
+            Engine.Frame();
+        }
+        listener.Stop();
+    }
+
+    [Fact]
+    public void UDPSearch_ServerAnswersWithTheRoom_ClientKeepsEachRoomOnce_CloseClears()
+    {
+        GameSettings.Current.searchAddress = "127.0.0.1";
+        ConnectManager room = new GameObject("ConnectManager").AddComponent<ConnectManager>();
+        room.roomName = "Viridian";
+        room.roomDescribe = "two trainers";
+        room.maxPlayerNum = 2;
+        UDPSearch server1 = new GameObject("Search1").AddComponent<UDPSearch>();
+        UDPSearch server2 = new GameObject("Search2").AddComponent<UDPSearch>();
+        server1.extraMsg = "v2";
+        server2.extraMsg = "v2";
+        Engine.Frame();                                 // Start: listeners
+        Network.InitializeServer(2, 25000, false);      // both answer searches: the same room twice
+        Engine.Run(0.2f);
+        Assert.Equal(1, room.currPlayerNum);
+
+        UDPSearch client = new GameObject("Client").AddComponent<UDPSearch>();
+        Engine.Frame();
+        client.SearchOfGame();
+        Assert.True(Engine.RunUntil(() => client.searchNodeArr.Length > 0, 5f));
+        Engine.Run(0.5f);
+        Assert.Equal(2, log.FindAll(l => l.StartsWith("[Info] 服務器發送房間信息")).Count);
+        SearchNode node = Assert.Single(client.searchNodeArr);
+        Assert.Equal("127.0.0.1", node.IP);
+        Assert.Equal(25000, node.port);
+        Assert.Equal("Viridian", node.roomName);
+        Assert.Equal("two trainers", node.roomDescribe);
+        Assert.Equal(2, node.maxNum);
+        Assert.Equal(1, node.currNum);
+        Assert.Equal("v2", node.extraMsg);
+
+        client.CloseSearch();
+        Assert.Empty(client.searchNodeArr);
+        GameSettings.Current.searchAddress = "255.255.255.255";
+    }
+
+    // a peer's copy of the SyncManager's view: records what the server sends it
+    class PeerView : MonoBehaviour
+    {
+        public List<int> created = new List<int>();
+
+        [RPC]
+        void SyncCreateObject(int cType, int identifer, Vector3 position, NetworkPlayer owner, NetworkViewID viewID)
+        {
+            created.Add(identifer);
+        }
+    }
+
+    class KeptObject : SyncObject
+    {
+        public bool handled;
+        public override void HandleDestroy() { handled = true; }
+    }
+
+    [Fact]
+    public void SyncManager_CreateJoinDestroyLeave()
+    {
+        new GameObject("ConnectManager").AddComponent<ConnectManager>();
+        GameObject syncPrefab = new GameObject("SyncPkm");
+        syncPrefab.AddComponent<SyncObject>();
+        GameObject keptPrefab = new GameObject("SyncKept");
+        keptPrefab.AddComponent<KeptObject>();
+        GameObject showPrefab = new GameObject("ShowPkm");
+        showPrefab.AddComponent<ShowObject>();
+        GameObject mgrGo = new GameObject("SyncManager");
+        NetworkView view = mgrGo.AddComponent<NetworkView>();
+        SyncManager mgr = mgrGo.AddComponent<SyncManager>();
+        mgr.objPreArr = new[] {
+            new ObjPreNode { syncObject = syncPrefab.transform, showObject = showPrefab.transform,
+                ctrlType = SyncCtrlType.CtrlByServer, autoDelete = true, isItemize = true },
+            new ObjPreNode { syncObject = keptPrefab.transform, showObject = showPrefab.transform,
+                ctrlType = SyncCtrlType.CtrlByOwner, autoDelete = false } };
+        List<ShowObject> ready = new List<ShowObject>();
+        EventManager.AddEventListener(EventType.ObjectReady, (s, e) => ready.Add((ShowObject)e.datas[0]));
+        Network.InitializeServer(4, 25000, false);
+        view.viewID = Network.AllocateViewID();
+        Engine.Frame();                                 // Start
+
+        mgr.SyncCreate(0, 7, new Vector3(1, 2, 3));
+        ShowObject shown = Assert.Single(ready);
+        Assert.Equal(new Vector3(1, 2, 3), shown.transform.position);
+        Assert.Equal(7, shown.syncObject.identifer);
+        Assert.True(shown.syncObject.owner == Network.player);
+
+        GameObject peer = new GameObject("Peer");
+        peer.AddComponent<NetworkView>().viewID = view.viewID;
+        PeerView peerView = peer.AddComponent<PeerView>();
+        NetworkPlayer guest = Network.SimulateConnect();
+        Assert.Equal(new List<int> { 7 }, peerView.created);   // the joining player gets every object
+        view.RPC("DistributeViewID", RPCMode.Server, 1, 9, Vector3.zero, guest);  // the guest asks for its own
+        KeptObject kept = (KeptObject)ready[1].syncObject;
+        Assert.True(kept.owner == guest);
+
+        mgr.SyncDestroy(0, 7);
+        Engine.Frame();
+        Assert.True(shown == null);                     // autoDelete: destroyed
+        Network.SimulateDisconnect(guest);
+        Assert.True(kept.handled);                      // otherwise it handles its removal
+        Assert.True(kept != null);
+    }
+}
