@@ -245,6 +245,8 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         // Switches first, then the faster creature; the player's side on a tie.
         actions.Sort((a, b) =>
         {
+            if (a == b)
+                return 0;
             if (a.type != b.type)
                 return a.type == MainAction.Switch ? -1 : b.type == MainAction.Switch ? 1 : 0;
             int c = b.actor.ActionSpeed().CompareTo(a.actor.ActionSpeed());

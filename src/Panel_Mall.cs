@@ -15,7 +15,6 @@ public class Panel_Mall : MonoBehaviour
     [SerializeField] private GameObject goods;         // inactive goods template (child "Label")
     [SerializeField] private List<string> skus;        // the DiamondRecharge group's goods
 
-    private Mall.GroupType groupType;
     private readonly List<GameObject> entries = new List<GameObject>();
 
     private void Awake()
@@ -32,11 +31,11 @@ public class Panel_Mall : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the mall at a group and asks the store for its goods; showMask keeps the mask up until then.
+    /// Opens the mall at a group (its one group: DiamondRecharge) and asks the store for its goods; showMask
+    /// keeps the mask up until they arrive.
     /// </summary>
     public void Show(Mall.GroupType type, bool showMask)
     {
-        groupType = type;
         gameObject.SetActive(true);
         mask.SetActive(showMask);
         MonoSingleton<OpenIABHandler>.Instance.QueryInventory();

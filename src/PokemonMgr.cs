@@ -24,8 +24,8 @@ public class PokemonMgr
 
     class DataFile
     {
-        public List<PokemonDataInDB> pokemons;
-        public List<PokemonAISettings> aiSettings;
+        public List<PokemonDataInDB> pokemons = new List<PokemonDataInDB>();
+        public List<PokemonAISettings> aiSettings = new List<PokemonAISettings>();
     }
 
     Dictionary<int, PokemonDataInDB> pokemons = new Dictionary<int, PokemonDataInDB>();

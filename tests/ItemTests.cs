@@ -3,8 +3,9 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The four training machines used from the backpack on a creature picked in Panel_Backpack_SelectPanel.
-public class ItemTests
+// The four training machines used from the backpack on a creature picked in Panel_Backpack_SelectPanel,
+// and DevelopTest's log file.
+public class ItemTests : System.IDisposable
 {
     readonly GameData gd;
     readonly List<string> log = new List<string>();
@@ -15,8 +16,15 @@ public class ItemTests
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ItemTests");
         if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
         gd = new GameObject("DataManager").AddComponent<DataManager>().currData;
-        Application.logMessageReceived += (c, s, t) => log.Add(c);
+        Application.logMessageReceived += OnLog;
     }
+
+    public void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+    }
+
+    void OnLog(string c, string s, LogType t) { log.Add(c); }
 
     // The backpack opens the picker, then the item is used from it.
     static GameObject OpenPicker(Item item)
@@ -55,5 +63,21 @@ public class ItemTests
             Assert.Equal(0, gd.GetItemAmount(id, false));
             Assert.Equal("[MallTips] k_machine_none", log[log.Count - 1]);
         }
+    }
+
+    [Fact]
+    public void DevelopTest_AndroidLog_StartsANewFile_WritesEachFramesLog()
+    {
+        string path = Application.persistentDataPath + "/OutLog.txt";
+        File.WriteAllText(path, "the last session");
+        DevelopTest dt = new GameObject("DevelopTest").AddComponent<DevelopTest>();
+        dt.isUseAndroidLog = true;
+        Engine.Frame();
+        Assert.False(File.Exists(path));
+        Debug.Log("hello");
+        Debug.Log("world");
+        Engine.Frame();
+        Assert.Equal(new[] { "hello", "", "world", "" }, File.ReadAllLines(path));
+        Application.RegisterLogCallback(null);
     }
 }

@@ -46,6 +46,18 @@ public class PurchaseTests : IDisposable
         UICamera.Notify(root.transform.Find(path).gameObject, "OnClick", null);
     }
 
+    // Runs frames until a server's answer has done its work (up to 10 s of real time).
+    static bool Answered(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 10)
+        {
+            Engine.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
+        return done();
+    }
+
     static GameObject OpenMall()
     {
         GameObject mall = Open(GameUIType.panel_Mall);
@@ -115,16 +127,16 @@ public class PurchaseTests : IDisposable
         {
             string userId = server.AddAccount("a@b.cd", "abc123", true);
             LoggedIn.As("999");                     // an account the server does not know: recording fails
-            Assert.True(Engine.RunUntil(() => TCPHandler.GetInstance != null && initClient.GetInstance().GetZipEncryptCode() != null, 5f));
+            Assert.True(Answered(() => TCPHandler.GetInstance != null && initClient.GetInstance().GetZipEncryptCode() != null));
             ItemPurchaseDispatcher.purchased = false;
             GameObject panel = null;
             GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_DataOpt, go => { panel = go; Panel_DataOpt.Instance.OnOpen(); });
-            Assert.True(Engine.RunUntil(() => log.Contains("充值記錄查詢失敗或沒查詢到任何數據"), 5f));   // nothing bought yet
+            Assert.True(Answered(() => log.Contains("充值記錄查詢失敗或沒查詢到任何數據")));   // nothing bought yet
             Assert.True(Shown(panel, "Btn_BuyCloud"));
 
             OpenIAB.MarkPaidForTest("pm_cloud_server");
             Click(panel, "Btn_BuyCloud");
-            Assert.True(Engine.RunUntil(() => log.Contains("[ConfirmationBox] k2153"), 5f));
+            Assert.True(Answered(() => log.Contains("[ConfirmationBox] k2153")));
             string cloudKey = Paths.savePath + "Save/User/CloudKey.unity3d";
             Assert.True(File.Exists(cloudKey));         // kept until the server records it
             Click(UIConfirmationBox.Instance.gameObject, "Btn_OK");
@@ -132,13 +144,13 @@ public class PurchaseTests : IDisposable
 
             LoggedIn.As(userId);                        // next login: the cached purchase is sent again
             Panel_DataOpt.Instance.OnOpen();
-            Assert.True(Engine.RunUntil(() => log.Contains("[ConfirmationBox] k2152"), 5f));
+            Assert.True(Answered(() => log.Contains("[ConfirmationBox] k2152")));
             Assert.True(server.HasPurchase(userId, "1"));
             Assert.False(File.Exists(cloudKey));
             Assert.True(Shown(panel, "CloudActive"));
 
             Panel_DataOpt.Instance.OnOpen();
-            Assert.True(Engine.RunUntil(() => ItemPurchaseDispatcher.purchased, 5f));
+            Assert.True(Answered(() => ItemPurchaseDispatcher.purchased));
         }
         finally
         {
@@ -298,20 +310,20 @@ public class PurchaseTests : IDisposable
     {
         GameObject gift = OpenGift();
         Assert.Equal("[000000]k900024[-]", Text(gift, Page + "Time"));
-        Assert.True(Engine.RunUntil(() => gd.CurrdataTime != string.Empty, 5f));
+        Assert.True(Answered(() => gd.CurrdataTime != string.Empty));
         Assert.Equal(new DateTimeOffset(now).ToUnixTimeMilliseconds().ToString(), gd.CurrdataTime);
         Assert.Equal("OneClick", gd.CurrdataClick);
 
         GameUIControl.Instance.DeletePanel(gift);
         now = now.AddDays(1);                                   // two of its three days left
         gift = OpenGift();
-        Assert.True(Engine.RunUntil(() => Text(gift, Page + "Time") == "k900083", 5f));
+        Assert.True(Answered(() => Text(gift, Page + "Time") == "k900083"));
         Assert.Equal("43", Sprite(gift, Page + "Btn_Get"));
 
         GameUIControl.Instance.DeletePanel(gift);
         now = now.AddDays(3);
         gift = OpenGift();
-        Assert.True(Engine.RunUntil(() => Sprite(gift, Page + "Btn_Get") == "431", 5f));
+        Assert.True(Answered(() => Sprite(gift, Page + "Btn_Get") == "431"));
         Assert.Equal("[000000]k900042[-]", Text(gift, Page + "Time"));
         Assert.False(Find(gift, Page + "Btn_Get").GetComponent<BoxCollider>().enabled);
         Assert.False(Shown(gift, "root/Sprite/btns/btn1/gantanhao"));

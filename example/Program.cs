@@ -1,0 +1,85 @@
+// The host: plays Unity's part and no more. It loads the game's "Main" scene the way the editor would
+// (the managers, the player and the UI root with the panels the game keeps loaded), starts the stand-in
+// servers on loopback, runs the player loop and passes the player's input, one line each, from stdin:
+//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | wait SECONDS | quit
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+static class Program
+{
+    static void Main()
+    {
+        // The game's servers, on this machine; the settings point the game at them.
+        AccountServer accounts = new AccountServer();
+        accounts.AddAccount("player@example.com", "abc123", true);
+        TimeServer time = new TimeServer();
+        GameSettings.Current.serverHost = "127.0.0.1";
+        GameSettings.Current.serverPort = accounts.Start(0);
+        GameSettings.Current.timeUrl = "http://127.0.0.1:" + time.Start(0) + "/";
+        GameSettings.Current.searchAddress = "127.0.0.1";
+
+        // The scene.
+        Engine.SceneName = "Main";
+        new GameObject("DataManager").AddComponent<DataManager>();
+        new GameObject("UIRoot").AddComponent<GameUIControl>();
+        new GameObject("MapManager").AddComponent<MapManager>();
+        new GameObject("Player").AddComponent<PlayerControl>();
+        new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
+        Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox")).name = "UIConfirmationBox";
+        Engine.Run(0.5f);
+        Debug.Log("[Host] scene Main loaded; area " + TransferManager.Instance.currGameArea);
+
+        string line;
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] w = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) continue;
+            if (w[0] == "quit") break;
+            try
+            {
+                Do(w);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[Host] " + e.Message);
+            }
+            Engine.Run(0.5f);
+        }
+        accounts.Stop();
+        time.Stop();
+    }
+
+    static void Do(string[] w)
+    {
+        switch (w[0])
+        {
+            case "click":
+                UICamera.Notify(Find(w[1]), "OnClick", null);
+                break;
+            case "select":
+                UICamera.Notify(Find(w[1]), "OnSelect", bool.Parse(w[2]));
+                break;
+            case "type":
+                Find(w[1]).GetComponent<UIInput>().value = w.Length > 2 ? w[2] : "";
+                break;
+            case "open":
+                GameUIControl.Instance.LoadUINP(Enum.Parse<GameUIType>(w[1]),
+                    go => Debug.Log("[Host] opened " + go.name));
+                break;
+            case "wait":
+                Engine.Run(float.Parse(w[1]));
+                break;
+            default:
+                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, wait SECONDS, quit");
+                break;
+        }
+    }
+
+    static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        if (go == null) throw new ArgumentException("no active object " + path);
+        return go;
+    }
+}
