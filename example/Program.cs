@@ -26,6 +26,8 @@ static class Program
         new GameObject("MapManager").AddComponent<MapManager>();
         new GameObject("Player").AddComponent<PlayerControl>();
         new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
+        new GameObject("MoreAppHandler").AddComponent<MoreAppHandler>();
+        Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money")).name = "Panel_Money";
         Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox")).name = "UIConfirmationBox";
         Engine.Run(0.5f);
         Debug.Log("[Host] scene Main loaded; area " + TransferManager.Instance.currGameArea);

@@ -291,6 +291,13 @@ public class BattleTests
         Assert.True(L.actionAble);
         Assert.Equal(Max(R) - Mathf.CeilToInt(taken * 2f), Hp(R));
         Assert.True(Logged("k900017"));
+
+        // A god monster takes 80% of it.
+        Start(Pd(10001, 50, 1018, 1030), Pd(10128, 30, 1001));
+        Use();
+        Use(1);
+        taken = Max(L) - Hp(L);
+        Assert.Equal(Max(R) - Mathf.FloorToInt(Mathf.CeilToInt(taken * 2f) * 0.8f), Hp(R));
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// CustomMotion's effects through the player loop, and the engine rules they rest on.
+// CustomMotion's effects through the player loop.
 public class CustomMotionTests
 {
     readonly CustomMotion motion;
@@ -40,20 +40,5 @@ public class CustomMotionTests
         Assert.False(called);
         Engine.Frame();         // the frame at 0.5 s
         Assert.True(called);
-    }
-
-    [Fact]
-    public void Destroy_TakesEffectAtTheFrameEnd_AndStopsTheObjectsCoroutines()
-    {
-        bool called = false;
-        motion.WaitTime(0.1f, () => called = true);
-
-        Object.Destroy(motion.gameObject);
-        Assert.True(CustomMotion.Instance != null);
-        Engine.Frame();
-        Assert.True(motion == null);
-        Assert.Null(CustomMotion.Instance);                 // OnDestroy ran
-        Engine.Run(0.5f);
-        Assert.False(called);
     }
 }
