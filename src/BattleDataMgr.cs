@@ -36,14 +36,19 @@ public class BattleDataMgr
         return 1f;
     }
 
-    /// <summary>
-    /// (lv * 2 / 5 + 2) * power * atk / def / 50 + 2, then scaled by the side's element scale,
-    /// the user's appendNum and atkscale, the target's defscale and the user's element additions.
-    /// Status skills deal nothing.
-    /// </summary>
     public static DmgInfo CaculateDamage(BattlePkm user, SkillDataInDB data, BattlePkm target)
     {
-        DmgInfo info = new DmgInfo { damageType = data.damageType };
+        return new DmgInfo { damageType = data.damageType, dmg = Damage(user, data, target, user.atkscale, target.defscale) };
+    }
+
+    /// <summary>
+    /// (lv * 2 / 5 + 2) * power * atk / def / 50 + 2, then scaled by the side's element scale,
+    /// the user's appendNum and attack scale, the target's defence scale and the user's element
+    /// additions. The power is the skill's plus what the user's buffs of that skill add; status
+    /// skills deal nothing. Both battles (shown and online) count with it.
+    /// </summary>
+    public static int Damage(BattlePkmBase user, SkillDataInDB data, BattlePkmBase target, float atkscale, float defscale)
+    {
         int power = data.power;
         for (int i = 0; i < user.buffs.Count; i++)
         {
@@ -51,17 +56,16 @@ public class BattleDataMgr
                 power += user.buffs[i].GetPower();
         }
         if (data.damageType == DamageType.Status || power <= 0)
-            return info;
+            return 0;
         bool phy = data.damageType == DamageType.Physical;
         ModifyRanks ur = user.GetModifyRanks();
         ModifyRanks tr = target.GetModifyRanks();
-        float atk = phy ? user.attack * BattlePkm.RankScale(ur.ATK) : user.specificAttack * BattlePkm.RankScale(ur.SATK);
-        float def = phy ? target.defence * BattlePkm.RankScale(tr.DEF) : target.specificDefence * BattlePkm.RankScale(tr.SDEF);
+        float atk = phy ? user.attack * BattlePkmBase.RankScale(ur.ATK) : user.specificAttack * BattlePkmBase.RankScale(ur.SATK);
+        float def = phy ? target.defence * BattlePkmBase.RankScale(tr.DEF) : target.specificDefence * BattlePkmBase.RankScale(tr.SDEF);
         int prop = (int)user.GetSkillAttr(data.hashId);
         float dmg = (user.lv * 2 / 5 + 2) * power * atk / Mathf.Max(1f, def) / 50f + 2f;
-        dmg *= DmgScale.Get(prop, user.teamLeft) * user.appendNum[prop] * user.atkscale / target.defscale;
+        dmg *= DmgScale.Get(prop, user.teamLeft) * user.appendNum[prop] * atkscale / defscale;
         dmg *= Instance.GetBADS(BattleAdditionType.EDC, user.attribute) * Instance.GetBADS(BattleAdditionType.EDC, user.attribute2);
-        info.dmg = Mathf.FloorToInt(dmg);
-        return info;
+        return Mathf.FloorToInt(dmg);
     }
 }

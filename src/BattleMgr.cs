@@ -380,68 +380,20 @@ public class BattleMgr : MonoSingleton<BattleMgr>
             target.ApplyDamage(info);
             lastTotalDmgs = info.dealt;
             lastDmgTarget = info.dealt > 0 ? target : null;
-            foreach (BattleBuff b in target.buffs.ToArray())
-            {
-                if (b.onHit)
-                {
-                    b.Affect(null);
-                    EndIfSpent(target, b);
-                }
-            }
+            target.HitBuffs(false);
         }
         foreach (BattleBuff raw in data.GetBuffs())
         {
-            if (forced)
-                break;
             BattlePkm on = raw.toSelf ? user : target;
-            if (on == null)
-                continue;
-            BattleBuff b = raw.Create();
-            b.OnCopyFrom(raw);
-            b.playerId = on.playerId;
-            b.teamLeft = on.teamLeft;
-            b.inBagIndex = on.inBagIndex;
-            BattleBuff same = on.buffs.Find(x => x.GetType() == b.GetType() && x.hashId == b.hashId);
-            if (same != null)
-            {
-                if (b.overlap)
-                    b.Overlap(same);
-                else
-                    b.Refresh(same);
-                b.OnRelease();
-                EndIfSpent(on, same);
-                continue;
-            }
-            on.buffs.Add(b);
-            b.Affect(null);
-            EndIfSpent(on, b);
+            if (!forced && on != null)
+                on.GiveBuff(raw, false);
         }
-    }
-
-    void EndIfSpent(BattlePkm on, BattleBuff b)
-    {
-        if (b.lifeTime > 0 || !on.buffs.Contains(b))
-            return;
-        on.buffs.Remove(b);
-        b.End(null);
-        b.OnRelease();
     }
 
     void EndRound()
     {
         foreach (BattlePlayer p in new[] { left, right })
-        {
-            foreach (BattlePkm pkm in p.GetOwned())
-            {
-                foreach (BattleBuff b in pkm.buffs.ToArray())
-                {
-                    if (!pkm.buffs.Contains(b))
-                        continue;
-                    b.Tick(null);
-                    EndIfSpent(pkm, b);
-                }
-            }
-        }
+            p.GetOwned().ForEach(x => x.TickBuffs(false));
         foreach (bool side in new[] { true, false })
             BattlePkm.GetAllPkms(side).ForEach(x => x.AbnormalRoundEnd());
         Buff_BattleGroundMgr.Instance.OnRoundEnd();

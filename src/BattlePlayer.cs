@@ -19,7 +19,6 @@ public class BattlePlayer
     public int forceSkillId;
     public int forceBagIndex;
     public int forceRounds;
-    public int forceBuffId;
 
     public BattlePlayer(int playerId, bool teamLeft, PlayerMode mode)
     {
@@ -41,7 +40,6 @@ public class BattlePlayer
         forceSkillId = skillId;
         forceBagIndex = inBagIndex;
         forceRounds = round;
-        forceBuffId = buffHashId;
     }
 
     public BattlePkm GetActive()

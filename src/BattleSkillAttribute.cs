@@ -3,13 +3,5 @@
 /// </summary>
 public enum BattleSkillAttribute
 {
-    None,
-    Wood,
-    Water,
-    Wind,
-    Fire,
-    Soil,
-    Machinery,
-    Thunder,
-    Fighting,
+    Fighting = (int)BattleProp.Wrestle,
 }

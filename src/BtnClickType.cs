@@ -4,5 +4,4 @@
 public enum BtnClickType
 {
     Click = 0,
-    Back = 1,
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Battle-wide counters: creatures kept from switching out, and the field's state.
@@ -20,7 +21,6 @@ public class Buff_BattleGroundMgr
 
     public AbnormalState groundState = AbnormalState.None;
     public int groundRounds;
-    public int groundSkillId;
 
     /// <summary>
     /// The creature may not switch out for that many rounds (a later call sets the count again).
@@ -43,7 +43,6 @@ public class Buff_BattleGroundMgr
     {
         groundState = state;
         groundRounds = round;
-        groundSkillId = hashId;
     }
 
     public void OnRoundEnd()
@@ -57,15 +56,21 @@ public class Buff_BattleGroundMgr
                 p.switchAble = true;
             }
         }
+        GroundRoundEnd(BattlePkm.GetAllPkms(true).Concat(BattlePkm.GetAllPkms(false)));
+    }
+
+    /// <summary>
+    /// Round end of either battle: the field's state goes to the creatures on the field that can
+    /// take it, for its rounds.
+    /// </summary>
+    public void GroundRoundEnd(IEnumerable<BattlePkmBase> onField)
+    {
         if (groundRounds > 0)
         {
-            foreach (bool left in new[] { true, false })
+            foreach (BattlePkmBase p in onField)
             {
-                foreach (BattlePkm p in BattlePkm.GetAllPkms(left))
-                {
-                    if (p.CanToAbnormalState(groundState))
-                        p.SetAbnormalState(groundState);
-                }
+                if (p.CanToAbnormalState(groundState))
+                    p.SetAbnormalState(groundState);
             }
             if (--groundRounds <= 0)
                 groundState = AbnormalState.None;

@@ -8,8 +8,6 @@ using UnityEngine;
 public class ExcalmatoryMark : MonoBehaviour
 {
     public float showSeconds = 0.5f;
-    // The role it is over while shown.
-    public RoleBase target;
 
     public void Play(RoleBase role, Action finished = null)
     {
@@ -18,13 +16,8 @@ public class ExcalmatoryMark : MonoBehaviour
 
     IEnumerator Show(RoleBase role, Action finished)
     {
-        target = role;
         transform.position = role.transform.position + new Vector3(0f, 1f, 0f);
         yield return new WaitForSeconds(showSeconds);
-        if (target == role)
-        {
-            target = null;
-        }
         if (finished != null)
         {
             finished();

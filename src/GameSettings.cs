@@ -8,7 +8,7 @@ public class GameSettings : ScriptableObject
 {
     private static GameSettings current;
 
-    // Loaded once from Resources; tests and hosts may set it or its fields.
+    // Loaded once from Resources; tests and hosts may set its fields.
     public static GameSettings Current
     {
         get
@@ -16,19 +16,14 @@ public class GameSettings : ScriptableObject
             if (current == null)
             {
                 current = Resources.Load<GameSettings>("GameSettings");
-                if (current == null)
-                {
-                    current = ScriptableObject.CreateInstance<GameSettings>();
-                }
             }
             return current;
         }
-        set { current = value; }
     }
 
-    public string serverHost = "127.0.0.1";     // account server (TCPHandler)
-    public int serverPort = 8600;
-    public string timeUrl = "http://127.0.0.1:8601/";   // world-time server (DateTimeHelper)
-    public string searchAddress = "255.255.255.255";    // LAN room search (UDPSearch)
-    public bool version2 = false;                // InstanceHolder.IsVersion2
+    public string serverHost;       // account server (TCPHandler)
+    public int serverPort;
+    public string timeUrl;          // world-time server (DateTimeHelper)
+    public string searchAddress;    // LAN room search (UDPSearch; the code's broadcast address by default)
+    public bool version2;           // InstanceHolder.IsVersion2
 }

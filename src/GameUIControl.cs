@@ -4,14 +4,12 @@ using UnityEngine;
 
 /// <summary>
 /// The UI root: loads panels (prefabs "UI/<GameUIType name>") under it, keeps the pooled ones for
-/// reuse, holds the player's input gate and shows tips.
+/// reuse, holds the player's input gate and shows tips (the stand-in UI logs them).
 /// </summary>
 public class GameUIControl : MonoSingleton<GameUIControl>
 {
     // The player's input gate: false while a story step or a panel holds the control.
     public bool controlAllowed = true;
-
-    [SerializeField] private UILabel labTips;
 
     private readonly Dictionary<GameUIType, GameObject> panelPool = new Dictionary<GameUIType, GameObject>();
 
@@ -30,11 +28,6 @@ public class GameUIControl : MonoSingleton<GameUIControl>
     /// </summary>
     public void ShowTips(bool show, string text)
     {
-        if (labTips != null)
-        {
-            labTips.text = text;
-            labTips.gameObject.SetActive(show);
-        }
         if (show)
         {
             Debug.Log("[Tips] " + text);

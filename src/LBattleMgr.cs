@@ -5,8 +5,8 @@ using UnityEngine;
 /// The online battle on the server side: the same rounds as BattleMgr, run on LBattlePkm.
 /// Each of the two players chooses an action (UseSkill / Switch); once both have chosen, switches
 /// go first, then skills by speed. A skill deals its damage (the target's on-hit buffs act on it),
-/// is recorded as the last skill and gives its buffs (LAffect; an equal buff already there
-/// LRefreshes, or LOverlaps where it stacks). At round end every buff LTicks and spent ones LEnd,
+/// is recorded as the last skill and gives its buffs (BattlePkmBase.GiveBuff, online: LAffect,
+/// LRefresh, LOverlap). At round end every buff LTicks and spent ones LEnd,
 /// ailments and the field count down, and knocked out creatures are replaced. What the players see
 /// goes out through RPCInBattle.
 /// </summary>
@@ -16,8 +16,6 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
     public int lastTotalDmgs;
     public LBattlePkm lastSkillActioner;
     public bool battling;
-    /// <summary>The side that won, once the battle is over.</summary>
-    public bool winLeft;
 
     /// <summary>
     /// A chosen action: a skill, or a switch to 'to' when that is set.
@@ -43,7 +41,6 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
     private readonly List<LBattlePkm> pkms = new List<LBattlePkm>();
     private readonly Dictionary<int, bool> players = new Dictionary<int, bool>();
     private readonly Dictionary<int, Force> forces = new Dictionary<int, Force>();
-    private readonly List<BattleBuff> buffs = new List<BattleBuff>();
     private readonly Dictionary<int, LAction> actions = new Dictionary<int, LAction>();
 
     /// <summary>
@@ -55,7 +52,6 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
         pkms.Clear();
         players.Clear();
         forces.Clear();
-        buffs.Clear();
         actions.Clear();
         lastSkillID = 0;
         lastTotalDmgs = 0;
@@ -227,84 +223,29 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
         lastSkillActioner = user;
         lastSkillID = skillId;
         lastTotalDmgs = 0;
-        user.skilllapse = Random.value > data.hitOdds * BattlePkm.RankScale(user.GetModifyRanks().DEX);
+        user.skilllapse = SkillMissHitDeal.Instance.IsMiss(user, data);
         if (!user.skilllapse && target != null && data.damageType != DamageType.Status)
         {
-            lastTotalDmgs = target.ApplyDamage(CaculateDamage(user, data, target), data.damageType);
-            foreach (BattleBuff b in buffs.ToArray())
-            {
-                if (b.onHit && b.LTarget() == target)
-                {
-                    b.LAffect();
-                    EndIfSpent(b);
-                }
-            }
+            lastTotalDmgs = target.ApplyDamage(BattleDataMgr.Damage(user, data, target, user.AtkScale, target.defScale), data.damageType);
+            target.HitBuffs(true);
         }
         foreach (BattleBuff raw in data.GetBuffs())
         {
             LBattlePkm on = raw.toSelf ? user : target;
-            if (forced || on == null)
+            if (!forced && on != null)
             {
-                continue;
+                on.GiveBuff(raw, true);
             }
-            BattleBuff b = raw.Create();
-            b.OnCopyFrom(raw);
-            b.playerId = on.playerId;
-            b.teamLeft = on.teamLeft;
-            b.inBagIndex = on.inBagIndex;
-            BattleBuff same = buffs.Find(x => x.GetType() == b.GetType() && x.hashId == b.hashId && x.LTarget() == on);
-            if (same != null)
-            {
-                if (b.overlap)
-                {
-                    b.LOverlap(same);
-                }
-                else
-                {
-                    b.LRefresh(same);
-                }
-                b.OnRelease();
-                EndIfSpent(same);
-                continue;
-            }
-            buffs.Add(b);
-            b.LAffect();
-            EndIfSpent(b);
         }
         CheckEnd();
     }
 
-    private void EndIfSpent(BattleBuff b)
-    {
-        if (b.lifeTime > 0 || !buffs.Contains(b))
-        {
-            return;
-        }
-        buffs.Remove(b);
-        b.LEnd();
-        b.OnRelease();
-    }
-
     private void EndRound()
     {
-        foreach (BattleBuff b in buffs.ToArray())
-        {
-            if (buffs.Contains(b))
-            {
-                b.LTick();
-                EndIfSpent(b);
-            }
-        }
-        pkms.FindAll(p => !p.inBag).ForEach(p => p.AbnormalRoundEnd());
-        Buff_BattleGroundMgr ground = Buff_BattleGroundMgr.Instance;
-        if (ground.groundRounds > 0)
-        {
-            pkms.FindAll(p => !p.inBag && p.CanToAbnormalState(ground.groundState)).ForEach(p => p.SetAbnormalState(ground.groundState));
-            if (--ground.groundRounds <= 0)
-            {
-                ground.groundState = AbnormalState.None;
-            }
-        }
+        pkms.ForEach(p => p.TickBuffs(true));
+        List<LBattlePkm> onField = pkms.FindAll(p => !p.inBag);
+        onField.ForEach(p => p.AbnormalRoundEnd());
+        Buff_BattleGroundMgr.Instance.GroundRoundEnd(onField);
         if (CheckEnd())
         {
             return;
@@ -327,34 +268,8 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
         if (battling && (!pkms.Exists(p => p.teamLeft && !p.deaded) || !pkms.Exists(p => !p.teamLeft && !p.deaded)))
         {
             battling = false;
-            winLeft = pkms.Exists(p => p.teamLeft && !p.deaded);
         }
         return !battling;
-    }
-
-    /// <summary>
-    /// BattleDataMgr.CaculateDamage's formula on the online creatures.
-    /// </summary>
-    private int CaculateDamage(LBattlePkm user, SkillDataInDB data, LBattlePkm target)
-    {
-        int power = data.power;
-        foreach (BattleBuff b in buffs)
-        {
-            if (b.hashId == data.hashId && b.LTarget() == user)
-            {
-                power += b.GetPower();
-            }
-        }
-        bool phy = data.damageType == DamageType.Physical;
-        ModifyRanks ur = user.GetModifyRanks();
-        ModifyRanks tr = target.GetModifyRanks();
-        float atk = phy ? user.attack * BattlePkm.RankScale(ur.ATK) : user.specificAttack * BattlePkm.RankScale(ur.SATK);
-        float def = phy ? target.defence * BattlePkm.RankScale(tr.DEF) : target.specificDefence * BattlePkm.RankScale(tr.SDEF);
-        int prop = (int)user.GetSkillAttr(data.hashId);
-        float dmg = (user.lv * 2 / 5 + 2) * power * atk / Mathf.Max(1f, def) / 50f + 2f;
-        dmg *= DmgScale.Get(prop, user.teamLeft) * user.appendNum[prop] * user.AtkScale / target.defScale;
-        dmg *= BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, user.attribute) * BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, user.attribute2);
-        return power <= 0 ? 0 : Mathf.FloorToInt(dmg);
     }
 
     private LBattlePkm GetFront(int playerId)

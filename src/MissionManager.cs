@@ -23,7 +23,6 @@ public class MissionManager : MonoSingleton<MissionManager>
             return;
         }
         m.HandleParam(mp);
-        Save(m);
     }
 
     /// <summary>

@@ -15,7 +15,6 @@ public class MsgFormart
 	private List<string> message = new List<string> ();
 
 	public void SetUUID(string uuid) { this.uuid = uuid ?? string.Empty; }
-	public string GetUUID() { return uuid; }
 
 	public void SetType(int type) { this.type = type; }
 	public int GetMsgType() { return type; }
@@ -23,7 +22,6 @@ public class MsgFormart
 	public void SetArea(int area) { this.area = area; }
 	public int GetArea() { return area; }
 
-	public void SetCommand(int command) { this.command = command; }
 	public int GetCommand() { return command; }
 
 	public void SetMessage(List<string> message) { this.message = message ?? new List<string> (); }

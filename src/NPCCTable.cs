@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The world's NPC config (Resources/NPCCTable): every NPC's home area and function.
+/// The world's NPC config (Resources/NPCCTable): an NPC's home area, function and default dialog.
 /// </summary>
 public class NPCCTable : ScriptableObject
 {

@@ -4,14 +4,12 @@ using UnityEngine;
 /// <summary>
 /// Holds back an operation the player asks for again too soon (a second tap on the login button).
 /// </summary>
-public class OpLimit : MonoBehaviour
+public class OpLimit : MonoSingleton<OpLimit>
 {
 	public enum OpCode
 	{
 		Login
 	}
-
-	private static OpLimit instance;
 
 	// seconds before the same operation may be asked again
 	[SerializeField]
@@ -21,16 +19,7 @@ public class OpLimit : MonoBehaviour
 
 	public static OpLimit GetInstance
 	{
-		get
-		{
-			if (instance == null)
-			{
-				GameObject go = new GameObject ("OpLimit");
-				DontDestroyOnLoad (go);
-				instance = go.AddComponent<OpLimit> ();
-			}
-			return instance;
-		}
+		get { return Instance; }
 	}
 
 	public bool IsLimit(OpCode code)

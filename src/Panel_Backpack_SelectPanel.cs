@@ -6,10 +6,8 @@ using UnityEngine;
 /// The creature picker over the backpack: lists the player's creatures and hands the picked ones to the item
 /// (machines: ShowSelectPokemonPanel) or to a quest (ShowUI).
 /// </summary>
-public class Panel_Backpack_SelectPanel : MonoBehaviour
+public class Panel_Backpack_SelectPanel : UISingleton<Panel_Backpack_SelectPanel>
 {
-    public static Panel_Backpack_SelectPanel Instance { get; private set; }
-
     [SerializeField] private GameObject grid;       // holds one entry per creature
     [SerializeField] private GameObject entry;      // inactive entry template (child "Label")
     [SerializeField] private GameObject btnClose;
@@ -22,18 +20,10 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
     private readonly List<PokemonData> picked = new List<PokemonData>();
     private readonly List<GameObject> entries = new List<GameObject>();
 
-    private void Awake()
+    protected override void Awake()
     {
-        Instance = this;
+        base.Awake();
         UIEventListener.Get(btnClose).onClick = go => Close();
-    }
-
-    private void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
     }
 
     /// <summary>
@@ -85,7 +75,7 @@ public class Panel_Backpack_SelectPanel : MonoBehaviour
     /// <summary>
     /// A creature entry was clicked.
     /// </summary>
-    public void Pick(PokemonData pd)
+    private void Pick(PokemonData pd)
     {
         if (endSelect != null)
         {

@@ -6,29 +6,14 @@ using UnityEngine;
 /// The mall: lists its goods (store SKUs) with the store's prices, buys through OpenIABHandler and puts the
 /// bought item in the bag. The mask blocks input while the store is busy.
 /// </summary>
-public class Panel_Mall : MonoBehaviour
+public class Panel_Mall : UISingleton<Panel_Mall>
 {
-    public static Panel_Mall Instance { get; private set; }
-
     [SerializeField] private GameObject mask;
     [SerializeField] private GameObject grid;          // holds one entry per goods
     [SerializeField] private GameObject goods;         // inactive goods template (child "Label")
     [SerializeField] private List<string> skus;        // the DiamondRecharge group's goods
 
     private readonly List<GameObject> entries = new List<GameObject>();
-
-    private void Awake()
-    {
-        Instance = this;
-    }
-
-    private void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
 
     /// <summary>
     /// Opens the mall at a group (its one group: DiamondRecharge) and asks the store for its goods; showMask

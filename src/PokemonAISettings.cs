@@ -1,14 +1,12 @@
 using System;
 
 /// <summary>
-/// A wild encounter setting (the area data's aiSettings ids): which creature at which levels.
+/// A wild encounter setting (the area data's aiSettings ids): the highest level it brings.
 /// </summary>
 [Serializable]
 public class PokemonAISettings
 {
     public int hashId;
-    public int pkmId;
-    public int minLv;
     public int maxLv;
 
     public int GetMaxLv()

@@ -25,13 +25,10 @@ public class RoleManager : MonoSingleton<RoleManager>
         }
     }
 
-    // NPCs register when made; a destroyed one reads as null and is skipped.
+    // NPCs register when made (NPCBase.Awake); a destroyed one reads as null and is skipped.
     public void Add(NPCBase npc)
     {
-        if (!npcs.Contains(npc))
-        {
-            npcs.Add(npc);
-        }
+        npcs.Add(npc);
     }
 
     public NPCBase GetNPCByNameKey(string key)
@@ -109,7 +106,6 @@ public class RoleManager : MonoSingleton<RoleManager>
             npc.SetDirection(ld.dir);
         }
         npc.taskSign = ld.taskSignType;
-        Add(npc);
         go.SetActive(ld.loadState == LoadState.LoadAndActive);
     }
 }

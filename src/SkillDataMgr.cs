@@ -31,19 +31,18 @@ public class SkillDataMgr
         for (int i = 0; i < list.Count; i++)
         {
             JsonData j = list[i];
-            JsonData d = j;
             SkillDataInDB s = new SkillDataInDB();
             s.hashId = (int)j["hashId"];
             s.nameKey = (string)j["name"];
             s.attribute = (int)Enum.Parse(typeof(BattleProp), (string)j["attribute"]);
             s.damageType = (DamageType)Enum.Parse(typeof(DamageType), (string)j["damageType"]);
-            s.power = d.ContainsKey("power") ? (int)j["power"] : 0;
+            s.power = j.ContainsKey("power") ? (int)j["power"] : 0;
             s.times = (int)j["times"];
-            if (d.ContainsKey("hitOdds"))
+            if (j.ContainsKey("hitOdds"))
                 s.hitOdds = j["hitOdds"].IsDouble ? (float)(double)j["hitOdds"] : (int)j["hitOdds"];
-            s.fx = d.ContainsKey("fx") ? (string)j["fx"] : null;
-            s.hits = d.ContainsKey("hits") ? (int)j["hits"] : 1;
-            if (d.ContainsKey("buffs"))
+            s.fx = j.ContainsKey("fx") ? (string)j["fx"] : null;
+            s.hits = j.ContainsKey("hits") ? (int)j["hits"] : 1;
+            if (j.ContainsKey("buffs"))
             {
                 for (int k = 0; k < j["buffs"].Count; k++)
                     s.buffs.Add(SkillDataInDB.ParseBuff(j["buffs"][k], s.hashId));

@@ -21,9 +21,9 @@ public class SkillMissHitDeal
     /// <summary>
     /// A skill misses when the roll goes over its hit odds, raised or lowered by the user's DEX rank.
     /// </summary>
-    public bool IsMiss(BattlePkm user, SkillDataInDB data)
+    public bool IsMiss(BattlePkmBase user, SkillDataInDB data)
     {
-        float odds = data.hitOdds * BattlePkm.RankScale(user.GetModifyRanks().DEX);
+        float odds = data.hitOdds * BattlePkmBase.RankScale(user.GetModifyRanks().DEX);
         return Random.value > odds;
     }
 

@@ -4,5 +4,4 @@
 public enum SoundType
 {
     Click = 0,
-    Back = 1,
 }

@@ -11,10 +11,8 @@ using UnityEngine;
 /// for the session's init data and fills initClient; each answer is handed, on the player loop, to
 /// UserDispatch (type 1) or ItemPurchaseDispatcher (type 2).
 /// </summary>
-public class TCPHandler : MonoBehaviour
+public class TCPHandler : MonoSingleton<TCPHandler>
 {
-	private static TCPHandler instance;
-
 	private TcpClient client;
 	private StreamWriter writer;
 	private UserDispatch userDispatch;
@@ -22,20 +20,12 @@ public class TCPHandler : MonoBehaviour
 
 	public static TCPHandler GetInstance
 	{
-		get
-		{
-			if (instance == null)
-			{
-				GameObject go = new GameObject ("TCPHandler");
-				DontDestroyOnLoad (go);
-				instance = go.AddComponent<TCPHandler> ();
-			}
-			return instance;
-		}
+		get { return Instance; }
 	}
 
 	void Awake()
 	{
+		DontDestroyOnLoad (gameObject);
 		userDispatch = gameObject.AddComponent<UserDispatch> ();
 		itemPurchaseDispatcher = gameObject.AddComponent<ItemPurchaseDispatcher> ();
 		Connect ();

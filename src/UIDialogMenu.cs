@@ -5,13 +5,11 @@ using UnityEngine;
 /// <summary>
 /// The dialog box. A dialog is a list of localization keys (Resources "Data/DialogData": one dialog a
 /// line, "id:key,key,..."); a click on the box shows the next line, and after the last one the box
-/// closes and the callback runs.
+/// closes and the callback runs. The stand-in UI logs each line.
 /// </summary>
 public class UIDialogMenu : MonoSingleton<UIDialogMenu>
 {
     private static Dictionary<int, string[]> dialogs;
-
-    [SerializeField] private UILabel labText;
 
     private string[] lines;     // the open dialog's keys, null while closed
     private int index;
@@ -92,12 +90,7 @@ public class UIDialogMenu : MonoSingleton<UIDialogMenu>
 
     void ShowLine()
     {
-        string text = Localization.Get(lines[index]);
-        if (labText != null)
-        {
-            labText.text = text;
-        }
-        Debug.Log("[Dialog] " + text);
+        Debug.Log("[Dialog] " + Localization.Get(lines[index]));
     }
 
     // Closed before the callback runs: it may open the next dialog.

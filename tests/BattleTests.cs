@@ -18,7 +18,7 @@ public class BattleTests
         Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "BattleTests");
     }
 
-    static PokemonData Pd(int id, int lv, params int[] skills)
+    internal static PokemonData Pd(int id, int lv, params int[] skills)
     {
         PokemonData pd = new PokemonData { hashId = id, lv = lv };
         foreach (int s in skills)

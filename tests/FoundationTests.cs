@@ -228,37 +228,67 @@ public class FoundationTests
     }
 
     [Fact]
-    public void Dialog_ConfirmationBox_Panels_AndWaits()
+    public void AreaEventMgr_FirstMatchingHandlerElseThePlainCallback()
     {
-        bool done = false;
-        UIDialogMenu.Instance.Open(40667, () => done = true);
-        UICamera.Notify(UIDialogMenu.Instance.gameObject, "OnClick", null);
-        Assert.False(done);
-        UICamera.Notify(UIDialogMenu.Instance.gameObject, "OnClick", null);
-        Assert.True(done);
+        var log = new List<string>();
+        AreaEventMgr.Add((from, to) => from == -7, arrive => { log.Add("event"); arrive(); });
+        AreaEventMgr.Add((from, to) => from == -7, arrive => log.Add("second"));
+        AreaEventMgr.OnChange((GameAreaType)(-7), GameAreaType.PS_F4_A1, () => log.Add("arrived"));
+        AreaEventMgr.OnChange((GameAreaType)(-6), GameAreaType.PS_F4_A1, () => log.Add("plain"));
+        Assert.Equal(new[] { "event", "arrived", "plain" }, log);
 
-        GameObject box = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
-        string picked = null;
-        UIConfirmationBox.Instance.Show("k1", () => picked = "ok", () => picked = "cancel");
-        UICamera.Notify(box.transform.Find("Btn_Cancel").gameObject, "OnClick", null);
-        Assert.Equal("cancel", picked);
-        Assert.False(box.activeSelf);
+        var cave = new List<int> { 100, 105 };
+        var town = new List<int> { 80 };
+        Assert.True(AreaEventMgr.HasEvent(100, 80, cave, town));
+        Assert.False(AreaEventMgr.HasEvent(80, 100, cave, town));
+        Assert.False(AreaEventMgr.HasEvent(100, 105, cave, cave));   // a move inside the group
+    }
 
-        GameObject panel = null;
-        GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_Signup, go => panel = go);
-        GameUIControl.Instance.DeletePanel(panel);
-        GameObject again = null;
-        GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_Signup, go => again = go);
-        Assert.Same(panel, again);
-        Assert.True(again.activeSelf);
+    [Fact]
+    public void Assets_LoadedThroughResources()
+    {
+        var audio = Resources.Load<AudioDataManager>("TestAssets/AudioDataManager");
+        int i = audio.GetIndexOfBgmAreaData(GameAreaType.PS_F4_A1);
+        Assert.Equal(new[] { "bgm_town", "snd_town" }, new[] { audio.GetBgmAreaName(i), audio.GetSoundName(i) });
 
-        int calls = 0;
-        LogicHelper.WaitOneFrame(() => calls++);
-        LogicHelper.WaitForSeconds(() => calls += 10, 0.5f);
-        Assert.Equal(0, calls);
+        var exchange = Resources.Load<ST_ExchangeDataMgr>("TestAssets/ST_ExchangeDataMgr");
+        exchange.GetExchange(2).amount = 0;     // a copy: the table keeps its amount
+        Assert.Equal(new[] { 502, 5 }, new[] { exchange.GetExchange(2).exchangeId, exchange.GetExchange(2).amount });
+        Assert.Null(exchange.GetExchange(9));
+        Assert.Equal(2, exchange.GetExchangeList().Count);
+        Assert.Equal(30, Resources.Load<ExchangeScript>("TestAssets/ExchangeScript").GetData()[0].NeedItemID);
+        Assert.Equal(2, Resources.Load<FightClubScriptMgr>("TestAssets/FightClubScriptMgr").GetData().Count);
+
+        var info = GameDataInfo.CreateInstance(new GameData { fileName = "save1", date = "2026/12/13", areaType = GameAreaType.NM_F1_A1 }, 3);
+        Assert.Equal("3 save1 2026/12/13 NM_F1_A1", $"{info._index} {info._name} {info._date} {info.GetAreaName()}");
+    }
+
+    [Fact]
+    public void UIComponents_RenderQueue_TimeSpaceLayer_ClickSound()
+    {
+        var fx = new GameObject("fx");
+        fx.AddComponent<UIParticle3D>();    // brings its ParticleSystem (with its renderer) and UITexture
+        Material mat = fx.GetComponent<ParticleSystemRenderer>().material;
+        Engine.Run(0.2f);
+        Assert.Equal(2000, mat.renderQueue);    // nothing to draw yet: no draw call
+        fx.GetComponent<UITexture>().mainTexture = new Texture2D(1, 1);
         Engine.Frame();
-        Assert.Equal(1, calls);
-        Engine.Run(0.6f);
-        Assert.Equal(11, calls);
+        Assert.Equal(3000, mat.renderQueue);
+
+        GameObject layer = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("TestAssets/UITimeSpaceLayer"));
+        UITimeSpaceLayer.Instance.UpdatePanel(0);
+        Assert.False(layer.activeSelf);
+        UITimeSpaceLayer.Instance.UpdatePanel(2);
+        Assert.True(layer.activeSelf);
+        Assert.Equal("k5042", layer.transform.Find("Label").GetComponent<UILabel>().text);
+
+        var logs = new List<string>();
+        Application.LogCallback onLog = (c, s, t) => logs.Add(c);
+        Application.logMessageReceived += onLog;
+        var btn = new GameObject("Btn");
+        btn.AddComponent<UIAudio>();
+        UICamera.Notify(btn, "OnClick", null);
+        Application.logMessageReceived -= onLog;
+        Assert.Contains("[Audio] ClickPlay Click", logs);
     }
 }

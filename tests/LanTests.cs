@@ -120,7 +120,6 @@ public class LanTests : IDisposable
 
         client.CloseSearch();
         Assert.Empty(client.searchNodeArr);
-        GameSettings.Current.searchAddress = "255.255.255.255";
     }
 
     // a peer's copy of the SyncManager's view: records what the server sends it

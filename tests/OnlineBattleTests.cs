@@ -33,14 +33,7 @@ public class OnlineBattleTests : System.IDisposable
 
     static PokemonData Pd(int id, IEnumerable<int> skills)
     {
-        PokemonData pd = new PokemonData { hashId = id, lv = 50 };
-        foreach (int s in skills)
-        {
-            SkillData sd = new SkillData { hashId = s };
-            sd.ResetTimes();
-            pd.skills.Add(sd);
-        }
-        return pd;
+        return BattleTests.Pd(id, 50, skills.ToArray());
     }
 
     // Left skills: the given ones, then 1030 (the last index). Right skills: 1030, 1001, then the

@@ -191,18 +191,8 @@ public class PurchaseTests : IDisposable
         GameUIControl.Instance.LoadUIToPoolNP(GameUIType.Panel_DataOpt, null);
         ItemPurchaseDispatcher dispatcher = new GameObject("dispatcher").AddComponent<ItemPurchaseDispatcher>();
         ItemPurchaseDispatcher.purchased = false;
-        dispatcher.dispatch_response(Answer(3, 3, "7", "2"));
+        dispatcher.dispatch_response(MsgFormart.FromLine("u 2 3 3 7 2"));     // select: user 7 bought game 2
         Assert.False(ItemPurchaseDispatcher.purchased);
-    }
-
-    static MsgFormart Answer(int area, int command, params string[] message)
-    {
-        MsgFormart msg = new MsgFormart();
-        msg.SetType(2);
-        msg.SetArea(area);
-        msg.SetCommand(command);
-        msg.SetMessage(new List<string>(message));
-        return msg;
     }
 
     // The world-time server's clock.

@@ -387,38 +387,4 @@ public class QuestTests
         Assert.Equal(2, M(2187).state);
         Assert.Equal(new[] { 30, 11 }, new[] { player.tX, player.tY });
     }
-
-    [Fact]
-    public void Upgrade_V2_2_0_RepairsASaveWhose1091IsFinished()
-    {
-        data.missions.Add(new MissionData { hashId = 1091, state = 2 });
-        Upgrade_V2_2_0.UpgradeHandler();
-        Assert.Equal(LoadState.LoadAndActive, data.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1).loadState);
-
-        data.missions[0].state = 3;
-        Upgrade_V2_2_0.UpgradeHandler();
-        NPCLoadData g = data.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1), t = Ld("k16111");
-        Assert.Equal(new object[] { LoadState.DoNotLoad, NPCBattleState.DoNotBattle }, new object[] { g.loadState, g.battleState });
-        Assert.Equal(new object[] { 2185, NPCBattleState.BattleAndSendMissionParam, LoadState.LoadAndActive, GameAreaType.PS_F4_A1, TaskSignType.ContinueM },
-            new object[] { t.missionId, t.battleState, t.loadState, t.areaType, t.taskSignType });
-        Assert.Equal(new[] { 2, 2 }, new[] { M(2185).state, M(1092).state });
-    }
-
-    [Fact]
-    public void Transfer_LoadsTheAreasNPCsThenRunsItsEvents()
-    {
-        NPCLoadData elite = Ld("k16111");
-        elite.areaType = GameAreaType.PS_F4_A1;
-        elite.loadState = LoadState.LoadAndActive;
-        data.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1).loadState = LoadState.LoadAndInactive;
-        bool arrived = false;
-        TransferManager.Instance.Transfer(GameAreaType.PS_F4_A1, () => arrived = true);
-        Assert.True(arrived);
-        Assert.True(RoleManager.Instance.GetNPCByNameKey("k16111").gameObject.activeSelf);
-        Assert.False(RoleManager.Instance.GetNPCByNameKey("k12136").gameObject.activeSelf);
-        Assert.Equal(GameAreaType.PS_F4_A1, data.areaType);
-        TransferManager.Instance.Transfer(GameAreaType.WA_T1);
-        Engine.Frame();
-        Assert.Null(RoleManager.Instance.GetNPCByNameKey("k16111"));
-    }
 }

@@ -13,25 +13,13 @@ public class SkillFxTests
         Engine.Reset();
     }
 
-    static PokemonData Pd(int id, params int[] skills)
-    {
-        PokemonData pd = new PokemonData { hashId = id, lv = 50 };
-        foreach (int s in skills)
-        {
-            SkillData sd = new SkillData { hashId = s };
-            sd.ResetTimes();
-            pd.skills.Add(sd);
-        }
-        return pd;
-    }
-
     // Uses the skill and notes, frame by frame, each step as it first shows: the charge (XL),
     // projectile (DD) and hit (SJ) particles, the user's attack run (ATK), each hit on the target
     // (HIT), the effect going away (FIN) and the damage (DMG).
     static string Play(int skill)
     {
-        BattleMgr.Instance.StartBattle(BattleMode.Wild, new List<PokemonData> { Pd(10001, skill) },
-            new List<PokemonData> { Pd(10002, 1030) }, PlayerMode.AI, null);
+        BattleMgr.Instance.StartBattle(BattleMode.Wild, new List<PokemonData> { BattleTests.Pd(10001, 50, skill) },
+            new List<PokemonData> { BattleTests.Pd(10002, 50, 1030) }, PlayerMode.AI, null);
         BattlePkm user = BattlePkm.GetAllPkms(true)[0], target = BattlePkm.GetAllPkms(false)[0];
         List<string> steps = new List<string>();
         void Note(string s, bool now) { if (now && !steps.Contains(s)) steps.Add(s); }

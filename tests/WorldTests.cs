@@ -111,12 +111,25 @@ public class WorldTests
         Assert.True(Control);
         UnityEngine.Object.Destroy(npc.gameObject);
 
-        // Any other blocker plays its default dialog, then pushes back.
-        npc = Blocker("k10200");
-        Intercepted(npc);
-        ClickDialog();
-        Assert.True(Engine.RunUntil(() => npc.tY == 5 && player.tY == 9 && Control, 5f));
-        Assert.False(npc.loadData.ignoreBlock);
+        // Any other blocker plays its default dialog, then pushes back; it watches its line in
+        // any direction, up to its horizon.
+        foreach (RoleDir dir in new[] { RoleDir.down, RoleDir.left, RoleDir.right })
+        {
+            npc = Blocker("k10200");
+            npc.GetComponent<BlockTheWay>().blockadeDir = dir;
+            int dx = dir == RoleDir.left ? -1 : dir == RoleDir.right ? 1 : 0, dy = dir == RoleDir.down ? -1 : 0;
+            player.SetDirection(RoleBase.Opposite(dir));
+            player.SetRolePoint(5 + 6 * dx, 5 + 6 * dy);
+            Engine.Run(0.3f);
+            Assert.True(Control);       // beyond the horizon
+            player.SetRolePoint(5 + 3 * dx, 5 + 3 * dy);
+            Assert.True(Engine.RunUntil(() => npc.tX == 5 + 2 * dx && npc.tY == 5 + 2 * dy && !Control, 5f));
+            ClickDialog();
+            Assert.True(Engine.RunUntil(() => npc.tX == 5 && npc.tY == 5 && Control, 5f));
+            Assert.Equal(new[] { 5 + 4 * dx, 5 + 4 * dy }, new[] { player.tX, player.tY });
+            Assert.False(npc.loadData.ignoreBlock);
+            UnityEngine.Object.Destroy(npc.gameObject);
+        }
     }
 
     static string Stamp(DateTime local) { return new DateTimeOffset(local).ToUnixTimeMilliseconds().ToString(); }
@@ -187,19 +200,6 @@ public class WorldTests
         Assert.True(enter(GameAreaType.NM_F1_A1));
         Assert.True(Box.root.activeSelf);
         Assert.Equal("k6162", BoxText);
-    }
-
-    [Fact]
-    public void NamiCave_Upgrade246RepairsOldSave()
-    {
-        data.version = "2.4.0";
-        data.nami_cd = null;
-        data.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState = LoadState.LoadAndActive;
-        DataManager.I.TrySaveGameData(() => Assert.Fail("save failed"));
-        Assert.True(DataManager.I.LoadGameData());
-        GameData loaded = DataManager.I.currData;
-        Assert.Equal(string.Empty, loaded.nami_cd);
-        Assert.Equal(LoadState.LoadAndInactive, loaded.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): Transform.DOMove / DOLookAt / DOPath, SetEase, SetLookAt, OnComplete.
-// Tweens run in the Engine's frame over their duration (DOTween's default ease is OutQuad) and call
-// OnComplete at the end; a tween whose target is destroyed is dropped.
+// Tweens run in the Engine's frame over their duration, linearly (the only ease the scripts set), and
+// call OnComplete at the end; a tween whose target is destroyed is dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,7 +9,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, OutQuad }
+    public enum Ease { Linear }
     public enum PathType { Linear }
     public enum PathMode { Full3D }
 
@@ -17,7 +17,6 @@ namespace DG.Tweening
     {
         internal Transform m_Target;
         internal float m_Duration, m_Elapsed;
-        internal Ease m_Ease = Ease.OutQuad;
         internal TweenCallback m_OnComplete;
         internal bool m_Started;
 
@@ -59,7 +58,7 @@ namespace DG.Tweening
                 if (!t.m_Started) { t.m_Started = true; t.Begin(); }
                 t.m_Elapsed += dt;
                 float k = t.m_Duration <= 0f ? 1f : Mathf.Clamp01(t.m_Elapsed / t.m_Duration);
-                t.Apply(t.m_Ease == Ease.Linear ? k : k * (2f - k));
+                t.Apply(k);
                 if (k >= 1f)
                 {
                     s_Tweens.Remove(t);
@@ -126,7 +125,7 @@ namespace DG.Tweening
 
     public static partial class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.m_Ease = ease; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_OnComplete = action; return t; }
 
         /// <summary>Keeps the target facing the point while it moves.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's widgets: UIWidget (alpha, color, depth, size, material/texture and the draw call
+// Stand-in for NGUI's widgets: UIWidget (alpha, color, material/texture and the draw call
 // NGUI gives a drawn widget), UILabel, UISprite, UITexture, UISlider, UIInput, UIDrawCall.
 using UnityEngine;
 
@@ -7,16 +7,10 @@ public partial class UIWidget : MonoBehaviour
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Material mMat;
     [SerializeField] protected Texture mTexture;
-    [SerializeField] protected int mDepth;
-    [SerializeField] protected int mWidth = 100;
-    [SerializeField] protected int mHeight = 100;
     UIDrawCall mDrawCall;
 
     public float alpha { get { return mColor.a; } set { mColor.a = value; } }
     public Color color { get { return mColor; } set { mColor = value; } }
-    public int depth { get { return mDepth; } set { mDepth = value; } }
-    public int width { get { return mWidth; } set { mWidth = value; } }
-    public int height { get { return mHeight; } set { mHeight = value; } }
     public virtual Material material { get { return mMat; } set { mMat = value; } }
     public virtual Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
 
@@ -26,7 +20,7 @@ public partial class UIWidget : MonoBehaviour
         get
         {
             if (!isActiveAndEnabled || (material == null && mainTexture == null)) return null;
-            return mDrawCall ?? (mDrawCall = new UIDrawCall { finalRenderQueue = 3000 + mDepth });
+            return mDrawCall ?? (mDrawCall = new UIDrawCall());
         }
     }
 }

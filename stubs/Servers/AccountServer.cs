@@ -33,25 +33,17 @@ public class AccountServer
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     readonly List<string[]> purchases = new List<string[]>();
     readonly Random random = new Random();
-    readonly string zipCode;
+    // the 8-character DES key the init answer gives (the game caches the account with it)
+    const string zipCode = "Zk73pQ1x";
     TcpListener listener;
-
-    public int Port { get; private set; }
-
-    /// <summary>zipCode: the 8-character DES key the init answer gives (the game caches the account with it).</summary>
-    public AccountServer(string zipCode = "Zk73pQ1x")
-    {
-        this.zipCode = zipCode;
-    }
 
     /// <summary>Listens on 127.0.0.1:port (0 = any free port) and returns the port.</summary>
     public int Start(int port = 0)
     {
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
-        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
         new Thread(Serve) { IsBackground = true }.Start();
-        return Port;
+        return ((IPEndPoint)listener.LocalEndpoint).Port;
     }
 
     public void Stop()
@@ -77,8 +69,6 @@ public class AccountServer
 
     /// <summary>What the reset mail would carry.</summary>
     public string ResetCode(string email) { lock (gate) return accounts[email].resetCode; }
-
-    public string Password(string email) { lock (gate) return accounts[email].psw; }
 
     public bool IsActive(string email) { lock (gate) return accounts[email].active; }
 

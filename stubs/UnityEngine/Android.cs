@@ -4,9 +4,7 @@ namespace UnityEngine
 {
     public partial class AndroidJavaObject
     {
-        readonly string m_ClassName;
-
-        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         static T Answer<T>()
         {
@@ -14,7 +12,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(); }
         public T GetStatic<T>(string fieldName) { return Answer<T>(); }

@@ -5,42 +5,26 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public partial class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            T so = (T)Engine.CreateInstanceRaw(typeof(T));
-            Engine.CallMessage(so, "Awake");
-            Engine.CallMessage(so, "OnEnable");
-            return so;
-        }
-    }
+    public partial class ScriptableObject : Object { }
 
     public partial class TextAsset : Object
     {
         internal byte[] m_Bytes;
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
         public byte[] bytes { get { return m_Bytes; } }
     }
 
-    public partial class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public partial class Texture : Object { }
 
     public partial class Texture2D : Texture
     {
-        internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public partial class Material : Object
     {
         public int renderQueue = 2000;
-        public Material() { }
     }
 
     public partial class Renderer : Component
@@ -79,11 +63,6 @@ namespace UnityEngine
                 ps.m_Elapsed = 0f;
                 Engine.s_Particles.Add(ps);
             }
-        }
-
-        public void Stop()
-        {
-            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true)) ps.m_Playing = false;
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: the parts scripts call
-// (gameObject, transform, GetComponent..., SendMessage, enabled, coroutines, Invoke).
-using System;
+// (gameObject, transform, GetComponent..., coroutines, InvokeRepeating).
 using System.Collections;
 
 namespace UnityEngine
@@ -23,28 +22,13 @@ namespace UnityEngine
         public NetworkView networkView { get { return GetComponent<NetworkView>(); } }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
     }
 
     public partial class Behaviour : Component
     {
         internal bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (m_GameObject == null || !m_GameObject.activeInHierarchy || !m_Awoken || m_Destroyed) return;
-                Engine.CallMessage(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
 
         public bool isActiveAndEnabled { get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; } }
     }
@@ -55,24 +39,18 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Engine.StartCoroutine(this, routine, null);
+            return Engine.StartCoroutine(this, routine);
         }
 
-        /// <summary>Starts the coroutine method of this name (no argument or one).</summary>
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        /// <summary>Starts the coroutine method of this name.</summary>
+        public Coroutine StartCoroutine(string methodName)
         {
-            object r = Engine.CallMessage(this, methodName, value, false, true);
-            return r is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
+            object r = Engine.CallMessage(this, methodName, null, false, true);
+            return r is IEnumerator e ? Engine.StartCoroutine(this, e) : null;
         }
 
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutinesOf(this); }
 
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 }

@@ -1,6 +1,6 @@
-// The player loop: Unity's side of the game, run by the host (the example or a test). Holds the scene's
-// objects and runs the frame: posted actions, Start, Update, coroutines, Invoke, DOTween tweens, particle
-// time, LateUpdate, OnWillRenderObject, the frame's destroys, then time advances by a fixed Step.
+// Stand-in for Unity's player loop, run by the host (the example or a test). Holds the scene's
+// objects and runs the frame: posted actions, Start, Update, coroutines, InvokeRepeating, DOTween tweens,
+// particle time, OnWillRenderObject, the frame's destroys, then time advances by a fixed Step.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -129,10 +129,6 @@ namespace UnityEngine
                 RunInvokes();
                 DG.Tweening.TweenRunner.Update(Step);
                 RunParticles();
-
-                foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                    if (Live(b) && b.m_Started) CallMessage(b, "LateUpdate");
-
                 RenderPass();
                 ProcessDestroys();
             }
@@ -232,7 +228,7 @@ namespace UnityEngine
             try { r = m.Invoke(target, args); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
             catch (ArgumentException e) { LogException(e); return null; }
-            if (!asCoroutineCall && r is IEnumerator en && target is MonoBehaviour mb) StartCoroutine(mb, en, null);
+            if (!asCoroutineCall && r is IEnumerator en && target is MonoBehaviour mb) StartCoroutine(mb, en);
             return r;
         }
 
@@ -255,7 +251,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!owner.m_GameObject.activeInHierarchy)
@@ -263,7 +259,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            var c = new Coroutine { m_Owner = owner, m_Routine = routine };
             s_Coroutines.Add(c);
             Advance(c);
             return c;
@@ -281,11 +277,10 @@ namespace UnityEngine
                 c.m_YieldFrame = FrameNow;
                 c.m_Wait = y;
                 if (y is WaitForSeconds w) { c.m_ResumeAt = Now + w.m_Seconds; return; }
-                if (y is WaitUntil u) { if (Check(c, u)) continue; return; }
                 if (y is Coroutine k) { if (k.m_Done) continue; return; }
                 if (y is IEnumerator e2)
                 {
-                    Coroutine child = StartCoroutine(c.m_Owner, e2, null);
+                    Coroutine child = StartCoroutine(c.m_Owner, e2);
                     c.m_Wait = child;
                     if (child == null || child.m_Done) continue;
                     return;
@@ -294,18 +289,11 @@ namespace UnityEngine
             }
         }
 
-        static bool Check(Coroutine c, WaitUntil u)
-        {
-            try { return u.m_Predicate(); }
-            catch (Exception e) { LogException(e); c.m_Done = true; return false; }
-        }
-
         static bool Ready(Coroutine c)
         {
             switch (c.m_Wait)
             {
                 case WaitForSeconds _: return Time.s_FrameCount > c.m_YieldFrame && Time.s_Time >= c.m_ResumeAt - 1e-9;
-                case WaitUntil u: return Check(c, u);
                 case Coroutine k: return k.m_Done;
                 default: return Time.s_FrameCount > c.m_YieldFrame;
             }
@@ -329,16 +317,6 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, object key)
-        {
-            foreach (Coroutine c in s_Coroutines)
-            {
-                if (c.m_Owner != owner) continue;
-                if (ReferenceEquals(c, key) || ReferenceEquals(c.m_Routine, key) || (key is string s && c.m_MethodName == s))
-                    c.m_Done = true;
-            }
-        }
-
         internal static void StopCoroutinesOf(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_Coroutines)
@@ -351,10 +329,10 @@ namespace UnityEngine
             s_Invokes.Add(new Invocation { owner = owner, method = method, at = Now + time, rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvokes(MonoBehaviour owner)
         {
             foreach (Invocation i in s_Invokes)
-                if (ReferenceEquals(i.owner, owner) && (method == null || i.method == method)) i.cancelled = true;
+                if (ReferenceEquals(i.owner, owner)) i.cancelled = true;
         }
 
         static void RunInvokes()
@@ -364,7 +342,7 @@ namespace UnityEngine
                 if (i.cancelled) continue;
                 if (i.owner.m_Destroyed) { i.cancelled = true; continue; }
                 if (Time.s_Time < i.at - 1e-9 || !i.owner.m_GameObject.activeInHierarchy) continue;
-                if (i.rate < 0) i.cancelled = true; else i.at += Math.Max(i.rate, 1e-5f);
+                i.at += Math.Max(i.rate, 1e-5f);
                 CallMessage(i.owner, i.method);
             }
             s_Invokes.RemoveAll(i => i.cancelled);
@@ -432,7 +410,7 @@ namespace UnityEngine
             if (c is Behaviour b && b.m_Enabled && c.m_Awoken && c.m_GameObject.activeInHierarchy && c is MonoBehaviour)
                 CallMessage(c, "OnDisable");
             if (c.m_Awoken && c is MonoBehaviour) CallMessage(c, "OnDestroy");
-            if (c is MonoBehaviour mb) { StopCoroutinesOf(mb); CancelInvoke(mb, null); }
+            if (c is MonoBehaviour mb) { StopCoroutinesOf(mb); CancelInvokes(mb); }
             c.m_GameObject.m_Components.Remove(c);
             c.m_Destroyed = true;
         }
@@ -453,7 +431,7 @@ namespace UnityEngine
                 foreach (Component c in g.m_Components)
                 {
                     c.m_Destroyed = true;
-                    if (c is MonoBehaviour mb) { StopCoroutinesOf(mb); CancelInvoke(mb, null); }
+                    if (c is MonoBehaviour mb) { StopCoroutinesOf(mb); CancelInvokes(mb); }
                 }
                 g.m_Destroyed = true;
             }

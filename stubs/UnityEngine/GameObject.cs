@@ -11,12 +11,11 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_Active = true;
         internal bool m_IsAsset;
-        internal bool m_DontDestroy;
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             m_IsAsset = Engine.s_BuildingAsset;
@@ -24,7 +23,6 @@ namespace UnityEngine
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
             if (!m_IsAsset) Engine.Register(this);
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return m_Transform; } }
@@ -92,8 +90,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type) == null) AddComponent(rc.m_Type);
             Component c = Engine.CreateComponent(componentType);
             Attach(c);
             if (!m_IsAsset && activeInHierarchy) Engine.AwakeAndEnable(c);
@@ -124,12 +121,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum RPCMode { Server, Others, OthersBuffered, All, AllBuffered }
+    public enum RPCMode { Server, All }
 
     [Serializable]
     public partial struct NetworkPlayer
@@ -46,14 +46,11 @@ namespace UnityEngine
         internal static int s_Port = 25000;
         static int s_NextViewId;
         static int s_NextPlayer;
-        static readonly List<NetworkPlayer> s_Connections = new List<NetworkPlayer>();
 
         public static bool isServer { get; private set; }
 
         /// <summary>This process's player: index 0 (the server).</summary>
         public static NetworkPlayer player { get { return new NetworkPlayer(0); } }
-
-        public static NetworkPlayer[] connections { get { return s_Connections.ToArray(); } }
 
         public static NetworkViewID AllocateViewID() { return new NetworkViewID(++s_NextViewId); }
 
@@ -69,7 +66,6 @@ namespace UnityEngine
         public static NetworkPlayer SimulateConnect()
         {
             var p = new NetworkPlayer(++s_NextPlayer);
-            s_Connections.Add(p);
             Engine.Broadcast("OnPlayerConnected", p);
             return p;
         }
@@ -77,7 +73,6 @@ namespace UnityEngine
         /// <summary>Host/test side: the peer leaves; OnPlayerDisconnected(player) goes to every script.</summary>
         public static void SimulateDisconnect(NetworkPlayer p)
         {
-            s_Connections.Remove(p);
             Engine.Broadcast("OnPlayerDisconnected", p);
         }
 
@@ -86,7 +81,6 @@ namespace UnityEngine
             isServer = false;
             s_NextViewId = 0;
             s_NextPlayer = 0;
-            s_Connections.Clear();
         }
     }
 
@@ -94,15 +88,11 @@ namespace UnityEngine
     {
         public NetworkViewID viewID;
 
-        /// <summary>All: every view with this ID; Others: the other ones; Server: this one on the server,
-        /// the others on a client.</summary>
+        /// <summary>All: every view with this ID; Server: this one on the server, the others on a client.</summary>
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            bool all = mode == RPCMode.All || mode == RPCMode.AllBuffered;
             bool toServerHere = mode == RPCMode.Server && Network.isServer;
-            bool self = all || toServerHere;
-            bool others = !toServerHere;
-            Deliver(name, args, self, others);
+            Deliver(name, args, mode == RPCMode.All || toServerHere, !toServerHere);
         }
 
         /// <summary>To one player: this view when it is this process's player, else the other views.</summary>

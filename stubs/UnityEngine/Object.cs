@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
-
         public override bool Equals(object other)
         {
             if (other == null) return IsNull(this);
@@ -49,26 +47,12 @@ namespace UnityEngine
             Engine.QueueDestroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (!IsNull(go)) go.transform.root.gameObject.m_DontDestroy = true;
-        }
+        /// <summary>The host plays one scene: nothing is unloaded, so nothing to keep.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Engine.Clone(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, parent);
+            return (T)Engine.Clone(original);
         }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -20,11 +20,6 @@ namespace UnityEngine
             return Load(path, typeof(T)) as T;
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string key = systemTypeInstance.FullName + "|" + path;
@@ -47,7 +42,7 @@ namespace UnityEngine
             var options = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 
             Object asset;
-            if (t == typeof(GameObject) || (t == typeof(Object) && json && IsPrefab(file, options)))
+            if (t == typeof(GameObject))
             {
                 if (!json) return null;
                 using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), options))
@@ -65,18 +60,11 @@ namespace UnityEngine
                 Engine.CallMessage(so, "OnEnable");
                 return so;
             }
-            if (t == typeof(TextAsset) || t == typeof(Object)) asset = new TextAsset(File.ReadAllBytes(file));
-            else if (typeof(Component).IsAssignableFrom(t)) return Load<GameObject>(path)?.GetComponent(t);
+            if (t == typeof(TextAsset)) asset = new TextAsset(File.ReadAllBytes(file));
             else if (t.IsAbstract) return null;
             else asset = Engine.CreateInstanceRaw(t);
             asset.name = name;
             return asset;
-        }
-
-        static bool IsPrefab(string file, JsonDocumentOptions options)
-        {
-            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), options))
-                return doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("components", out _);
         }
 
         /// <summary>Nothing to free here.</summary>

@@ -62,14 +62,14 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent)
+        internal static Object Clone(Object original)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return CloneTree(go, parent);
+            if (original is GameObject go) return CloneTree(go, null);
             if (original is Component c)
             {
                 var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-                CloneTree(c.m_GameObject, parent, map);
+                CloneTree(c.m_GameObject, null, map);
                 return (Object)map[c];
             }
             Object copy;
@@ -242,12 +242,8 @@ namespace UnityEngine
             foreach (JsonProperty p in fields.EnumerateObject())
             {
                 FieldInfo f = Array.Find(SerializedFields(t), x => x.Name == p.Name);
-                if (f != null) { f.SetValue(target, ReadValue(p.Value, f.FieldType, root)); continue; }
-                // A stand-in's data may be named by its public property (UILabel "text", UISprite "spriteName", ...).
-                PropertyInfo pi = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public);
-                if (pi == null || pi.SetMethod == null || !pi.SetMethod.IsPublic || pi.DeclaringType.Assembly != typeof(Engine).Assembly)
-                    throw new Exception("Resources: " + t.Name + " has no serialized field '" + p.Name + "'");
-                pi.SetValue(target, ReadValue(p.Value, pi.PropertyType, root));
+                if (f == null) throw new Exception("Resources: " + t.Name + " has no serialized field '" + p.Name + "'");
+                f.SetValue(target, ReadValue(p.Value, f.FieldType, root));
             }
         }
 

@@ -44,18 +44,15 @@ namespace UnityEngine
             if (max < min) return min - (int)(Next() % (uint)(min - max));
             return min;
         }
-
-        public static float Range(float min, float max) { return min + (max - min) * value; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static partial class Debug
     {
         public static void Log(object message) { Write(message, LogType.Log); }
         public static void LogWarning(object message) { Write(message, LogType.Warning); }
         public static void LogError(object message) { Write(message, LogType.Error); }
-        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args), LogType.Log); }
 
         internal static void Write(object message, LogType type)
         {
@@ -73,10 +70,9 @@ namespace UnityEngine
 
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
-        public static int frameCount { get { return s_FrameCount; } }
     }
 
-    public enum SystemLanguage { Chinese, English, Unknown, ChineseSimplified, ChineseTraditional }
+    public enum SystemLanguage { Chinese, English, ChineseSimplified, ChineseTraditional }
 
     public static partial class Application
     {
@@ -128,11 +124,9 @@ namespace UnityEngine
         public static string operatingSystem { get { return "Linux"; } }
     }
 
-    public sealed partial class GUILayoutOption { }
-
     public static partial class GUILayout
     {
         /// <summary>Nothing is drawn headless.</summary>
-        public static void Label(string text, params GUILayoutOption[] options) { }
+        public static void Label(string text) { }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform: the hierarchy (parent, children, Find("a/b")) and a plain placement
 // (world position = parent's world position + local position; world rotation = parent's rotation * local).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public partial class Transform : Component, IEnumerable
+    public partial class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -19,11 +18,6 @@ namespace UnityEngine
         {
             get { return m_Parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { Transform t = this; while (!ReferenceEquals(t.m_Parent, null)) t = t.m_Parent; return t; }
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -60,9 +54,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
-
-        public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         /// <summary>A child by name, or a descendant by path "a/b" (inactive ones too).</summary>
         public Transform Find(string n)
@@ -96,18 +87,10 @@ namespace UnityEngine
             set { m_LocalRotation = ReferenceEquals(m_Parent, null) ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public void LookAt(Vector3 worldPosition)
         {
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir);
         }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
     }
 }

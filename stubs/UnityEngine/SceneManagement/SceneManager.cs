@@ -9,6 +9,5 @@ namespace UnityEngine.SceneManagement
     public static partial class SceneManager
     {
         public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName }; }
-        public static void LoadScene(string sceneName) { Engine.SceneName = sceneName; }
     }
 }
