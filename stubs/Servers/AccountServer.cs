@@ -15,12 +15,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
-public class AccountServer
+public class AccountServer : LoopbackServer
 {
     class Account
     {
@@ -35,22 +33,6 @@ public class AccountServer
     readonly Random random = new Random();
     // the 8-character DES key the init answer gives (the game caches the account with it)
     const string zipCode = "Zk73pQ1x";
-    TcpListener listener;
-
-    /// <summary>Listens on 127.0.0.1:port (0 = any free port) and returns the port.</summary>
-    public int Start(int port = 0)
-    {
-        listener = new TcpListener(IPAddress.Loopback, port);
-        listener.Start();
-        new Thread(Serve) { IsBackground = true }.Start();
-        return ((IPEndPoint)listener.LocalEndpoint).Port;
-    }
-
-    public void Stop()
-    {
-        if (listener != null) listener.Stop();
-        listener = null;
-    }
 
     /// <summary>An account in the server's store (as if signed up, activated if active); returns its id.</summary>
     public string AddAccount(string email, string psw, bool active, params string[] deviceIds)
@@ -96,21 +78,9 @@ public class AccountServer
         return new string(c);
     }
 
-    void Serve()
+    protected override void Talk(TcpClient client)
     {
-        TcpListener l = listener;
-        while (true)
-        {
-            TcpClient client;
-            try { client = l.AcceptTcpClient(); }
-            catch (Exception) { return; }
-            string session = Guid.NewGuid().ToString("N");
-            new Thread(() => Talk(client, session)) { IsBackground = true }.Start();
-        }
-    }
-
-    void Talk(TcpClient client, string session)
-    {
+        string session = Guid.NewGuid().ToString("N");
         try
         {
             using (client)

@@ -1,11 +1,22 @@
 // Stand-in for Unity's asset and render-side classes the scripts touch: ScriptableObject, TextAsset,
 // Texture, Texture2D, Material, Renderer, ParticleSystem (plays for `duration` seconds of loop time),
 // ParticleSystemRenderer, AudioClip, Collider, BoxCollider.
+using System;
 using System.Text;
 
 namespace UnityEngine
 {
-    public partial class ScriptableObject : Object { }
+    public partial class ScriptableObject : Object
+    {
+        // MissionManager makes each mission as the class the mission data file names.
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            ScriptableObject so = (ScriptableObject)Engine.CreateInstanceRaw(type);
+            Engine.CallMessage(so, "Awake");
+            Engine.CallMessage(so, "OnEnable");
+            return so;
+        }
+    }
 
     public partial class TextAsset : Object
     {
