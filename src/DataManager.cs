@@ -9,7 +9,7 @@ using UnityEngine;
 public class DataManager : MonoBehaviour
 {
     // The version this build writes into its saves.
-    public const string GameVersion = "2.4.6";
+    public const string GameVersion = "2.8.0";
 
     // The scene's data manager (set in Awake, cleared when it is destroyed).
     public static DataManager I;
@@ -69,6 +69,10 @@ public class DataManager : MonoBehaviour
         if (saved < new Version("2.4.6"))
         {
             NamiCaveDailyBattle.Upgrade_2_4_6();
+        }
+        if (saved < new Version("2.8.0"))
+        {
+            ((Mission_S_31_1)ScriptableObject.CreateInstance(typeof(Mission_S_31_1))).Upgrade_2_8_0S();
         }
         currData.version = GameVersion;
     }

@@ -51,7 +51,7 @@ public class Mission_S_31_1 : Mission
     /// Save repair: when mission 1062 is at state 3 or more, unlocks any follow-up quest still at
     /// state 0 and restores its NPC.
     /// </summary>
-    void Upgrade_2_8_0S()
+    public void Upgrade_2_8_0S()
     {
         List<MissionData> missions = DataManager.I.currData.missions;
         for (int i = 0, cnt = missions.Count; i < cnt; i++)
@@ -67,8 +67,7 @@ public class Mission_S_31_1 : Mission
                     for (int j = 0; j < cnt; j++)
                     {
                         MissionData data2 = missions[j];
-                        // Scans every record. Finding 2165 ends the scan, so a 3031 record after
-                        // it is never repaired.
+                        // Scans every record.
                         if (data2.hashId == 2165)
                         {
                             // Only untouched quests (state 0) are repaired, so running this twice
@@ -91,7 +90,6 @@ public class Mission_S_31_1 : Mission
                                 nldata.battleState = NPCBattleState.BattleAndSendMissionParam;
                                 nldata.taskSignType = TaskSignType.AcceptS;
                             }
-                            break;
                         }
                         else if (data2.hashId == 3031)
                         {

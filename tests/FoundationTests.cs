@@ -202,6 +202,9 @@ public class FoundationTests
         Assert.NotNull(dm.currData.GetTaskNPCLoadData("k16111"));
         dm.currData.ChangeGold(500);
         dm.currData.missions.Add(new MissionData { hashId = 1091, state = 3 });
+        dm.currData.missions.Add(new MissionData { hashId = 1062, state = 3 });
+        dm.currData.missions.Add(new MissionData { hashId = 2165 });
+        dm.currData.missions.Add(new MissionData { hashId = 3031 });  // after 2165: repaired too
         dm.currData.version = "2.1.0";   // as an older build wrote it
         dm.currData.nami_cd = null;
         dm.currData.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState = LoadState.LoadAndActive;
@@ -217,6 +220,10 @@ public class FoundationTests
         Assert.Equal(LoadState.LoadAndInactive, dm.currData.GetNPCLoadData("k10098", GameAreaType.NM_F1_A1).loadState);
         Assert.Equal(string.Empty, dm.currData.nami_cd);
         Assert.Equal((int)Mission.State.PickUped, MissionManager.Instance.GetMission(2185).state);
+        Assert.All(dm.currData.missions.FindAll(m => m.hashId == 2165 || m.hashId == 3031), m => Assert.Equal(1, m.state));
+        Assert.Equal(30107, dm.currData.GetTaskNPCLoadData("k12005").missionId);
+        Assert.Equal(30105, dm.currData.GetTaskNPCLoadData("k14043").missionId);
+        Assert.Equal((int)Mission.State.UnLocked, MissionManager.Instance.GetMission(30105).state);
         Assert.Equal(DataManager.GameVersion, dm.currData.version);
 
         dm.currData.ChangeGold(1);
