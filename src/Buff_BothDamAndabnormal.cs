@@ -50,8 +50,7 @@ public class Buff_BothDamAndabnormal : BattleBuff
 		LBattlePkm user = RPCInBattle.Instance.GetLastSkillActioner();
 		if (user != null)
         {
-        	// The logic side takes the full total damage, not a fifth, so the two sides differ.
-        	user.ChangeHP(-totalDmg);
+        	user.ChangeHP(UnityEngine.Mathf.FloorToInt(-totalDmg * 0.2f));
         }
         if (user != null && user.CanToAbnormalState(abnormal))
         {

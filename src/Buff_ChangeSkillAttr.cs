@@ -97,9 +97,7 @@ public class Buff_ChangeSkillAttr : BattleBuff
             {
                 int key = keyList[j];
                 di[key] = this.afterSkillAttr;
-                // The index j sent along is the key's position within its dictionary, not the
-                // dictionary's position i in the list.
-                RPCInBattle.Instance.SyncPkmChangeSkillBuff(playerId, inBagIndex, j, key, (int)this.afterSkillAttr);
+                RPCInBattle.Instance.SyncPkmChangeSkillBuff(playerId, inBagIndex, i, key, (int)this.afterSkillAttr);
             }
         }
     }

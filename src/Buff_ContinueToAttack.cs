@@ -103,10 +103,8 @@ public class Buff_ContinueToAttack : BattleBuff
 			int num = Mathf.CeilToInt((float)lastTotalDmgs);
 			if (lBattlePkm.health > 0)
 			{
-				// In the networked path mDmg is saved before the clamp, so it is not capped at
-				// health.
-				mDmg = num;
 				num = Mathf.Clamp(num, 0, (int)lBattlePkm.health);
+				mDmg = num;
 			}
 		}
 		base.LAffect();

@@ -290,8 +290,7 @@ public class Buff_ForCountHp : BattleBuff
         {
             return;
         }
-        // This reads the damage total from BattleMgr even on the online path.
-        hpUp = Mathf.RoundToInt(MonoSingleton<BattleMgr>.Instance.GetLastSkillTotalDmgs() * percentNum);
+        hpUp = Mathf.RoundToInt(MonoSingleton<LBattleMgr>.Instance.lastTotalDmgs * percentNum);
         if (hpUp < 1)
         {
             hpUp = 1;

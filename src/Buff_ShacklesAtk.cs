@@ -45,6 +45,7 @@ public class Buff_ShacklesAtk : BattleBuff
         }
         else
         {
+            target0.switchAble = false;
             // scale is a divisor; for example maxHealth 300 with scale 8 gives 37, kept between 1
             // and 200.
             dmg = Mathf.FloorToInt(target0.maxHealth * 1f / scale);
@@ -83,7 +84,6 @@ public class Buff_ShacklesAtk : BattleBuff
     {
         if (target0 != null)
         {
-            // Single-player Affect never clears switchAble here, yet End sets it back to true.
             target0.switchAble = true;
         }
         base.End(callback);

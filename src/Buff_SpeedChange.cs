@@ -95,7 +95,7 @@ public class Buff_SpeedChange : BattleBuff
 
 	public override void Overlap(BattleBuff same)
 	{
-		mNum++;
+		mNum = ((Buff_SpeedChange)same).mNum + 1;
 		// The stacked amount equals the stack count times the per-application SPE: with 2 stacks
 		// and SPE 1, that is 2.
 		overSpeed = mNum * modifyRanks.SPE;
@@ -120,7 +120,9 @@ public class Buff_SpeedChange : BattleBuff
 		}
 		else
 		{
+			bSpe = battlePkm.GetModifyRanks().SPE;
 			battlePkm.ModifyRanksAddValue(modifyRanks);
+			befSpe = modifyRanks.SPE;
 		}
 	}
 
@@ -152,16 +154,18 @@ public class Buff_SpeedChange : BattleBuff
 				mExistence = true;
 			}
 		}
+		base.LTick();
 	}
 
 	public override void LOverlap(BattleBuff same)
 	{
-		mNum++;
+		mNum = ((Buff_SpeedChange)same).mNum + 1;
 		overSpeed = mNum * modifyRanks.SPE;
 		Buff_SpeedChange buff_SpeedChange = (Buff_SpeedChange)same;
 		buff_SpeedChange.lifeTime += scRound;
 		buff_SpeedChange.scRound = scRound;
-		// The networked overlap does not copy overSpeed or mNum onto the existing instance.
+		buff_SpeedChange.overSpeed = overSpeed;
+		buff_SpeedChange.mNum = mNum;
 		buff_SpeedChange.LAffect();
 		base.LOverlap(same);
 	}

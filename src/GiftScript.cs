@@ -611,9 +611,8 @@ public class GiftScript : MonoBehaviour
         this.gd.Compensation = true;
         this.CloseGO(this.btn);
         this.transform.Find("root/Sprite/btns/btn2/gantanhao").gameObject.SetActive(false);
-        // Saves before recharged is set to true, so that flag is not part of this save.
-        DataManager.I.TrySaveGameData(null);
         this.gd.recharged = true;
+        DataManager.I.TrySaveGameData(null);
         // Reset so the next purchase waits again.
         GiftScript.gift1001 = false;
         yield break;

@@ -77,8 +77,7 @@ public class Mission_M_91_3 : Mission
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.ContinueM;
 
-            // The k16004 entry ends at state 2, set after the k16005 entry has set state 3.
-            SetState(2);
+            SetState(3);
         }
         UIDialogMenu.Instance.Open(m_FightMan);
     }

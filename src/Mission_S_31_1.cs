@@ -102,13 +102,12 @@ public class Mission_S_31_1 : Mission
                                 idPairState.toState = State.UnLocked;
                                 MissionManager.Instance.AddCacheState(idPairState);
                                 
-                                // The 3031 repair arms k14043 for mission 30105 and sets no task
-                                // sign.
                                 NPCLoadData nldata = DataManager.I.currData.GetTaskNPCLoadData("k14043");
                                 nldata.missionId = 30105;
                                 nldata.areaType = GameAreaType.TH_T1;
                                 nldata.loadState = LoadState.LoadAndActive;
                                 nldata.battleState = NPCBattleState.BattleAndSendMissionParam;
+                                nldata.taskSignType = TaskSignType.AcceptS;
                             }
                         }
                     }

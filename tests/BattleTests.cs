@@ -446,6 +446,7 @@ public class BattleTests
         {
             Start(Pd(10001, 50, c[0], 1030), Pd(10002, 50, 1030));
             Use();
+            Assert.False(R.switchAble);
             Use(1);
             Assert.Equal(Max(R) - 2 * 17, Hp(R)); // 140 / 8
             Assert.True(Logged("k" + c[1]));
@@ -463,8 +464,11 @@ public class BattleTests
         Assert.Equal(1, L.GetModifyRanks().SPE);
         Use();
         Assert.Equal(2, L.GetModifyRanks().SPE);
+        Use();
+        Assert.Equal(3, L.GetModifyRanks().SPE);
         Use(1);
-        Assert.Equal(2, L.GetModifyRanks().SPE);
+        Use(1);
+        Assert.Equal(3, L.GetModifyRanks().SPE);
         Use(1);
         Assert.Equal(0, L.GetModifyRanks().SPE);
         Assert.Empty(L.buffs);

@@ -222,7 +222,8 @@ public class FoundationTests
         Assert.Equal((int)Mission.State.PickUped, MissionManager.Instance.GetMission(2185).state);
         Assert.All(dm.currData.missions.FindAll(m => m.hashId == 2165 || m.hashId == 3031), m => Assert.Equal(1, m.state));
         Assert.Equal(30107, dm.currData.GetTaskNPCLoadData("k12005").missionId);
-        Assert.Equal(30105, dm.currData.GetTaskNPCLoadData("k14043").missionId);
+        NPCLoadData gl = dm.currData.GetTaskNPCLoadData("k14043");
+        Assert.Equal(new object[] { 30105, TaskSignType.AcceptS }, new object[] { gl.missionId, gl.taskSignType });
         Assert.Equal((int)Mission.State.UnLocked, MissionManager.Instance.GetMission(30105).state);
         Assert.Equal(DataManager.GameVersion, dm.currData.version);
 

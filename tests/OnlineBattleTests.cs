@@ -108,14 +108,14 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
-    public void BothDamAndabnormal_UserPaysTheWholeDamageAndBothArePoisoned()
+    public void BothDamAndabnormal_UserPaysAFifthAndBothArePoisoned()
     {
         Start(1006);
         Round(0);
-        // 28 damage; the user pays all of it online; poison takes 15 at round end.
+        // 28 damage; the user pays a fifth, floored (6), as on the shown side; poison takes 15 at round end.
         Assert.Equal(120 - 28 - 15, Hp(R));
-        Assert.Equal(120 - 28 - 15, Hp(L));
-        Assert.Equal(77, (int)Shown(true, 0).health);
+        Assert.Equal(120 - 6 - 15, Hp(L));
+        Assert.Equal(99, (int)Shown(true, 0).health);
         Assert.Equal(AbnormalState.Poisoning, L.abnormalState);
         Assert.Equal(AbnormalState.Poisoning, R.abnormalState);
     }
@@ -159,8 +159,12 @@ public class OnlineBattleTests : System.IDisposable
     {
         Start(new[] { 1011, 1012 });
         Round(1); // 1012: every skill of the target turns Water for 2 rounds
+        // The peers' shown creature holds the same running override (the list's first).
+        Dictionary<int, BattleProp> shownOverride = new Dictionary<int, BattleProp>();
+        Shown(false, 0).changeSkillAttrBuffList.Add(shownOverride);
         Round(0); // 1011: None skills turn Fire, the override's saved types too
         Assert.Equal(BattleProp.Fire, Shown(false, 0).changgeSkillAttr[1001]);
+        Assert.Equal(BattleProp.Fire, shownOverride[1001]); // the 2nd key, sent with its list index 0
         // The override ended this round and put back its (rewritten) types.
         Assert.Equal(BattleProp.Fire, R.changgeSkillAttr[1030]);
         Assert.Empty(R.changeSkillAttrBuffList);
@@ -221,6 +225,11 @@ public class OnlineBattleTests : System.IDisposable
         Round(0);
         Assert.Equal(120 - 19 - 19, Hp(R));
         Assert.True(Logged("k5049"));
+        // The record is capped at the health the hit left (6), not the 19 dealt: the foe heals 30 before the tick.
+        Start(new[] { 1016, 1014 });
+        R.SetHealth(25);
+        Round(0, 3);
+        Assert.Equal(25 - 19 + 30 - 6, Hp(R));
     }
 
     [Fact]
@@ -265,7 +274,7 @@ public class OnlineBattleTests : System.IDisposable
     [InlineData(1021, 40, 40)]   // ReduceToSame
     [InlineData(1022, 100, 120)] // GetSelfHalfHp: half of max
     [InlineData(1023, 48, 120)]  // GetSelfHpForTenTurn: 120 * 0.0625 rounded
-    [InlineData(1024, 41, 101)]  // AttackAndGetHp: reads BattleMgr's total (0 here), at least 1
+    [InlineData(1024, 41, 101)]  // AttackAndGetHp: half the round's last hit (the foe's 1030: 0), at least 1
     [InlineData(1118, 20, 100)]  // PerishTogether: both lose half the user's health
     public void ForCountHp_EachWay(int skill, int left, int right)
     {
@@ -275,6 +284,15 @@ public class OnlineBattleTests : System.IDisposable
         Assert.Equal(left, Hp(L));
         Assert.Equal(right, Hp(R));
         Assert.Equal(right, (int)Shown(false, 0).health);
+    }
+
+    [Fact]
+    public void ForCountHp_AttackAndGetHpHealsHalfTheServersLastHit()
+    {
+        Start(1024);
+        L.SetHealth(40);
+        Round(0, 1); // the foe's 19 is the round's last hit: 10 comes back
+        Assert.Equal(40 - 19 + 10, Hp(L));
     }
 
     [Fact]
@@ -429,12 +447,28 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
-    public void SpeedChange_StacksWhenUsedAgain()
+    public void SpeedChange_StacksAndTakesItsSpeedBack()
     {
-        Start(1222);
+        Start(new[] { 1222, 1070 });
         Round(0);
         Round(0); // LOverlap
-        Assert.Equal(2, L.GetModifyRanks().SPE);
+        Round(0);
+        Assert.Equal(3, L.GetModifyRanks().SPE);
+        Round();
+        Round();
+        Assert.Equal(3, L.GetModifyRanks().SPE);
+        Round();
+        Assert.Equal(0, L.GetModifyRanks().SPE);
+        Round(0);
+        Assert.Equal(1, L.GetModifyRanks().SPE);
+        Round();
+        Assert.Equal(0, L.GetModifyRanks().SPE);
+        // Raised past its stacks by 1070: the last tick goes back to the speed before the last use.
+        Round(0);
+        Round(0);
+        Round(1);
+        Round();
+        Assert.Equal(1, L.GetModifyRanks().SPE);
     }
 
     [Fact]

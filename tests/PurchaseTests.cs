@@ -284,6 +284,8 @@ public class PurchaseTests : IDisposable
         Assert.Equal(50000, gd.GetGold());
         Assert.Equal(100000, gd.exp2);
         Assert.True(gd.Compensation && gd.recharged && !GiftScript.gift1001);
+        GameData saved;
+        Assert.True(SaveOrLoad.Load(DataManager.SaveFile, false, out saved) && saved.recharged);
         Assert.Equal("431", Sprite(gift, Page + "Btn_Get"));
 
         GameUIControl.Instance.DeletePanel(gift);

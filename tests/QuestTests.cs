@@ -307,7 +307,7 @@ public class QuestTests
         Assert.Equal(new object[] { 2182, NPCBattleState.BattleAndSendMissionParam, LoadState.LoadAndActive, TaskSignType.ContinueM },
             new object[] { f.missionId, f.battleState, f.loadState, f.taskSignType });
         Assert.Equal(new object[] { 2182, NPCBattleState.DoNotBattle, TaskSignType.FinishM }, new object[] { d.missionId, d.battleState, d.taskSignType });
-        Assert.Equal(2, M(2181).state);                      // the code ends it at 2 after 3
+        Assert.Equal(3, M(2181).state);
         Assert.Equal(2, M(2182).state);
     }
 
