@@ -4,7 +4,6 @@
 //   click PATH | select PATH true|false | type PATH TEXT | open PANEL | wait SECONDS | quit
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 static class Program
 {
@@ -20,15 +19,7 @@ static class Program
         GameSettings.Current.searchAddress = "127.0.0.1";
 
         // The scene.
-        Engine.SceneName = "Main";
-        new GameObject("DataManager").AddComponent<DataManager>();
-        new GameObject("UIRoot").AddComponent<GameUIControl>();
-        new GameObject("MapManager").AddComponent<MapManager>();
-        new GameObject("Player").AddComponent<PlayerControl>();
-        new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
-        new GameObject("MoreAppHandler").AddComponent<MoreAppHandler>();
-        Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money")).name = "Panel_Money";
-        Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox")).name = "UIConfirmationBox";
+        MainScene.Load();
         Engine.Run(0.5f);
         Debug.Log("[Host] scene Main loaded; area " + TransferManager.Instance.currGameArea);
 
