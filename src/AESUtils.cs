@@ -106,7 +106,7 @@ public class AESUtils
                 {
                     using (CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(), CryptoStreamMode.Read))
                     {
-                        cs.Read(decryptBytes, 0, decryptBytes.Length);
+                        cs.ReadAtLeast(decryptBytes, decryptBytes.Length, false);
                         cs.Close();
                         ms.Close();
                     }

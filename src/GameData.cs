@@ -22,6 +22,7 @@ public class GameData
     public List<ItemData> items = new List<ItemData>();
     public List<PokemonData> pokemons = new List<PokemonData>();
     public List<MissionData> missions = new List<MissionData>();
+    public List<IdPairState> cacheStates = new List<IdPairState>(); // state changes waiting for their mission to load
     public List<NPCLoadData> taskNPCs = new List<NPCLoadData>();    // story NPCs, one per key
     public List<NPCLoadData> areaNPCs = new List<NPCLoadData>();    // NPCs kept per area
     public List<int> starLevels = new List<int>();                  // best stars per copy boss stage

@@ -11,8 +11,6 @@ public class MissionManager : MonoSingleton<MissionManager>
     MissionTable table;
     GameData data;
     readonly Dictionary<int, Mission> missions = new Dictionary<int, Mission>();
-    // State changes waiting for their mission to be loaded.
-    readonly List<IdPairState> cacheStates = new List<IdPairState>();
 
     public void SendParam(MissionParam mp)
     {
@@ -37,7 +35,7 @@ public class MissionManager : MonoSingleton<MissionManager>
         }
         else
         {
-            cacheStates.Add(p);
+            data.cacheStates.Add(p);
         }
     }
 
@@ -87,8 +85,8 @@ public class MissionManager : MonoSingleton<MissionManager>
         }
         missions[hashId] = m;
 
-        List<IdPairState> cached = cacheStates.FindAll(x => x.id == hashId);
-        cacheStates.RemoveAll(x => x.id == hashId);
+        List<IdPairState> cached = data.cacheStates.FindAll(x => x.id == hashId);
+        data.cacheStates.RemoveAll(x => x.id == hashId);
         for (int i = 0; i < cached.Count; i++)
         {
             MoveOn(cached[i]);
@@ -148,7 +146,6 @@ public class MissionManager : MonoSingleton<MissionManager>
         {
             data = DataManager.I.currData;
             missions.Clear();
-            cacheStates.Clear();
         }
     }
 }

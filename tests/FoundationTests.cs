@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -39,7 +40,8 @@ public class FoundationTests
     public void AESUtils_RoundTripAndKeyFallback()
     {
         string key = MD5Hash.Get("secret");
-        Assert.Equal("hello world", AESUtils.Decrypt(AESUtils.Encrypt("hello world", key), key));
+        string text = new string('t', 1000);
+        Assert.Equal(text, AESUtils.Decrypt(AESUtils.Encrypt(text, key), key));
         // No DeviceKey file: Decrypt(input) uses the device id's key, the one Encrypt(input) uses.
         Assert.Equal("save data", AESUtils.Decrypt(AESUtils.Encrypt("save data")));
         // Written with the phone's device-id key (the bridge answers no id): found by the fallback.
@@ -160,9 +162,9 @@ public class FoundationTests
         Assert.Equal(12, p.GetMaxLvInArea());
 
         new GameObject("Map").AddComponent<MapManager>();
-        // 2026-12-13 (a Sunday) 12:00 UTC in milliseconds, after the server's two characters.
-        p.GetStampTime("xx" + new DateTimeOffset(2026, 12, 13, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
-        Assert.Equal(0, MapManager.Instance.date);
+        // 2026-12-16 (a Wednesday) 12:00 UTC in milliseconds, after the server's two characters.
+        p.GetStampTime("xx" + new DateTimeOffset(2026, 12, 16, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
+        Assert.Equal(3, MapManager.Instance.date);
     }
 
     [Fact]
@@ -230,9 +232,11 @@ public class FoundationTests
         dm.currData.ChangeGold(1);
         dm.TrySaveGameData(() => failed = true);
         Assert.False(failed);
-        dm.currData = null;
-        Assert.True(dm.LoadGameData());
+        // A restart: the queued repairs of 1092 and 30107 (never loaded) were saved too.
+        Engine.Reset();
+        dm = new GameObject("Data").AddComponent<DataManager>();
         Assert.Equal(501, dm.currData.GetGold());
+        Assert.Equal(new[] { 2, 2, 1, 1 }, new[] { 2185, 1092, 30107, 30105 }.Select(id => MissionManager.Instance.GetMission(id).state));
     }
 
     [Fact]
