@@ -16,6 +16,7 @@ public static class MainScene
         new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
         new GameObject("MoreAppHandler").AddComponent<MoreAppHandler>();
         Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money")).name = "Panel_Money";
+        Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Control")).name = "Panel_Control";
         Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox")).name = "UIConfirmationBox";
     }
 }

@@ -77,6 +77,10 @@ public class MissionManager : MonoSingleton<MissionManager>
         m.awards = e.awards;
         m.battlePkmIds = e.battlePkmIds;
         m.battlePkmLvs = e.battlePkmLvs;
+        if (m is BattleMission)
+        {
+            ((BattleMission)m).Init(e.monsterId);
+        }
         MissionData d = data.missions.Find(x => x.hashId == hashId);
         if (d != null)
         {

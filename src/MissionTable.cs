@@ -28,4 +28,5 @@ public class MissionEntry
     public List<ItemData> awards = new List<ItemData>();
     public List<int> battlePkmIds = new List<int>();
     public List<int> battlePkmLvs = new List<int>();
+    public int monsterId;               // BattleMission: the monster it counts
 }

@@ -41,7 +41,7 @@ public class Mission_S_28_2 : Mission {
         // Accepts only the same creature at level 50 or above; list must hold at least one entry.
         if (pokemon.hashId == list[0].hashId && list[0].lv >= 50)
         {
-            DataManager.I.currData.BagRemovePokemon(pokemon);
+            DataManager.I.currData.BagRemovePokemon(list[0]);
             SetState(3);
             // Hands progress to the next quest, whose hashId is this one plus one.
             MissionManager.Instance.SendParam(new MissionParam { hashId = hashId + 1 });

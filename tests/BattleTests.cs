@@ -479,8 +479,7 @@ public class BattleTests
     {
         new GameObject("DataManager").AddComponent<DataManager>();
         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
-        BattleMission m = (BattleMission)MissionManager.Instance.GetMission(40001);
-        m.Init(1001);
+        Mission m = MissionManager.Instance.GetMission(40001);
         Start(Pd(10001, 50, 1001), Pd(1001, 2, 1030), Pd(1001, 2, 1030), Pd(1001, 2, 1030));
         UILabel label = UIConfirmationBox.Instance.transform.Find("Label").GetComponent<UILabel>();
         bool shownWhileBattling = false;

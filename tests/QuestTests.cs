@@ -15,10 +15,10 @@ public class QuestTests
     {
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "QuestTests_" + Guid.NewGuid().ToString("N"));
-        data = new GameObject("DataManager").AddComponent<DataManager>().currData;   // a new game
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
-        map = new GameObject("Map").AddComponent<MapManager>();
-        player = new GameObject("Player").AddComponent<PlayerControl>();
+        MainScene.Load();
+        data = DataManager.I.currData;      // a new game
+        map = MapManager.Instance;
+        player = PlayerControl.Instance;
     }
 
     NPCBase Npc(string key, int x, int y, bool active = true)
@@ -148,17 +148,17 @@ public class QuestTests
     [Fact]
     public void S_28_2_HandsOverCreatureOnlyAtLevel50()
     {
-        Team(1002, 49);
+        Team(1002, 10);
+        data.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1002).RandomPokemon(52));
         PokemonData p = data.pokemons[0];
         MissionManager.Instance.SendParam(new PokemonTrans { hashId = 30101, pokemon = p });
         UICamera.Notify(Panel_Backpack_SelectPanel.Instance.transform.Find("Grid/Pkm0").gameObject, "OnClick", null);
         Assert.Equal(2, M(30101).state);
-        Assert.Single(data.pokemons);
+        Assert.Equal(2, data.pokemons.Count);
 
-        p.lv = 50;
         Send(30101);                                        // the creature given before is kept
-        UICamera.Notify(Panel_Backpack_SelectPanel.Instance.transform.Find("Grid/Pkm0").gameObject, "OnClick", null);
-        Assert.Empty(data.pokemons);
+        UICamera.Notify(Panel_Backpack_SelectPanel.Instance.transform.Find("Grid/Pkm1").gameObject, "OnClick", null);
+        Assert.Equal(new[] { p }, data.pokemons);           // the level-52 one picked is handed over
         Assert.Equal(new[] { 3, 2, 2 }, new[] { M(30101).state, M(30102).state, M(12902).state });
         Assert.True(GameUIControl.Instance.controlAllowed);
     }
@@ -184,7 +184,7 @@ public class QuestTests
         NPCBase yali = Npc("k10063", 20, 30);
         player.SetRolePoint(20, 29);
         player.SetDirection(RoleDir.up);
-        Panel_Control pc = new GameObject("Panel_Control").AddComponent<Panel_Control>();
+        Panel_Control pc = Panel_Control.Instance;
         pc.bicycleOn = pc.runOn = true;
         Send(30103);
         Play(() => M(30103).state == 3 && M(30104).state == 3);
