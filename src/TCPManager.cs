@@ -182,9 +182,9 @@ public class TCPManager : MonoBehaviour
 
                 sNode.Clear();
             }
-
-            CheckTimeOut();
         }
+
+        CheckTimeOut();
     }
 
 

@@ -168,7 +168,7 @@ public class UDPSearch : MonoBehaviour
 
                 //    0          1             2            3          4             5      6         7         8
                 // SearchReturn  serverIP  serverPort  roomName  roomDescribe  usePW  maxNum     currNum  extraMsg
-                if (splits.Length >= 8 && splits[0] == "SearchReturn")
+                if (splits.Length >= 9 && splits[0] == "SearchReturn")
                 {
                     string tIP = splits[1];
                     int tPort = Convert.ToInt32(splits[2]);

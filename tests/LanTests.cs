@@ -72,12 +72,8 @@ public class LanTests : IDisposable
             Assert.Equal("pong", Encoding.UTF8.GetString(gotA));
             Assert.NotNull(gotC);
 
-            Engine.Run(10f);                            // C waits past its 10 s: checked when the next answer comes
-            tcp.SendMsg("D", Encoding.UTF8.GetBytes("late"), true);
-            Engine.Run(0.1f);
-            Read(s);
-            Answer(s, "D", "ok");
-            Assert.True(Engine.RunUntil(() => gotC == null, 5f));
+            Engine.Run(10f);                            // C waits past its 10 s unanswered: callback(null)
+            Assert.Null(gotC);
 
             tcp.CloseClient();
             Assert.Equal(0, s.Read(new byte[8], 0, 8));  // the peer sees the connection closed
@@ -90,6 +86,8 @@ public class LanTests : IDisposable
     public void UDPSearch_ServerAnswersWithTheRoom_ClientKeepsEachRoomOnce_CloseClears()
     {
         GameSettings.Current.searchAddress = "127.0.0.1";
+        using UdpClient old = new UdpClient(new IPEndPoint(IPAddress.Loopback, 8001));   // an old build's room: 8 fields
+        old.Client.ReceiveTimeout = 5000;
         ConnectManager room = new GameObject("ConnectManager").AddComponent<ConnectManager>();
         room.roomName = "Viridian";
         room.roomDescribe = "two trainers";
@@ -106,6 +104,10 @@ public class LanTests : IDisposable
         UDPSearch client = new GameObject("Client").AddComponent<UDPSearch>();
         Engine.Frame();
         client.SearchOfGame();
+        IPEndPoint from = null;
+        Assert.Equal("SearchGame", Encoding.UTF8.GetString(old.Receive(ref from)));  // sent to the set address
+        byte[] shortAnswer = Encoding.UTF8.GetBytes("SearchReturn#127.0.0.1#25009#Old#old#False#2#1");
+        old.Send(shortAnswer, shortAnswer.Length, from);
         Assert.True(Engine.RunUntil(() => client.searchNodeArr.Length > 0, 5f));
         Engine.Run(0.5f);
         Assert.Equal(2, log.FindAll(l => l.StartsWith("[Info] 服務器發送房間信息")).Count);
