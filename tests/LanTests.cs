@@ -124,68 +124,35 @@ public class LanTests : IDisposable
         Assert.Empty(client.searchNodeArr);
     }
 
-    // a peer's copy of the SyncManager's view: records what the server sends it
-    class PeerView : MonoBehaviour
+    // a room's SyncManager, as each peer's scene holds it
+    static SyncManager Room()
     {
-        public List<int> created = new List<int>();
-
-        [RPC]
-        void SyncCreateObject(int cType, int identifer, Vector3 position, NetworkPlayer owner, NetworkViewID viewID)
-        {
-            created.Add(identifer);
-        }
-    }
-
-    class KeptObject : SyncObject
-    {
-        public bool handled;
-        public override void HandleDestroy() { handled = true; }
+        return UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Lan/SyncManager")).GetComponent<SyncManager>();
     }
 
     [Fact]
-    public void SyncManager_CreateJoinDestroyLeave()
+    public void SyncManager_AGuestsObjectIsCreatedOnTheServerAsItsOwn_GoesWhenItLeaves()
     {
         new GameObject("ConnectManager").AddComponent<ConnectManager>();
-        GameObject syncPrefab = new GameObject("SyncPkm");
-        syncPrefab.AddComponent<SyncObject>();
-        GameObject keptPrefab = new GameObject("SyncKept");
-        keptPrefab.AddComponent<KeptObject>();
-        GameObject showPrefab = new GameObject("ShowPkm");
-        showPrefab.AddComponent<ShowObject>();
-        GameObject mgrGo = new GameObject("SyncManager");
-        NetworkView view = mgrGo.AddComponent<NetworkView>();
-        SyncManager mgr = mgrGo.AddComponent<SyncManager>();
-        mgr.objPreArr = new[] {
-            new ObjPreNode { syncObject = syncPrefab.transform, showObject = showPrefab.transform,
-                ctrlType = SyncCtrlType.CtrlByServer, autoDelete = true, isItemize = true },
-            new ObjPreNode { syncObject = keptPrefab.transform, showObject = showPrefab.transform,
-                ctrlType = SyncCtrlType.CtrlByOwner, autoDelete = false } };
-        List<ShowObject> ready = new List<ShowObject>();
-        EventManager.AddEventListener(EventType.ObjectReady, (s, e) => ready.Add((ShowObject)e.datas[0]));
+        SyncManager server = Room();
+        List<SyncObject> onServer = new List<SyncObject>();
+        EventManager.AddEventListener(EventType.ObjectReady, (s, e) => { if (s == server) onServer.Add(((ShowObject)e.datas[0]).syncObject); });
         Network.InitializeServer(4, 25000, false);
-        view.viewID = Network.AllocateViewID();
+        NetworkPlayer host = Network.player;
         Engine.Frame();                                 // Start
+        server.SyncCreate(0, 7, new Vector3(1, 2, 3));
 
-        mgr.SyncCreate(0, 7, new Vector3(1, 2, 3));
-        ShowObject shown = Assert.Single(ready);
-        Assert.Equal(new Vector3(1, 2, 3), shown.transform.position);
-        Assert.Equal(7, shown.syncObject.identifer);
-        Assert.True(shown.syncObject.owner == Network.player);
-
-        GameObject peer = new GameObject("Peer");
-        peer.AddComponent<NetworkView>().viewID = view.viewID;
-        PeerView peerView = peer.AddComponent<PeerView>();
-        NetworkPlayer guest = Network.SimulateConnect();
-        Assert.Equal(new List<int> { 7 }, peerView.created);   // the joining player gets every object
-        view.RPC("DistributeViewID", RPCMode.Server, 1, 9, Vector3.zero, guest);  // the guest asks for its own
-        KeptObject kept = (KeptObject)ready[1].syncObject;
-        Assert.True(kept.owner == guest);
-
-        mgr.SyncDestroy(0, 7);
+        NetworkPlayer guest = Network.SimulateConnect(); // from here on the guest's side plays
+        SyncManager guestRoom = Room();
         Engine.Frame();
-        Assert.True(shown == null);                     // autoDelete: destroyed
+        guestRoom.SyncCreate(0, 8, Vector3.zero);
+        Assert.Equal(new[] { 7, 8 }, onServer.ConvertAll(o => o.identifer));
+        Assert.True(onServer[0].owner == host && onServer[1].owner == guest);
+        Assert.Equal(new Vector3(1, 2, 3), onServer[0].showObject.transform.position);
+
         Network.SimulateDisconnect(guest);
-        Assert.True(kept.handled);                      // otherwise it handles its removal
-        Assert.True(kept != null);
+        server.SyncDestroy(0, 7);
+        Engine.Frame();
+        Assert.True(onServer[0] == null && onServer[1] == null);
     }
 }

@@ -225,9 +225,12 @@ namespace UnityEngine
                 args = new[] { value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
             }
             object r;
+            int peer = Network.s_Peer;
+            if (target is Component tc) Network.s_Peer = tc.m_GameObject.m_Peer;
             try { r = m.Invoke(target, args); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
             catch (ArgumentException e) { LogException(e); return null; }
+            finally { Network.s_Peer = peer; }
             if (!asCoroutineCall && r is IEnumerator en && target is MonoBehaviour mb) StartCoroutine(mb, en);
             return r;
         }
@@ -243,11 +246,11 @@ namespace UnityEngine
             if (c is Behaviour b && b.m_Enabled && c is MonoBehaviour) CallMessage(c, "OnEnable");
         }
 
-        /// <summary>Sends a message to every active script in the scene (Unity's network messages).</summary>
+        /// <summary>Sends a message to every active script of the server's peer (Unity's network messages).</summary>
         internal static void Broadcast(string name, object value)
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) CallMessage(b, name, value, value != null);
+                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy && b.m_GameObject.m_Peer == Network.s_Server) CallMessage(b, name, value, value != null);
         }
 
         // ---- coroutines ----
@@ -270,8 +273,11 @@ namespace UnityEngine
             while (true)
             {
                 bool moved;
+                int peer = Network.s_Peer;
+                Network.s_Peer = c.m_Owner.m_GameObject.m_Peer;
                 try { moved = c.m_Routine.MoveNext(); }
                 catch (Exception e) { LogException(e); c.m_Done = true; return; }
+                finally { Network.s_Peer = peer; }
                 if (!moved || c.m_Done) { c.m_Done = true; return; }
                 object y = c.m_Routine.Current;
                 c.m_YieldFrame = FrameNow;

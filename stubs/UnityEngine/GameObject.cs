@@ -11,6 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_Active = true;
         internal bool m_IsAsset;
+        internal int m_Peer = Network.s_Peer;   // the network peer that made it (Network.cs)
         Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }

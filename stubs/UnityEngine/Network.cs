@@ -1,7 +1,10 @@
 // Stand-in for Unity's legacy networking (Network, NetworkPlayer, NetworkView, NetworkViewID, RPCMode).
-// One process plays the server and every peer: an RPC calls the [RPC] method on the components of the
-// NetworkViews that share the view's ID. Tests and the host simulate peers joining and leaving with
-// Network.SimulateConnect / SimulateDisconnect (the usual OnPlayerConnected / OnPlayerDisconnected).
+// One process plays the server and every peer, each as itself: an object is the peer's that made it, and
+// Network.player / isServer / isClient answer for the peer whose script runs (a message or an RPC runs as
+// its object's peer). An RPC calls the [RPC] method on the components of the NetworkViews that share the
+// view's ID: every peer's (All), the server's (Server) or that player's. Tests and the host simulate peers
+// joining and leaving with Network.SimulateConnect / SimulateDisconnect (the server's scripts get the usual
+// OnPlayerConnected / OnPlayerDisconnected).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -46,39 +49,50 @@ namespace UnityEngine
         internal static int s_Port = 25000;
         static int s_NextViewId;
         static int s_NextPlayer;
+        internal static int s_Peer;             // the peer whose script runs, else the one the host plays
+        internal static int s_Server = -1;
+        static readonly HashSet<int> s_Clients = new HashSet<int>();
 
-        public static bool isServer { get; private set; }
+        public static bool isServer { get { return s_Server == s_Peer; } }
 
-        /// <summary>This process's player: index 0 (the server).</summary>
-        public static NetworkPlayer player { get { return new NetworkPlayer(0); } }
+        public static bool isClient { get { return s_Clients.Contains(s_Peer); } }
+
+        /// <summary>The running peer's player (the host's first peer is 0).</summary>
+        public static NetworkPlayer player { get { return new NetworkPlayer(s_Peer); } }
 
         public static NetworkViewID AllocateViewID() { return new NetworkViewID(++s_NextViewId); }
 
-        /// <summary>Starts the (one-process) server and sends OnServerInitialized.</summary>
+        /// <summary>The running peer becomes the server; its scripts get OnServerInitialized.</summary>
         public static void InitializeServer(int connections, int listenPort, bool useNat)
         {
             s_Port = listenPort;
-            isServer = true;
+            s_Server = s_Peer;
             Engine.Broadcast("OnServerInitialized", null);
         }
 
-        /// <summary>Host/test side: a new peer joins; OnPlayerConnected(player) goes to every script.</summary>
+        /// <summary>Host/test side: a new peer joins (OnPlayerConnected(player) to the server's scripts); from
+        /// then the host plays it: the objects the host makes and the calls it makes are that peer's.</summary>
         public static NetworkPlayer SimulateConnect()
         {
             var p = new NetworkPlayer(++s_NextPlayer);
+            s_Clients.Add(p.m_Index);
             Engine.Broadcast("OnPlayerConnected", p);
+            s_Peer = p.m_Index;
             return p;
         }
 
-        /// <summary>Host/test side: the peer leaves; OnPlayerDisconnected(player) goes to every script.</summary>
+        /// <summary>Host/test side: the peer leaves; OnPlayerDisconnected(player) goes to the server's scripts.</summary>
         public static void SimulateDisconnect(NetworkPlayer p)
         {
+            s_Clients.Remove(p.m_Index);
             Engine.Broadcast("OnPlayerDisconnected", p);
         }
 
         internal static void ResetState()
         {
-            isServer = false;
+            s_Peer = 0;
+            s_Server = -1;
+            s_Clients.Clear();
             s_NextViewId = 0;
             s_NextPlayer = 0;
         }
@@ -88,18 +102,16 @@ namespace UnityEngine
     {
         public NetworkViewID viewID;
 
-        /// <summary>All: every view with this ID; Server: this one on the server, the others on a client.</summary>
+        /// <summary>All: every peer's view with this ID; Server: the server's.</summary>
         public void RPC(string name, RPCMode mode, params object[] args)
         {
-            bool toServerHere = mode == RPCMode.Server && Network.isServer;
-            Deliver(name, args, mode == RPCMode.All || toServerHere, !toServerHere);
+            Deliver(name, args, mode == RPCMode.All ? -1 : Network.s_Server);
         }
 
-        /// <summary>To one player: this view when it is this process's player, else the other views.</summary>
+        /// <summary>To one player: that player's view with this ID.</summary>
         public void RPC(string name, NetworkPlayer target, params object[] args)
         {
-            bool self = target == Network.player;
-            Deliver(name, args, self, !self);
+            Deliver(name, args, target.m_Index);
         }
 
         static MethodInfo FindRpc(Type t, string name, int argCount)
@@ -110,21 +122,24 @@ namespace UnityEngine
             return null;
         }
 
-        void Deliver(string name, object[] args, bool self, bool others)
+        // peer -1: every peer; each view's method runs as its peer.
+        void Deliver(string name, object[] args, int peer)
         {
             var views = new List<NetworkView>();
             foreach (NetworkView v in Object.FindObjectsOfType<NetworkView>())
-                if (v.viewID == viewID && ((v == this) ? self : others)) views.Add(v);
-            if (self && !views.Contains(this)) views.Insert(0, this);
+                if (v.viewID == viewID && (peer < 0 || v.m_GameObject.m_Peer == peer)) views.Add(v);
             bool found = false;
+            int was = Network.s_Peer;
             foreach (NetworkView v in views)
                 foreach (Component c in v.GetComponents<Component>())
                 {
                     MethodInfo m = FindRpc(c.GetType(), name, args.Length);
                     if (m == null) continue;
                     found = true;
+                    Network.s_Peer = v.m_GameObject.m_Peer;
                     try { m.Invoke(c, args); }
                     catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
+                    finally { Network.s_Peer = was; }
                 }
             if (!found && views.Count > 0) Debug.LogError("RPC call failed because the function '" + name + "' does not exist in any script attached to '" + this.name + "'");
         }
