@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The four training machines used from the backpack on a creature picked in Panel_Backpack_SelectPanel,
-// and DevelopTest's log file.
+// and DevelopTest's log file and FPS display.
 public class ItemTests : System.IDisposable
 {
     readonly GameData gd;
@@ -79,5 +79,13 @@ public class ItemTests : System.IDisposable
         Engine.Frame();
         Assert.Equal(new[] { "hello", "", "world", "" }, File.ReadAllLines(path));
         Application.RegisterLogCallback(null);
+    }
+
+    [Fact]
+    public void DevelopTest_ShowFPS_LabelsTheFrameRate()
+    {
+        new GameObject("DevelopTest").AddComponent<DevelopTest>().isShowFPS = true;
+        Engine.Run(1f);
+        Assert.Equal(new[] { "30.00" }, Engine.Labels);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, run by the host (the example or a test). Holds the scene's
 // objects and runs the frame: posted actions, Start, Update, coroutines, InvokeRepeating, DOTween tweens,
-// particle time, OnWillRenderObject, the frame's destroys, then time advances by a fixed Step.
+// particle time, OnWillRenderObject, OnGUI, the frame's destroys, then time advances by a fixed Step.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -17,6 +17,9 @@ namespace UnityEngine
 
         /// <summary>The active scene's name (SceneManager.GetActiveScene().name).</summary>
         public static string SceneName { get; set; } = "Main";
+
+        /// <summary>The texts GUILayout.Label drew in the last frame's OnGUI.</summary>
+        public static readonly List<string> Labels = new List<string>();
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -62,6 +65,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_Particles.Clear();
+            Labels.Clear();
             while (s_Posted.TryDequeue(out _)) { }
             DG.Tweening.TweenRunner.Clear();
             Resources.ClearCache();
@@ -130,6 +134,9 @@ namespace UnityEngine
                 DG.Tweening.TweenRunner.Update(Step);
                 RunParticles();
                 RenderPass();
+                Labels.Clear();
+                foreach (MonoBehaviour b in list)
+                    if (Live(b)) CallMessage(b, "OnGUI");
                 ProcessDestroys();
             }
             finally

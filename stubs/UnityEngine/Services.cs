@@ -126,7 +126,7 @@ namespace UnityEngine
 
     public static partial class GUILayout
     {
-        /// <summary>Nothing is drawn headless.</summary>
-        public static void Label(string text) { }
+        /// <summary>Nothing is drawn headless: the text is kept in Engine.Labels.</summary>
+        public static void Label(string text) { Engine.Labels.Add(text); }
     }
 }
