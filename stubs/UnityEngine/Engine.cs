@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, run by the host (the example or a test). Holds the scene's
 // objects and runs the frame: posted actions, Start, Update, coroutines, InvokeRepeating, DOTween tweens,
-// particle time, OnWillRenderObject, the frame's destroys, then time advances by a fixed Step.
+// particle time, OnWillRenderObject, OnGUI, the frame's destroys, then time advances by a fixed Step.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -17,6 +17,9 @@ namespace UnityEngine
 
         /// <summary>The active scene's name (SceneManager.GetActiveScene().name).</summary>
         public static string SceneName { get; set; } = "Main";
+
+        /// <summary>The texts GUILayout.Label drew in the last frame's OnGUI.</summary>
+        public static readonly List<string> Labels = new List<string>();
 
         static readonly List<GameObject> s_Objects = new List<GameObject>();
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -62,6 +65,7 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_Particles.Clear();
+            Labels.Clear();
             while (s_Posted.TryDequeue(out _)) { }
             DG.Tweening.TweenRunner.Clear();
             Resources.ClearCache();
@@ -130,6 +134,9 @@ namespace UnityEngine
                 DG.Tweening.TweenRunner.Update(Step);
                 RunParticles();
                 RenderPass();
+                Labels.Clear();
+                foreach (MonoBehaviour b in list)
+                    if (Live(b)) CallMessage(b, "OnGUI");
                 ProcessDestroys();
             }
             finally
@@ -225,9 +232,12 @@ namespace UnityEngine
                 args = new[] { value ?? (pt.IsValueType ? Activator.CreateInstance(pt) : null) };
             }
             object r;
+            int peer = Network.s_Peer;
+            if (target is Component tc) Network.s_Peer = tc.m_GameObject.m_Peer;
             try { r = m.Invoke(target, args); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
             catch (ArgumentException e) { LogException(e); return null; }
+            finally { Network.s_Peer = peer; }
             if (!asCoroutineCall && r is IEnumerator en && target is MonoBehaviour mb) StartCoroutine(mb, en);
             return r;
         }
@@ -243,11 +253,11 @@ namespace UnityEngine
             if (c is Behaviour b && b.m_Enabled && c is MonoBehaviour) CallMessage(c, "OnEnable");
         }
 
-        /// <summary>Sends a message to every active script in the scene (Unity's network messages).</summary>
+        /// <summary>Sends a message to every active script of the server's peer (Unity's network messages).</summary>
         internal static void Broadcast(string name, object value)
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy) CallMessage(b, name, value, value != null);
+                if (!b.m_Destroyed && b.m_GameObject.activeInHierarchy && b.m_GameObject.m_Peer == Network.s_Server) CallMessage(b, name, value, value != null);
         }
 
         // ---- coroutines ----
@@ -270,8 +280,11 @@ namespace UnityEngine
             while (true)
             {
                 bool moved;
+                int peer = Network.s_Peer;
+                Network.s_Peer = c.m_Owner.m_GameObject.m_Peer;
                 try { moved = c.m_Routine.MoveNext(); }
                 catch (Exception e) { LogException(e); c.m_Done = true; return; }
+                finally { Network.s_Peer = peer; }
                 if (!moved || c.m_Done) { c.m_Done = true; return; }
                 object y = c.m_Routine.Current;
                 c.m_YieldFrame = FrameNow;
