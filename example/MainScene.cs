@@ -13,6 +13,8 @@ public static class MainScene
         new GameObject("UIRoot").AddComponent<GameUIControl>();
         new GameObject("MapManager").AddComponent<MapManager>();
         new GameObject("Player").AddComponent<PlayerControl>();
+        new GameObject("FightManager").AddComponent<FightManager>();
+        new GameObject("MapCamera").AddComponent<MapCameraControl>();
         new GameObject("OpenIABHandler").AddComponent<OpenIABHandler>();
         new GameObject("MoreAppHandler").AddComponent<MoreAppHandler>();
         Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money")).name = "Panel_Money";

@@ -1,7 +1,7 @@
 // The host: plays Unity's part and no more. It loads the game's "Main" scene the way the editor would
 // (the managers, the player and the UI root with the panels the game keeps loaded), starts the stand-in
 // servers on loopback, runs the player loop and passes the player's input, one line each, from stdin:
-//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | wait SECONDS | quit
+//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | go AREA | wait SECONDS | quit
 using System;
 using UnityEngine;
 
@@ -60,11 +60,16 @@ static class Program
                 GameUIControl.Instance.LoadUINP(Enum.Parse<GameUIType>(w[1]),
                     go => Debug.Log("[Host] opened " + go.name));
                 break;
+            case "go":
+                // Through the door to that area, as the map's doors do.
+                TransferManager.Instance.Transfer(Enum.Parse<GameAreaType>(w[1]),
+                    () => Debug.Log("[Host] area " + TransferManager.Instance.currGameArea));
+                break;
             case "wait":
                 Engine.Run(float.Parse(w[1]));
                 break;
             default:
-                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, wait SECONDS, quit");
+                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, go AREA, wait SECONDS, quit");
                 break;
         }
     }

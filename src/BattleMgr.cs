@@ -47,6 +47,27 @@ public class BattleMgr : MonoSingleton<BattleMgr>
     BattlePkm lastDmgTarget;
 
     /// <summary>
+    /// A battle the map starts (a story battle, a daily fighter): the player's team against that
+    /// team (creature ids and levels). It enters through FightManager and leaves through it when it
+    /// ends; onEnd then gets whether the player won.
+    /// </summary>
+    public void Fight(List<int> pkmIds, List<int> pkmLvs, Action<bool> onEnd)
+    {
+        List<PokemonData> enemies = new List<PokemonData>();
+        for (int i = 0; i < pkmIds.Count; i++)
+            enemies.Add(PokemonMgr.Instance.GetPokemonDataInDB(pkmIds[i]).RandomPokemon(pkmLvs[i]));
+        FightManager.Instance.EnterFighting(FightSceneType.Default, DataManager.I.currData.GetPokemons().Count, enemies.Count, () =>
+        {
+            Debug.Log("[FightManager] entered " + FightScenes.Instance.sceneType);
+            StartBattle(BattleMode.Story, enemies, PlayerMode.NPC, won => FightManager.Instance.ExitFighting(() =>
+            {
+                Debug.Log("[FightManager] left");
+                onEnd(won);
+            }));
+        });
+    }
+
+    /// <summary>
     /// Starts a battle of the player's team (GameData) against the enemies.
     /// </summary>
     public void StartBattle(BattleMode mode, List<PokemonData> enemies, PlayerMode enemyMode, Action<bool> onEnd)

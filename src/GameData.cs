@@ -55,6 +55,8 @@ public class GameData
     {
         GameData data = new GameData();
         data.fileName = "GameData";
+        // A new game starts where the first main quest's NPC waits.
+        data.areaType = GameAreaType.FT_T1_H8_L7;
         JsonData json = JsonMapper.ToObject(Resources.Load<TextAsset>("Data/NPCLoadData").text);
         data.taskNPCs = ReadNPCs(json["taskNPCs"]);
         data.areaNPCs = ReadNPCs(json["areaNPCs"]);

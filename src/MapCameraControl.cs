@@ -23,6 +23,12 @@ public class MapCameraControl : MonoBehaviour
             Instance = null;
     }
 
+    // The map opens on the area the save left the player in (a new game's start area).
+    void Start()
+    {
+        TransferManager.Instance.Transfer(DataManager.I.currData.areaType);
+    }
+
     public void ShowMap(bool show)
     {
         mapShown = show;

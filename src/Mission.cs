@@ -121,12 +121,7 @@ public class Mission : ScriptableObject
     /// </summary>
     public void StartStroyBattle(Action win, Action lose, bool recover)
     {
-        List<PokemonData> enemies = new List<PokemonData>();
-        for (int i = 0; i < battlePkmIds.Count; i++)
-        {
-            enemies.Add(PokemonMgr.Instance.GetPokemonDataInDB(battlePkmIds[i]).RandomPokemon(battlePkmLvs[i]));
-        }
-        MonoSingleton<BattleMgr>.Instance.StartBattle(BattleMode.Story, enemies, PlayerMode.NPC, won =>
+        MonoSingleton<BattleMgr>.Instance.Fight(battlePkmIds, battlePkmLvs, won =>
         {
             if (recover)
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// An NPC on the map: its key, its saved load data, its fixed dialogs and its quest mark.
-/// RoleManager knows every NPC of the current area.
+/// RoleManager knows every NPC of the current area. The player meets it by tapping it.
 /// </summary>
 public class NPCBase : RoleBase
 {
@@ -33,6 +33,47 @@ public class NPCBase : RoleBase
     public void RemoveTaskSign()
     {
         AddTaskSign(TaskSignType.None);
+    }
+
+    // Meeting the NPC: its load data's battle state says what it does (NPCBattleState).
+    void OnClick()
+    {
+        if (!GameUIControl.Instance.controlAllowed)
+        {
+            return;
+        }
+        NPCBattleState s = loadData.battleState;
+        if (s == NPCBattleState.BattleAndSendMissionParam)
+        {
+            MissionManager.Instance.GetMission(loadData.missionId).StartStroyBattle(SendMissionParam, null, true);
+        }
+        else if (s == NPCBattleState.BattleAndGetAwards)
+        {
+            // A daily fighter: its team and awards are in the NPC config; beaten, it waits for the
+            // next refresh (NamiCaveDailyBattle).
+            NPCCData c = RoleManager.Instance.GetNPCCData(loadData.mapType, loadData.areaType).Find(n => n.nameKey == nameKey);
+            MonoSingleton<BattleMgr>.Instance.Fight(c.battlePkmIds, c.battlePkmLvs, won =>
+            {
+                if (won)
+                {
+                    c.awards.ForEach(DataManager.I.currData.AddItem);
+                    loadData.battleState = NPCBattleState.Battling;
+                }
+            });
+        }
+        else if (s == NPCBattleState.DoNotBattle && loadData.missionId != 0)
+        {
+            SendMissionParam();
+        }
+        else
+        {
+            fixedData.PlayDialog(NPCDialogType.Default, null);
+        }
+    }
+
+    void SendMissionParam()
+    {
+        MissionManager.Instance.SendParam(new MissionParam { hashId = loadData.missionId });
     }
 }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// An NPC's place in the world config (RoleManager's data file): its key, area and function.
@@ -11,4 +12,8 @@ public class NPCCData
     public GameAreaType areaType;
     public RoleFunType roleFunType;
     public int dialogId;    // its default dialog
+    // A daily fighter's team (creature ids and levels) and its awards for a win.
+    public List<int> battlePkmIds = new List<int>();
+    public List<int> battlePkmLvs = new List<int>();
+    public List<ItemData> awards = new List<ItemData>();
 }

@@ -19,6 +19,7 @@ public class QuestTests
         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
         map = new GameObject("Map").AddComponent<MapManager>();
         player = new GameObject("Player").AddComponent<PlayerControl>();
+        new GameObject("FightManager").AddComponent<FightManager>();
     }
 
     NPCBase Npc(string key, int x, int y, bool active = true)
@@ -80,7 +81,7 @@ public class QuestTests
         player.SetRolePoint(16, 15);
         Team(1001, 1);
         Send(10502);
-        Play(() => !BattleMgr.Instance.battling && BattleMgr.Instance.round > 0);
+        Play(() => BattleMgr.Instance.round > 0 && !FightManager.Instance.isInFighting);
         Assert.False(BattleMgr.Instance.win);
         Assert.Equal(TaskSignType.ContinueS, Ld("k10033").taskSignType);
         Assert.Equal(0, M(10502).state);
@@ -268,7 +269,7 @@ public class QuestTests
         player.SetRolePoint(5, 30);
         Team(1001, 1);
         Send(2180);
-        Play(() => !BattleMgr.Instance.battling && BattleMgr.Instance.round > 0, 60);
+        Play(() => BattleMgr.Instance.round > 0 && !FightManager.Instance.isInFighting, 60);
         Assert.Equal(new[] { 12, 39 }, new[] { player.tX, player.tY });
         Assert.All(wild, w => Assert.True(w.gameObject.activeSelf));
         Assert.Equal(TaskSignType.ContinueM, doctor.taskSign);
@@ -386,5 +387,62 @@ public class QuestTests
         Engine.Run(0.5f);
         Assert.Equal(2, M(2187).state);
         Assert.Equal(new[] { 30, 11 }, new[] { player.tX, player.tY });
+    }
+
+    // Issue 18: a new game in the Main scene; the player taps the NPCs of the area.
+    static GameData NewGameScene()
+    {
+        Engine.Reset();
+        MainScene.Load();
+        Engine.Frame();
+        return DataManager.I.currData;
+    }
+
+    static void Tap(string key) { UICamera.Notify(GameObject.Find(key), "OnClick", null); }
+
+    [Fact]
+    public void Meeting_TappingTheDoctorStartsTheFirstQuest()
+    {
+        GameData d = NewGameScene();
+        Assert.Equal(GameAreaType.FT_T1_H8_L7, TransferManager.Instance.currGameArea);
+        d.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(60));
+        Tap("k16005");
+        Play(() => M(2180).state == 3, 60);
+        Assert.Equal(2, M(2181).state);
+        Assert.Equal(2181, d.GetTaskNPCLoadData("k16005").missionId);
+    }
+
+    [Fact]
+    public void Meeting_WildCreatureBattlesThenSendsItsParamOnAWin()
+    {
+        GameData d = NewGameScene();
+        Tap("k16107");                                      // no team: lost, nothing sent
+        Assert.True(FightManager.Instance.isInFighting);
+        Play(() => !FightManager.Instance.isInFighting);
+        Assert.Equal(0, M(2181).step);
+
+        d.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(60));
+        Tap("k16107");
+        Play(() => M(2181).step == 1 && !FightManager.Instance.isInFighting);
+        Assert.True(BattleMgr.Instance.win);
+        Assert.Null(GameObject.Find("k16107"));
+        Assert.Equal(LoadState.DoNotLoad, d.GetTaskNPCLoadData("k16107").loadState);
+    }
+
+    [Fact]
+    public void Meeting_DailyFighterFoughtOnce()
+    {
+        GameData d = NewGameScene();
+        TransferManager.Instance.Transfer(GameAreaType.NM_F2_A1);
+        d.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(60));
+        Tap("k10102");
+        Play(() => !FightManager.Instance.isInFighting);
+        Assert.Equal(NPCBattleState.Battling, d.GetNPCLoadData("k10102", GameAreaType.NM_F2_A1).battleState);
+        Assert.Equal(2, d.GetItemAmount(1255, false));
+
+        Tap("k10102");                                      // its default dialog, no battle
+        Assert.False(FightManager.Instance.isInFighting);
+        Play(() => true);
+        Assert.Equal(2, d.GetItemAmount(1255, false));
     }
 }
