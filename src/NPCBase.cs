@@ -38,10 +38,6 @@ public class NPCBase : RoleBase
     // Meeting the NPC: its load data's battle state says what it does (NPCBattleState).
     void OnClick()
     {
-        if (!GameUIControl.Instance.controlAllowed)
-        {
-            return;
-        }
         NPCBattleState s = loadData.battleState;
         if (s == NPCBattleState.BattleAndSendMissionParam)
         {

@@ -94,10 +94,7 @@ public class RoleManager : MonoSingleton<RoleManager>
             npc = go.AddComponent<NPCBase>();
         }
         // The player taps it: a click reaches only an object with a collider.
-        if (go.GetComponent<BoxCollider>() == null)
-        {
-            go.AddComponent<BoxCollider>();
-        }
+        go.AddComponent<BoxCollider>();
         npc.nameKey = ld.key;
         npc.loadData = ld;
         NPCCData c = Table.npcs.Find(n => n.nameKey == ld.key);

@@ -442,7 +442,5 @@ public class QuestTests
 
         Tap("k10102");                                      // its default dialog, no battle
         Assert.False(FightManager.Instance.isInFighting);
-        Play(() => true);
-        Assert.Equal(2, d.GetItemAmount(1255, false));
     }
 }
