@@ -76,6 +76,9 @@ public class NamiCaveDailyBattle
                 {
                     npc.loadData.loadState = LoadState.LoadAndActive;
                     npc.loadData.dir = RoleDir.left;
+                    npc.loadData.usePositionSettings = true;
+                    npc.loadData.x = npc.tX;
+                    npc.loadData.y = npc.tY;
                     DataManager.I.currData.event_k10098 = true;
                 }
 

@@ -45,13 +45,14 @@ public class ItemTests : System.IDisposable
         foreach (int id in new[] { 3201, 3202, 3203, 3204 })
         {
             Item machine = ItemMgr.Instance.GetItem(id);
-            gd.AddItem(new ItemData { hashId = id, amount = 1 });
+            gd.AddItem(new ItemData { hashId = id, amount = 2 });
 
             GameObject panel = OpenPicker(machine);
             UICamera.Notify(panel.transform.Find("Grid/Pkm1").gameObject, "OnClick", null);
             Assert.Equal(id, pd.machineId);
             Assert.Equal(0, other.machineId);
-            Assert.Equal(0, gd.GetItemAmount(id, false));
+            Assert.Equal(1, gd.GetItemAmount(id, false));
+            gd.UpdateItemAmount(id, -1);
             Assert.Equal("[MallTips] k_machine_used", log[log.Count - 1]);
             Engine.Frame();
             Assert.True(panel == null);     // the picker closes after the use

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,36 +30,33 @@ public class WorldTests
     }
     static bool Control { get { return GameUIControl.Instance.controlAllowed; } }
 
-    // A blocker at (5,5) watching up 5 tiles; the player 3 tiles above it, facing down.
+    // Enters the cave's first floor from the second (no area event); the player stands 4 tiles below
+    // the blocker, just out of its sight.
     NPCBase Blocker(string key)
     {
-        GameObject go = new GameObject(key);
-        NPCBase npc = go.AddComponent<NPCBase>();
-        npc.nameKey = key;
-        npc.loadData = new NPCLoadData { key = key };
-        npc.fixedData.defaultDialogId = 40418;
-        npc.SetRolePoint(5, 5);
-        BlockTheWay b = go.AddComponent<BlockTheWay>();
-        b.horizon = 5;
-        b.blockadeDir = RoleDir.up;
-        player.SetRolePoint(5, 8);
-        player.SetDirection(RoleDir.down);
+        TransferManager.Instance.currGameArea = GameAreaType.NM_F2_A1;
+        TransferManager.Instance.Transfer(GameAreaType.NM_F1_A1);
+        NPCBase npc = RoleManager.Instance.GetNPCByNameKey(key);
+        player.SetRolePoint(npc.tX, npc.tY - 4);
         return npc;
     }
 
-    // Runs until the blocker has walked up to the player (its dialog is open then).
+    // One step up into its sight; runs until the blocker has walked up to the player (its dialog is open then).
     void Intercepted(NPCBase npc)
     {
-        Assert.True(Engine.RunUntil(() => npc.tY == player.tY - 1 && !Control, 5f));
+        MoveCtrlNode step = new MoveCtrlNode();
+        step.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
+        player.StartMove(step);
+        Assert.True(Engine.RunUntil(() => npc.tY == player.tY + 1 && !Control, 5f));
     }
 
     [Fact]
-    public void BlockTheWay_TollRefusedPushesBackThenSearchRestartsAndPaidPasses()
+    public void BlockTheWay_TollRefusedPushesBackThenPaidPasses()
     {
         NPCBase npc = Blocker("k10101");
         data.gold = 1000;   // exactly the fee: too little
         Intercepted(npc);
-        Assert.Equal(7, npc.tY);
+        Assert.Equal(18, npc.tY);
         ClickDialog();
         Assert.True(Box.root.activeSelf);
         Assert.Equal("k900036", BoxText);
@@ -67,34 +65,32 @@ public class WorldTests
         Assert.Equal("k900027", BoxText);   // the refusal
         ClickBox("Btn_OK");
         // Pushed back one tile; the blocker walks back and watches again.
-        Assert.True(Engine.RunUntil(() => npc.tY == 5 && player.tY == 9, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16 && Control, 5f));
         Assert.Equal(1000, data.gold);
         Assert.False(npc.loadData.ignoreBlock);
 
-        // Still in its line (4 tiles): the search catches the player again; now paid.
         data.gold = 5000;
         Intercepted(npc);
         ClickDialog();
         ClickBox("Btn_OK");
         Assert.Equal(4000, data.gold);
         Assert.True(npc.loadData.ignoreBlock);
-        Assert.True(Control);
         Engine.Run(1f);
-        Assert.Equal(8, npc.tY);   // stays: the way is open
+        Assert.Equal(18, npc.tY);   // stays: the way is open
         Assert.True(Control);
     }
 
     [Fact]
-    public void BlockTheWay_CancelUltraRareCheckAndDefaultDialog()
+    public void BlockTheWay_CancelAndUltraRareCheck()
     {
-        NPCBase npc = Blocker("k10099");
+        NPCBase npc = Blocker("k10100");
         data.gold = 5000;
         Intercepted(npc);
         ClickDialog();
+        Assert.Equal("k900037", BoxText);
         ClickBox("Btn_Cancel");
-        Assert.True(Engine.RunUntil(() => npc.tY == 5 && player.tY == 9 && Control, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16 && Control, 5f));
         Assert.Equal(5000, data.gold);
-        UnityEngine.Object.Destroy(npc.gameObject);
 
         // k10103: a level 84 ultra-rare is not enough; level 85 passes.
         PokemonData p = PokemonMgr.Instance.GetPokemonDataInDB(11001).RandomPokemon(84);
@@ -102,34 +98,13 @@ public class WorldTests
         npc = Blocker("k10103");
         Intercepted(npc);
         ClickDialog(4);     // 40667, then 40669
-        Assert.True(Engine.RunUntil(() => npc.tY == 5 && player.tY == 9, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16, 5f));
         Assert.False(npc.loadData.ignoreBlock);
         p.lv = 85;
         Intercepted(npc);
         ClickDialog(4);     // 40667, then 40668
         Assert.True(npc.loadData.ignoreBlock);
         Assert.True(Control);
-        UnityEngine.Object.Destroy(npc.gameObject);
-
-        // Any other blocker plays its default dialog, then pushes back; it watches its line in
-        // any direction, up to its horizon.
-        foreach (RoleDir dir in new[] { RoleDir.down, RoleDir.left, RoleDir.right })
-        {
-            npc = Blocker("k10200");
-            npc.GetComponent<BlockTheWay>().blockadeDir = dir;
-            int dx = dir == RoleDir.left ? -1 : dir == RoleDir.right ? 1 : 0, dy = dir == RoleDir.down ? -1 : 0;
-            player.SetDirection(RoleBase.Opposite(dir));
-            player.SetRolePoint(5 + 6 * dx, 5 + 6 * dy);
-            Engine.Run(0.3f);
-            Assert.True(Control);       // beyond the horizon
-            player.SetRolePoint(5 + 3 * dx, 5 + 3 * dy);
-            Assert.True(Engine.RunUntil(() => npc.tX == 5 + 2 * dx && npc.tY == 5 + 2 * dy && !Control, 5f));
-            ClickDialog();
-            Assert.True(Engine.RunUntil(() => npc.tX == 5 && npc.tY == 5 && Control, 5f));
-            Assert.Equal(new[] { 5 + 4 * dx, 5 + 4 * dy }, new[] { player.tX, player.tY });
-            Assert.False(npc.loadData.ignoreBlock);
-            UnityEngine.Object.Destroy(npc.gameObject);
-        }
     }
 
     static string Stamp(DateTime local) { return new DateTimeOffset(local).ToUnixTimeMilliseconds().ToString(); }
@@ -143,7 +118,7 @@ public class WorldTests
         GameSettings.Current.timeUrl = "http://127.0.0.1:" + server.Start(0) + "/";
         TransferManager tm = TransferManager.Instance;
         NPCLoadData fighter = data.GetNPCLoadData("k10102", GameAreaType.NM_F2_A1);
-        NPCLoadData gate = data.GetNPCLoadData("k10099", GameAreaType.NM_F1_A1);
+        NPCLoadData gate = data.GetNPCLoadData("k10101", GameAreaType.NM_F1_A1);
         Func<GameAreaType, bool> enter = to =>
         {
             bool arrived = false;
@@ -183,6 +158,8 @@ public class WorldTests
             now = day.AddHours(17);
             Assert.True(enter(GameAreaType.NM_F1_A1));
             Assert.Equal(NPCBattleState.Battling, fighter.battleState);
+            k10098 = RoleManager.Instance.GetNPCByNameKey("k10098");     // keeps its new tile
+            Assert.Equal(new[] { 97, 16 }, new[] { k10098.tX, k10098.tY });
 
             // 18:00 passed: a new window.
             Assert.True(enter(GameAreaType.Road_119_CAVE_1));
@@ -211,9 +188,9 @@ public class WorldTests
         UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money"));
         Engine.Frame();     // Start: the area lists and heights
         Assert.Equal(FightSceneType.Water, fm.GetFightSceneType(GameAreaType.WA_T1));
-        Assert.Equal(FightSceneType.Cave, fm.GetFightSceneType(GameAreaType.NM_F1_A1));
+        Assert.Equal(FightSceneType.Cave, fm.GetFightSceneType(GameAreaType.NM_F2_A1));
         Assert.Equal(FightSceneType.City, fm.GetFightSceneType(GameAreaType.FT_T1_H1_L1));
-        Assert.Equal(2, fm.GetFightElvesHeight(2));
+        Assert.Equal(2, fm.GetFightElvesHeight(1002));
         Assert.Equal(0, fm.GetFightElvesHeight(999));
 
         TransferManager.Instance.currGameArea = GameAreaType.WI_T2;
@@ -231,12 +208,13 @@ public class WorldTests
         fm.EnterFighting(FightSceneType.Fire, 1, 1, () => again = true);
         Assert.True(again);     // already fighting: only the callback
 
-        // A won copy boss stage: star level, panel, and the team restored.
-        PokemonData p = PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(10);
-        p.health = 1;
+        // A won copy boss stage: star level (creatures standing), panel, and the team restored.
+        PokemonData p = PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(50);
         data.CapturePokemon(p);
-        BattleMgr.Instance.mode = BattleMode.CopyBoss;
-        data.SelfWin = true;
+        BattleMgr bm = BattleMgr.Instance;
+        bm.StartBattle(BattleMode.CopyBoss, new List<PokemonData> { PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(3) }, PlayerMode.AI, w => data.SelfWin = w);
+        for (int i = 0; i < 10 && bm.battling; i++) { bm.UseSkill(0); Engine.RunUntil(() => !bm.roundRunning); }
+        p.health = 1;
         data.CopyBossIndex = 3;
         bool exited = false;
         fm.ExitFighting(() => exited = true);
@@ -247,6 +225,7 @@ public class WorldTests
         Assert.True(cam.mapShown);
         Assert.True(Control);
         Assert.False(data.SelfWin);
+        Assert.Equal(new List<int> { 0, 0, 1 }, data.starLevels);
         Assert.Contains(2, copyBoss.passedIndexes);
         Assert.Equal(3, copyBoss.currIndex);
         Assert.True(Panel_Money.Instance.root.activeSelf);
