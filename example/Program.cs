@@ -1,7 +1,7 @@
 // The host: plays Unity's part and no more. It loads the game's "Main" scene the way the editor would
 // (the managers, the player and the UI root with the panels the game keeps loaded), starts the stand-in
 // servers on loopback, runs the player loop and passes the player's input, one line each, from stdin:
-//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | wait SECONDS | quit
+//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | go AREA | walk DIR TILES | wait SECONDS | quit
 using System;
 using UnityEngine;
 
@@ -60,11 +60,31 @@ static class Program
                 GameUIControl.Instance.LoadUINP(Enum.Parse<GameUIType>(w[1]),
                     go => Debug.Log("[Host] opened " + go.name));
                 break;
+            case "go":
+                bool arrived = false;
+                TransferManager.Instance.Transfer(Enum.Parse<GameAreaType>(w[1]), () => arrived = true);
+                // The area's events may ask the time server: wait for the arrival in real time.
+                var clock = System.Diagnostics.Stopwatch.StartNew();
+                while (!arrived && clock.Elapsed.TotalSeconds < 10) Engine.Run(Engine.Step);
+                Debug.Log("[Host] in " + TransferManager.Instance.currGameArea);
+                break;
+            case "walk":
+                // The joystick: a tile a step (PlayerControl.StartMove) while the game allows control.
+                PlayerControl p = PlayerControl.Instance;
+                for (int n = int.Parse(w[2]); n > 0 && GameUIControl.Instance.controlAllowed; n--)
+                {
+                    MoveCtrlNode step = new MoveCtrlNode();
+                    step.moveDatas.Add(new MoveCtrlData(Enum.Parse<RoleDir>(w[1]), 1, 0.1f));
+                    p.StartMove(step);
+                    Engine.Run(0.2f);
+                }
+                Debug.Log("[Host] player at " + p.tX + "," + p.tY);
+                break;
             case "wait":
                 Engine.Run(float.Parse(w[1]));
                 break;
             default:
-                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, wait SECONDS, quit");
+                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, go AREA, walk DIR TILES, wait SECONDS, quit");
                 break;
         }
     }

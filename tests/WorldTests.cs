@@ -56,7 +56,7 @@ public class WorldTests
         NPCBase npc = Blocker("k10101");
         data.gold = 1000;   // exactly the fee: too little
         Intercepted(npc);
-        Assert.Equal(18, npc.tY);
+        Assert.Equal(10, npc.tY);
         ClickDialog();
         Assert.True(Box.root.activeSelf);
         Assert.Equal("k900036", BoxText);
@@ -65,7 +65,7 @@ public class WorldTests
         Assert.Equal("k900027", BoxText);   // the refusal
         ClickBox("Btn_OK");
         // Pushed back one tile; the blocker walks back and watches again.
-        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16 && Control, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 12 && player.tY == 8 && Control, 5f));
         Assert.Equal(1000, data.gold);
         Assert.False(npc.loadData.ignoreBlock);
 
@@ -76,7 +76,7 @@ public class WorldTests
         Assert.Equal(4000, data.gold);
         Assert.True(npc.loadData.ignoreBlock);
         Engine.Run(1f);
-        Assert.Equal(18, npc.tY);   // stays: the way is open
+        Assert.Equal(10, npc.tY);   // stays: the way is open
         Assert.True(Control);
     }
 
@@ -89,7 +89,7 @@ public class WorldTests
         ClickDialog();
         Assert.Equal("k900037", BoxText);
         ClickBox("Btn_Cancel");
-        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16 && Control, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 12 && player.tY == 8 && Control, 5f));
         Assert.Equal(5000, data.gold);
 
         // k10103: a level 84 ultra-rare is not enough; level 85 passes.
@@ -98,7 +98,7 @@ public class WorldTests
         npc = Blocker("k10103");
         Intercepted(npc);
         ClickDialog(4);     // 40667, then 40669
-        Assert.True(Engine.RunUntil(() => npc.tY == 20 && player.tY == 16, 5f));
+        Assert.True(Engine.RunUntil(() => npc.tY == 12 && player.tY == 8, 5f));
         Assert.False(npc.loadData.ignoreBlock);
         p.lv = 85;
         Intercepted(npc);
