@@ -52,15 +52,15 @@ public class Buff_RanksModifierSS : BattleBuff
 	public override void LAffect()
 	{
 		LBattlePkm lBattlePkm = LTarget();
-		if (lBattlePkm == null)
+		LBattlePkm oneDmgTargets = MonoSingleton<LBattleMgr>.Instance.GetOneDmgTargets();
+		if (lBattlePkm == null || oneDmgTargets == null)
 		{
 			lifeTime = 0;
 		}
 		else
 		{
-			// The networked path applies only RightPkmRanks, and applies it to the buff's own
-			// target.
-			lBattlePkm.ModifyRanksAddValue(RightPkmRanks);
+			lBattlePkm.ModifyRanksAddValue(modifyRanks);
+			oneDmgTargets.ModifyRanksAddValue(RightPkmRanks);
 		}
 	}
 }

@@ -76,7 +76,7 @@ public class Buff_SpeedChange : BattleBuff
 				}
 				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
 				{
-					battlePkm.GetModifyRanks().SPE = bSpe;
+					battlePkm.GetModifyRanks().SPE -= overSpeed;
 				}
 				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
 				{
@@ -140,7 +140,7 @@ public class Buff_SpeedChange : BattleBuff
 				}
 				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
 				{
-					battlePkm.GetModifyRanks().SPE = bSpe;
+					battlePkm.GetModifyRanks().SPE -= overSpeed;
 				}
 				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
 				{

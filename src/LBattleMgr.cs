@@ -16,6 +16,7 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
     public int lastTotalDmgs;
     public LBattlePkm lastSkillActioner;
     public bool battling;
+    private LBattlePkm lastDmgTarget;
 
     /// <summary>
     /// A chosen action: a skill, or a switch to 'to' when that is set.
@@ -56,6 +57,7 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
         lastSkillID = 0;
         lastTotalDmgs = 0;
         lastSkillActioner = null;
+        lastDmgTarget = null;
         DmgScale.Clear();
         Buff_BattleGroundMgr.Instance.Clear();
         AddSide(leftPlayerId, true, left);
@@ -223,10 +225,12 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
         lastSkillActioner = user;
         lastSkillID = skillId;
         lastTotalDmgs = 0;
+        lastDmgTarget = null;
         user.skilllapse = SkillMissHitDeal.Instance.IsMiss(user, data);
         if (!user.skilllapse && target != null && data.damageType != DamageType.Status)
         {
             lastTotalDmgs = target.ApplyDamage(BattleDataMgr.Damage(user, data, target, user.AtkScale, target.defScale), data.damageType);
+            lastDmgTarget = lastTotalDmgs > 0 ? target : null;
             target.HitBuffs(true);
         }
         foreach (BattleBuff raw in data.GetBuffs())
@@ -270,6 +274,14 @@ public class LBattleMgr : MonoSingleton<LBattleMgr>
             battling = false;
         }
         return !battling;
+    }
+
+    /// <summary>
+    /// The creature the last skill's damage hit (null when it dealt none).
+    /// </summary>
+    public LBattlePkm GetOneDmgTargets()
+    {
+        return lastDmgTarget;
     }
 
     private LBattlePkm GetFront(int playerId)

@@ -459,7 +459,7 @@ public class BattleTests
     [Fact]
     public void SpeedChange_StacksAndTakesItsSpeedBack()
     {
-        Start(Pd(10001, 50, 1222, 1030), Pd(10002, 50, 1030));
+        Start(Pd(10001, 50, 1222, 1030, 1070), Pd(10002, 50, 1030));
         Use();
         Assert.Equal(1, L.GetModifyRanks().SPE);
         Use();
@@ -472,6 +472,12 @@ public class BattleTests
         Use(1);
         Assert.Equal(0, L.GetModifyRanks().SPE);
         Assert.Empty(L.buffs);
+        // Raised by 1070 first: two stacks end at that speed.
+        Use(2);
+        Use();
+        Use();
+        while (L.buffs.Count > 0) Use(1);
+        Assert.Equal(1, L.GetModifyRanks().SPE);
     }
 
     [Fact]

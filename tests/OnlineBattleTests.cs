@@ -390,12 +390,13 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
-    public void RanksModifierSS_OnlineGivesOnlyTheSecondRanksToItsOwnTarget()
+    public void RanksModifierSS_RaisesTheUserAndLowersTheCreatureHit()
     {
         Start(1215);
-        Round(0);
-        Assert.Equal(-1, L.GetModifyRanks().DEF);
-        Assert.Equal(0, L.GetModifyRanks().ATK);
+        Round(0, 1);
+        Assert.Equal(1, L.GetModifyRanks().ATK);
+        Assert.Equal(-1, R.GetModifyRanks().DEF);
+        Assert.Equal(120 - 19, Hp(L));
     }
 
     [Fact]
@@ -463,10 +464,11 @@ public class OnlineBattleTests : System.IDisposable
         Assert.Equal(1, L.GetModifyRanks().SPE);
         Round();
         Assert.Equal(0, L.GetModifyRanks().SPE);
-        // Raised past its stacks by 1070: the last tick goes back to the speed before the last use.
-        Round(0);
-        Round(0);
+        // Raised by 1070 first: two stacks end at that speed.
         Round(1);
+        Round(0);
+        Round(0);
+        Round();
         Round();
         Assert.Equal(1, L.GetModifyRanks().SPE);
     }
