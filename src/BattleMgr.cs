@@ -163,7 +163,8 @@ public class BattleMgr : MonoSingleton<BattleMgr>
 
     /// <summary>
     /// The player calls back the creature on the field and sends out the one at that bag slot;
-    /// refused while the creature is kept from leaving (the message names the skill that keeps it).
+    /// refused while the creature is kept from leaving or held to a forced skill (the message names
+    /// the skill that keeps it).
     /// </summary>
     public bool Switch(int inBagIndex)
     {
@@ -173,9 +174,10 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         BattlePkm to = BattlePkm.GetPkmInTeam(left.playerId, true, inBagIndex);
         if (to == null || to.deaded || !to.inBag)
             return false;
-        if (!me.switchAble || Buff_BattleGroundMgr.Instance.CantLeave(me))
+        bool forced = left.forceRounds > 0 && me.inBagIndex == left.forceBagIndex;
+        if (!me.switchAble || Buff_BattleGroundMgr.Instance.CantLeave(me) || forced)
         {
-            SkillDataInDB s = SkillDataMgr.Instance.GetData(left.leaveSKILLID);
+            SkillDataInDB s = SkillDataMgr.Instance.GetData(forced ? left.forceSkillId : left.leaveSKILLID);
             BattleMsg.Log(true, me.pkmName + " " + (s != null ? s.GetName() : ""));
             return false;
         }

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The online battle's messenger on the server: the rules (LBattleMgr, the buffs' L* methods) call
 /// it, and each call sends an RPC that every peer (the server's own player too) applies to its
-/// shown battle: messages to BattleMsg, creature changes to the BattlePkm of that side and slot,
-/// forced skills to that side's BattlePlayer.
+/// shown battle, the team turned to its own side (RoomMgr.left): messages to BattleMsg, creature
+/// changes to the BattlePkm of that side and slot, forced skills to that side's BattlePlayer.
 /// </summary>
 [RequireComponent(typeof(NetworkView))]
 public class RPCInBattle : MonoSingleton<RPCInBattle>
@@ -29,7 +29,7 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     /// </summary>
     public void SyncBattleMsgLog(bool left, string text)
     {
-        networkView.RPC("RPCBattleMsgLog", RPCMode.All, left == RoomMgr.left, text);
+        networkView.RPC("RPCBattleMsgLog", RPCMode.All, ToInt(left == RoomMgr.left), text);
     }
 
     public void SyncBattleMsgLog2(string text)
@@ -44,7 +44,7 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     {
         LBattleMgr mgr = MonoSingleton<LBattleMgr>.Instance;
         mgr.SetForceSkill(playerId, skillId, inBagIndex, round);
-        networkView.RPC("RPCSetForceSkill", RPCMode.All, mgr.IsTeamLeft(playerId), skillId, inBagIndex, round, buffHashId);
+        networkView.RPC("RPCSetForceSkill", RPCMode.All, ToInt(mgr.IsTeamLeft(playerId)), skillId, inBagIndex, round, buffHashId);
     }
 
     /// <summary>
@@ -53,7 +53,7 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     public void LChangeLastAction(MainAction action, LBattlePkm from, LBattlePkm to)
     {
         MonoSingleton<LBattleMgr>.Instance.ChangeLastAction(action, from, to);
-        networkView.RPC("RPCChangeLastAction", RPCMode.All, (int)action, from.teamLeft, from.inBagIndex, to.inBagIndex);
+        networkView.RPC("RPCChangeLastAction", RPCMode.All, (int)action, ToInt(from.teamLeft), from.inBagIndex, to.inBagIndex);
     }
 
     /// <summary>
@@ -79,12 +79,12 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
 
     public void SyncPkmChangeSkill(int playerId, int inBagIndex, int skillHashId, int attr)
     {
-        networkView.RPC("RPCPkmChangeSkill", RPCMode.All, MonoSingleton<LBattleMgr>.Instance.IsTeamLeft(playerId), inBagIndex, skillHashId, attr);
+        networkView.RPC("RPCPkmChangeSkill", RPCMode.All, ToInt(MonoSingleton<LBattleMgr>.Instance.IsTeamLeft(playerId)), inBagIndex, skillHashId, attr);
     }
 
     public void SyncPkmChangeSkillBuff(int playerId, int inBagIndex, int index, int skillHashId, int attr)
     {
-        networkView.RPC("RPCPkmChangeSkillBuff", RPCMode.All, MonoSingleton<LBattleMgr>.Instance.IsTeamLeft(playerId), inBagIndex, index, skillHashId, attr);
+        networkView.RPC("RPCPkmChangeSkillBuff", RPCMode.All, ToInt(MonoSingleton<LBattleMgr>.Instance.IsTeamLeft(playerId)), inBagIndex, index, skillHashId, attr);
     }
 
     /// <summary>
@@ -92,15 +92,31 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     /// </summary>
     public void SyncPkmState(LBattlePkm p)
     {
-        networkView.RPC("RPCPkmState", RPCMode.All, p.teamLeft, p.inBagIndex, (int)p.health, p.inBag, p.switchAble, p.actionAble);
+        networkView.RPC("RPCPkmState", RPCMode.All, ToInt(p.teamLeft), p.inBagIndex, (int)p.health, ToInt(p.inBag), ToInt(p.switchAble), ToInt(p.actionAble));
     }
 
     /// <summary>
-    /// The shown creature of that side and slot (the shown battle has one player a side).
+    /// RPCs carry no bools: 1 is true.
     /// </summary>
-    static BattlePkm Shown(bool teamLeft, int inBagIndex)
+    static int ToInt(bool value)
     {
-        foreach (BattlePlayer player in MonoSingleton<BattleMgr>.Instance.GetPlayers(teamLeft))
+        return value ? 1 : 0;
+    }
+
+    /// <summary>
+    /// The server's team turned to this player's scene: true when it is shown on the left.
+    /// </summary>
+    static bool ShownLeft(int teamLeft)
+    {
+        return (teamLeft == 1) == RoomMgr.left;
+    }
+
+    /// <summary>
+    /// The shown creature of that team and slot (the shown battle has one player a side).
+    /// </summary>
+    static BattlePkm Shown(int teamLeft, int inBagIndex)
+    {
+        foreach (BattlePlayer player in MonoSingleton<BattleMgr>.Instance.GetPlayers(ShownLeft(teamLeft)))
         {
             BattlePkm p = player.GetOwned().Find(x => x.inBagIndex == inBagIndex);
             if (p != null)
@@ -114,9 +130,9 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     // ---- applied on every peer ----
 
     [RPC]
-    void RPCBattleMsgLog(bool teamLeft, string text)
+    void RPCBattleMsgLog(int teamLeft, string text)
     {
-        BattleMsg.Log(teamLeft == RoomMgr.left, text);
+        BattleMsg.Log(ShownLeft(teamLeft), text);
     }
 
     [RPC]
@@ -126,16 +142,16 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     }
 
     [RPC]
-    void RPCSetForceSkill(bool teamLeft, int skillId, int inBagIndex, int round, int buffHashId)
+    void RPCSetForceSkill(int teamLeft, int skillId, int inBagIndex, int round, int buffHashId)
     {
-        foreach (BattlePlayer player in MonoSingleton<BattleMgr>.Instance.GetPlayers(teamLeft))
+        foreach (BattlePlayer player in MonoSingleton<BattleMgr>.Instance.GetPlayers(ShownLeft(teamLeft)))
         {
             player.SetForceSkill(skillId, inBagIndex, round, buffHashId);
         }
     }
 
     [RPC]
-    void RPCChangeLastAction(int action, bool teamLeft, int fromIndex, int toIndex)
+    void RPCChangeLastAction(int action, int teamLeft, int fromIndex, int toIndex)
     {
         BattlePkm from = Shown(teamLeft, fromIndex);
         BattlePkm to = Shown(teamLeft, toIndex);
@@ -147,7 +163,7 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     }
 
     [RPC]
-    void RPCPkmChangeSkill(bool teamLeft, int inBagIndex, int skillHashId, int attr)
+    void RPCPkmChangeSkill(int teamLeft, int inBagIndex, int skillHashId, int attr)
     {
         BattlePkm p = Shown(teamLeft, inBagIndex);
         if (p != null)
@@ -160,7 +176,7 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     /// index names one of the shown creature's timed skill-type overrides.
     /// </summary>
     [RPC]
-    void RPCPkmChangeSkillBuff(bool teamLeft, int inBagIndex, int index, int skillHashId, int attr)
+    void RPCPkmChangeSkillBuff(int teamLeft, int inBagIndex, int index, int skillHashId, int attr)
     {
         BattlePkm p = Shown(teamLeft, inBagIndex);
         if (p != null && index < p.changeSkillAttrBuffList.Count)
@@ -170,15 +186,15 @@ public class RPCInBattle : MonoSingleton<RPCInBattle>
     }
 
     [RPC]
-    void RPCPkmState(bool teamLeft, int inBagIndex, int health, bool inBag, bool switchAble, bool actionAble)
+    void RPCPkmState(int teamLeft, int inBagIndex, int health, int inBag, int switchAble, int actionAble)
     {
         BattlePkm p = Shown(teamLeft, inBagIndex);
         if (p != null)
         {
             p.ChangeHealth(health - (int)p.health);
-            p.inBag = inBag;
-            p.switchAble = switchAble;
-            p.actionAble = actionAble;
+            p.inBag = inBag == 1;
+            p.switchAble = switchAble == 1;
+            p.actionAble = actionAble == 1;
         }
     }
 }

@@ -243,6 +243,14 @@ public class BattleTests
     }
 
     [Fact]
+    public void Switch_IsRefusedWhileHeldToAForcedSkill()
+    {
+        StartMode(PlayerMode.AI, BattleMode.Wild, new[] { Pd(10001, 50, 1015), Pd(1001, 50, 1030) }, new[] { Pd(10002, 50, 1030) });
+        Use();
+        Assert.False(BattleMgr.Instance.Switch(1));
+    }
+
+    [Fact]
     public void ContinueToAttack_HitsAgainAfterItsRound()
     {
         Start(Pd(10001, 50, 1016), Pd(10002, 50, 1030));

@@ -37,14 +37,15 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     // Left skills: the given ones, then 1030 (the last index). Right skills: 1030, 1001, then the
-    // given ones. The peers' shown battle and the server's battle start from the same creatures.
+    // given ones. The peers' shown battle and the server's battle start from the same creatures,
+    // the local player's (RoomMgr.left) on the shown left.
     static void Start(int[] skills, int leftId = 1001, int rightId = 10003, int rightCount = 1)
     {
         List<PokemonData> ours = new List<PokemonData> { Pd(leftId, skills.Concat(new[] { 1030 })) };
         List<PokemonData> foes = new List<PokemonData>();
         for (int i = 0; i < rightCount; i++)
             foes.Add(Pd(rightId, new[] { 1030, 1001 }.Concat(skills)));
-        BattleMgr.Instance.StartBattle(BattleMode.Story, ours, foes, PlayerMode.NPC, null);
+        BattleMgr.Instance.StartBattle(BattleMode.Story, RoomMgr.left ? ours : foes, RoomMgr.left ? foes : ours, PlayerMode.NPC, null);
         M.StartBattle(1, ours, 2, foes);
     }
 
@@ -216,6 +217,18 @@ public class OnlineBattleTests : System.IDisposable
         Assert.Equal(2, shown.forceRounds);
         Round(); // forced: 1015 again, power 30 + 10
         Assert.Equal(86, Hp(R));
+    }
+
+    [Fact]
+    public void RightPlayer_SeesEachChangeOnItsOwnSide()
+    {
+        RoomMgr.left = false;
+        Start(1015);
+        Round(0);
+        Round();
+        Assert.Equal(86, (int)Shown(true, 0).health);
+        Assert.Equal(120, (int)Shown(false, 0).health);
+        Assert.Equal(1015, BattleMgr.Instance.GetPlayer(false, 0).forceSkillId);
     }
 
     [Fact]

@@ -112,6 +112,13 @@ namespace UnityEngine
 
         void Deliver(string name, object[] args, bool self, bool others)
         {
+            // Unity sends these argument types only.
+            foreach (object a in args)
+                if (!(a is int || a is float || a is string || a is NetworkPlayer || a is NetworkViewID || a is Vector3 || a is Quaternion))
+                {
+                    Debug.LogError("RPC call failed because the argument type " + (a == null ? "null" : a.GetType().FullName) + " of '" + name + "' is not supported");
+                    return;
+                }
             var views = new List<NetworkView>();
             foreach (NetworkView v in Object.FindObjectsOfType<NetworkView>())
                 if (v.viewID == viewID && ((v == this) ? self : others)) views.Add(v);
