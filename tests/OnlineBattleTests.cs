@@ -37,14 +37,15 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     // Left skills: the given ones, then 1030 (the last index). Right skills: 1030, 1001, then the
-    // given ones. The peers' shown battle and the server's battle start from the same creatures.
+    // given ones. The peers' shown battle and the server's battle start from the same creatures,
+    // the local player's (RoomMgr.left) on the shown left.
     static void Start(int[] skills, int leftId = 1001, int rightId = 10003, int rightCount = 1)
     {
         List<PokemonData> ours = new List<PokemonData> { Pd(leftId, skills.Concat(new[] { 1030 })) };
         List<PokemonData> foes = new List<PokemonData>();
         for (int i = 0; i < rightCount; i++)
             foes.Add(Pd(rightId, new[] { 1030, 1001 }.Concat(skills)));
-        BattleMgr.Instance.StartBattle(BattleMode.Story, ours, foes, PlayerMode.NPC, null);
+        BattleMgr.Instance.StartBattle(BattleMode.Story, RoomMgr.left ? ours : foes, RoomMgr.left ? foes : ours, PlayerMode.NPC, null);
         M.StartBattle(1, ours, 2, foes);
     }
 
@@ -219,6 +220,18 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
+    public void RightPlayer_SeesEachChangeOnItsOwnSide()
+    {
+        RoomMgr.left = false;
+        Start(1015);
+        Round(0);
+        Round();
+        Assert.Equal(86, (int)Shown(true, 0).health);
+        Assert.Equal(120, (int)Shown(false, 0).health);
+        Assert.Equal(1015, BattleMgr.Instance.GetPlayer(false, 0).forceSkillId);
+    }
+
+    [Fact]
     public void ContinueToAttack_TakesTheRecordedDamageAgainNextTick()
     {
         Start(1016);
@@ -390,12 +403,13 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
-    public void RanksModifierSS_OnlineGivesOnlyTheSecondRanksToItsOwnTarget()
+    public void RanksModifierSS_RaisesTheUserAndLowersTheCreatureHit()
     {
         Start(1215);
-        Round(0);
-        Assert.Equal(-1, L.GetModifyRanks().DEF);
-        Assert.Equal(0, L.GetModifyRanks().ATK);
+        Round(0, 1);
+        Assert.Equal(1, L.GetModifyRanks().ATK);
+        Assert.Equal(-1, R.GetModifyRanks().DEF);
+        Assert.Equal(120 - 19, Hp(L));
     }
 
     [Fact]
@@ -463,10 +477,11 @@ public class OnlineBattleTests : System.IDisposable
         Assert.Equal(1, L.GetModifyRanks().SPE);
         Round();
         Assert.Equal(0, L.GetModifyRanks().SPE);
-        // Raised past its stacks by 1070: the last tick goes back to the speed before the last use.
-        Round(0);
-        Round(0);
+        // Raised by 1070 first: two stacks end at that speed.
         Round(1);
+        Round(0);
+        Round(0);
+        Round();
         Round();
         Assert.Equal(1, L.GetModifyRanks().SPE);
     }

@@ -125,6 +125,13 @@ namespace UnityEngine
         // peer -1: every peer; each view's method runs as its peer.
         void Deliver(string name, object[] args, int peer)
         {
+            // Unity sends these argument types only.
+            foreach (object a in args)
+                if (!(a is int || a is float || a is string || a is NetworkPlayer || a is NetworkViewID || a is Vector3 || a is Quaternion))
+                {
+                    Debug.LogError("RPC call failed because the argument type " + (a == null ? "null" : a.GetType().FullName) + " of '" + name + "' is not supported");
+                    return;
+                }
             var views = new List<NetworkView>();
             foreach (NetworkView v in Object.FindObjectsOfType<NetworkView>())
                 if (v.viewID == viewID && (peer < 0 || v.m_GameObject.m_Peer == peer)) views.Add(v);
