@@ -7,6 +7,7 @@ using UnityEngine;
 /// line, "id:key,key,..."); a click on the box shows the next line, and after the last one the box
 /// closes and the callback runs. The stand-in UI logs each line.
 /// </summary>
+[RequireComponent(typeof(BoxCollider))]
 public class UIDialogMenu : MonoSingleton<UIDialogMenu>
 {
     private static Dictionary<int, string[]> dialogs;

@@ -295,6 +295,7 @@ public class FoundationTests
         Application.logMessageReceived += onLog;
         var btn = new GameObject("Btn");
         btn.AddComponent<UIAudio>();
+        btn.AddComponent<BoxCollider>();
         UICamera.Notify(btn, "OnClick", null);
         Application.logMessageReceived -= onLog;
         Assert.Contains("[Audio] ClickPlay Click", logs);

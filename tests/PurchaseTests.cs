@@ -263,6 +263,7 @@ public class PurchaseTests : IDisposable
         Click(gift, Page + "Bg");
         Assert.False(Shown(gift, Page + "Show"));
         Click(gift, Page + "Btn_Get");
+        Click(gift, Page + "Btn_Get");                          // claimed: its collider is off
         Assert.Equal(5, gd.GetItemAmount(3141, false));
         Assert.Equal(new[] { 1002 }, gd.GiftID);
         Assert.Equal("k900084", Text(gift, Page + "Btn_Get/Label"));

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's event side: UIEventListener (receives OnClick / OnSelect and calls its delegates),
-// UICamera.Notify (how the host delivers a click or a (de)selection), NGUITools.AddChild, Localization.
+// UICamera.Notify (how the host delivers a click or a (de)selection to an object with an enabled collider), NGUITools.AddChild, Localization.
 using UnityEngine;
 
 public partial class UIEventListener : MonoBehaviour
@@ -23,11 +23,12 @@ public partial class UIEventListener : MonoBehaviour
 
 public partial class UICamera : MonoBehaviour
 {
-    /// <summary>Sends funcName(obj) to the object's scripts when it is active (a click: "OnClick", null;
-    /// a selection: "OnSelect", true/false).</summary>
+    /// <summary>Sends funcName(obj) to the object's scripts when it is active and has an enabled collider, as
+    /// NGUI's raycast finds only those (a click: "OnClick", null; a selection: "OnSelect", true/false).</summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj);
+        Collider c = go != null && go.activeInHierarchy ? go.GetComponent<Collider>() : null;
+        if (c != null && c.enabled) go.SendMessage(funcName, obj);
     }
 }
 
