@@ -10,6 +10,7 @@ public static class MainScene
     {
         Engine.SceneName = "Main";
         new GameObject("DataManager").AddComponent<DataManager>();
+        new GameObject("TCPHandler").AddComponent<TCPHandler>();
         new GameObject("UIRoot").AddComponent<GameUIControl>();
         new GameObject("MapManager").AddComponent<MapManager>();
         new GameObject("Player").AddComponent<PlayerControl>();

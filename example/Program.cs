@@ -1,7 +1,7 @@
 // The host: plays Unity's part and no more. It loads the game's "Main" scene the way the editor would
 // (the managers, the player and the UI root with the panels the game keeps loaded), starts the stand-in
 // servers on loopback, runs the player loop and passes the player's input, one line each, from stdin:
-//   click PATH | select PATH true|false | type PATH TEXT | open PANEL | wait SECONDS | quit
+//   click PATH | select PATH true|false | type PATH TEXT | show PATH | open PANEL | wait SECONDS | quit
 using System;
 using UnityEngine;
 
@@ -56,15 +56,18 @@ static class Program
             case "type":
                 Find(w[1]).GetComponent<UIInput>().value = w.Length > 2 ? w[2] : "";
                 break;
+            case "show":
+                Console.WriteLine("[Host] " + w[1] + " = " + Find(w[1]).GetComponent<UIInput>().value);
+                break;
             case "open":
                 GameUIControl.Instance.LoadUINP(Enum.Parse<GameUIType>(w[1]),
-                    go => Debug.Log("[Host] opened " + go.name));
+                    go => { Debug.Log("[Host] opened " + go.name); go.SendMessage("OnOpen"); });   // the panel's OnOpen, if any
                 break;
             case "wait":
                 Engine.Run(float.Parse(w[1]));
                 break;
             default:
-                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, open PANEL, wait SECONDS, quit");
+                Console.WriteLine("[Host] commands: click PATH, select PATH true|false, type PATH TEXT, show PATH, open PANEL, wait SECONDS, quit");
                 break;
         }
     }

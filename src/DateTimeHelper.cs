@@ -17,12 +17,14 @@ public static class DateTimeHelper
     public static void GetTimeStamp(Action<string> cb)
     {
         string url = GameSettings.Current.timeUrl;
-        http.GetStringAsync(url).ContinueWith(t =>
+        System.Threading.Tasks.Task<string> t = http.GetStringAsync(url);
+        // a coroutine waits for the request
+        LogicHelper.WaitUntil(() => t.IsCompleted, () =>
         {
             string answer = t.Status == System.Threading.Tasks.TaskStatus.RanToCompletion ? t.Result : null;
             if (answer == null)
                 Debug.LogWarning("[DateTimeHelper] time request failed: " + url);
-            Engine.Post(() => { if (cb != null) cb(answer); });
+            if (cb != null) cb(answer);
         });
     }
 

@@ -27,6 +27,17 @@ public class MsgFormart
 	public void SetMessage(List<string> message) { this.message = message ?? new List<string> (); }
 	public List<string> GetMessage() { return message; }
 
+	/// <summary>A user request (type 1) of this session, as the account panels send it.</summary>
+	public static MsgFormart UserRequest(int area, params string[] message)
+	{
+		MsgFormart msg = new MsgFormart ();
+		msg.SetUUID (initClient.GetInstance ().GetUUID ());
+		msg.SetType (1);
+		msg.SetArea (area);
+		msg.SetMessage (new List<string> (message));
+		return msg;
+	}
+
 	public string ToLine()
 	{
 		List<string> fields = new List<string> { uuid, type.ToString (), area.ToString (), command.ToString () };

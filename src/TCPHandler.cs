@@ -8,8 +8,8 @@ using UnityEngine;
 
 /// <summary>
 /// The connection to the game's account server (GameSettings serverHost/serverPort). On connecting it asks
-/// for the session's init data and fills initClient; each answer is handed, on the player loop, to
-/// UserDispatch (type 1) or ItemPurchaseDispatcher (type 2).
+/// for the session's init data and fills initClient; each answer is queued by the reading thread and handed,
+/// in Update, to UserDispatch (type 1) or ItemPurchaseDispatcher (type 2).
 /// </summary>
 public class TCPHandler : MonoSingleton<TCPHandler>
 {
@@ -17,6 +17,7 @@ public class TCPHandler : MonoSingleton<TCPHandler>
 	private StreamWriter writer;
 	private UserDispatch userDispatch;
 	private ItemPurchaseDispatcher itemPurchaseDispatcher;
+	private readonly Queue<MsgFormart> answers = new Queue<MsgFormart> ();
 
 	public static TCPHandler GetInstance
 	{
@@ -29,6 +30,18 @@ public class TCPHandler : MonoSingleton<TCPHandler>
 		userDispatch = gameObject.AddComponent<UserDispatch> ();
 		itemPurchaseDispatcher = gameObject.AddComponent<ItemPurchaseDispatcher> ();
 		Connect ();
+	}
+
+	// the answers arrived since the last frame
+	void Update()
+	{
+		lock (answers)
+		{
+			while (answers.Count > 0)
+			{
+				Dispatch (answers.Dequeue ());
+			}
+		}
 	}
 
 	void OnDestroy()
@@ -85,7 +98,7 @@ public class TCPHandler : MonoSingleton<TCPHandler>
 		}
 	}
 
-	// reading thread: every answer goes to the player loop
+	// reading thread: every answer waits in the queue for Update
 	private void Receive(StreamReader reader)
 	{
 		try
@@ -94,7 +107,10 @@ public class TCPHandler : MonoSingleton<TCPHandler>
 			while ((line = reader.ReadLine ()) != null)
 			{
 				MsgFormart msg = MsgFormart.FromLine (line);
-				Engine.Post (() => Dispatch (msg));
+				lock (answers)
+				{
+					answers.Enqueue (msg);
+				}
 			}
 		}
 		catch (Exception)
@@ -104,10 +120,6 @@ public class TCPHandler : MonoSingleton<TCPHandler>
 
 	private void Dispatch(MsgFormart msg)
 	{
-		if (this == null)
-		{
-			return;
-		}
 		switch (msg.GetMsgType ())
 		{
 		case 0:

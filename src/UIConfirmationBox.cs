@@ -19,6 +19,8 @@ public class UIConfirmationBox : UISingleton<UIConfirmationBox>
         btnCancel = transform.Find("Btn_Cancel").gameObject;
         UIEventListener.Get(transform.Find("Btn_OK").gameObject).onClick = OnClickOK;
         UIEventListener.Get(btnCancel).onClick = OnClickCancel;
+        // hidden until Show
+        root.SetActive(false);
     }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Accounts: the login panel and UserDispatch against the account server stand-in on loopback.
+// Accounts: the account panels and UserDispatch against the account server stand-in on loopback.
 public class AccountTests : IDisposable
 {
     readonly AccountServer server = new AccountServer();
@@ -19,10 +19,9 @@ public class AccountTests : IDisposable
         cache = Paths.savePath + "Save/User/UserAccount.unity3d";
         GameSettings.Current.serverHost = "127.0.0.1";
         GameSettings.Current.serverPort = server.Start();
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIConfirmationBox"));
         Application.logMessageReceived += OnLog;
         string old = initClient.GetInstance().GetUUID();
-        Assert.NotNull(TCPHandler.GetInstance);        // connects, asks for the session's init data
+        MainScene.Load();       // its TCPHandler connects, asks for the session's init data
         Assert.True(Engine.RunUntil(() => initClient.GetInstance().GetUUID() != old, 5f));
     }
 
@@ -68,20 +67,17 @@ public class AccountTests : IDisposable
         Click(UIConfirmationBox.Instance.gameObject, "Btn_OK");
     }
 
-    // a request as the account panels send it
-    static void Send(int area, params string[] message)
-    {
-        MsgFormart msg = new MsgFormart();
-        msg.SetUUID(initClient.GetInstance().GetUUID());
-        msg.SetType(1);
-        msg.SetArea(area);
-        msg.SetMessage(new List<string>(message));
-        TCPHandler.GetInstance.SendMessage(msg);
-    }
-
     static bool Shown<T>() where T : UISingleton<T>
     {
         return UISingleton<T>.Instance != null && UISingleton<T>.Instance.gameObject.activeSelf;
+    }
+
+    // a panel a click opened, once its Start has run
+    static GameObject Opened<T>() where T : UISingleton<T>
+    {
+        Engine.Frame();
+        Assert.True(Shown<T>());
+        return UISingleton<T>.Instance.gameObject;
     }
 
     [Fact]
@@ -128,6 +124,7 @@ public class AccountTests : IDisposable
     {
         server.AddAccount("misty@poke.com", "star123", false);
         GameObject panel = OpenLogin();
+        Assert.False(UIConfirmationBox.Instance.root.activeSelf);     // hidden until Show
         Type(panel, "Input_Email", "misty@poke");
         Type(panel, "Input_Psw", "short");
         Assert.True(panel.transform.Find("Warn_Email").gameObject.activeSelf);
@@ -156,31 +153,47 @@ public class AccountTests : IDisposable
     }
 
     [Fact]
-    public void Signup_OkAndTaken_Activation_FailedAndOk()
+    public void Signup_OkAndTaken_Activation_FailedAndOk_ThenLogin_PanelsGoBack()
     {
-        GameObject panel = OpenLogin();
-        Click(panel, "Btn_Signup");
-        Assert.True(Shown<Panel_Signup>());
-        Assert.False(panel.activeSelf);
-
-        Send(2, "brock@poke.com", "rock123");
+        GameObject login = OpenLogin();
+        Click(login, "Btn_Signup");
+        GameObject signup = Opened<Panel_Signup>();
+        Assert.False(login.activeSelf);
+        Type(signup, "Input_Email", "brock@poke.com");
+        Type(signup, "Input_Psw", "rock123");
+        Click(signup, "Btn_Signup");
         Assert.True(Shows("k2120"));
         ClickOK();
-        Assert.True(Shown<Panel_ActiveUser>());
+        GameObject active = Opened<Panel_ActiveUser>();
         Assert.False(Shown<Panel_Signup>());
-        Send(2, "brock@poke.com", "rock456");
+        Click(active, "Btn_Back");
+        Opened<Panel_Login2>();
+        Assert.False(active.activeSelf);
+        Click(login, "Btn_Signup");
+        Type(Opened<Panel_Signup>(), "Input_Psw", "rock456");
+        Click(signup, "Btn_Signup");
         Assert.True(Shows("k2113"));
         ClickOK();
+        Click(signup, "Btn_Back");
+        Opened<Panel_Login2>();
+        Click(login, "Btn_ActiveUser");
 
-        Send(6, "brock@poke.com", "000000");
+        Type(Opened<Panel_ActiveUser>(), "Input_Email", "brock@poke.com");
+        Type(active, "Input_Code", "000000");
+        Click(active, "Btn_Active");
         Assert.True(Shows("k2114"));
         ClickOK();
-        Send(6, "brock@poke.com", server.ActivationCode("brock@poke.com"));
+        Type(active, "Input_Code", server.ActivationCode("brock@poke.com"));
+        Click(active, "Btn_Active");
         Assert.True(Shows("k2119"));
         ClickOK();
         Assert.True(server.IsActive("brock@poke.com"));
-        Assert.True(Shown<Panel_Login2>());
+        Opened<Panel_Login2>();
         Assert.False(Shown<Panel_ActiveUser>());
+        Type(login, "Input_Email", "brock@poke.com");
+        Type(login, "Input_Psw", "rock123");
+        Click(login, "Btn_Login");
+        Assert.True(Engine.RunUntil(() => Shown<Panel_DataOpt>(), 5f));
     }
 
     [Fact]
@@ -189,18 +202,26 @@ public class AccountTests : IDisposable
         server.AddAccount("gary@poke.com", "eevee123", true, "d1", "d2", "d3");
         GameObject panel = OpenLogin();
         Click(panel, "Btn_ResetPsw");
-        Assert.True(Shown<Panel_ResetPsw>());
+        Click(Opened<Panel_ResetPsw>(), "Btn_Back");
+        Opened<Panel_Login2>();
+        Click(panel, "Btn_ResetPsw");
+        GameObject reset = Opened<Panel_ResetPsw>();
 
-        Send(10, "nobody@poke.com");
+        Type(reset, "Input_Email", "nobody@poke.com");
+        Click(reset, "Btn_GetCode");
         Assert.True(Shows("k2116"));
         ClickOK();
-        Send(10, "gary@poke.com");
+        Type(reset, "Input_Email", "gary@poke.com");
+        Click(reset, "Btn_GetCode");
         Assert.True(Shows("k2115"));
         ClickOK();
-        Send(8, "gary@poke.com", "bad000", "umbreon1");
+        Type(reset, "Input_Code", "bad000");
+        Type(reset, "Input_Psw", "umbreon1");
+        Click(reset, "Btn_ResetPsw");
         Assert.True(Shows("k2117"));
         ClickOK();
-        Send(8, "gary@poke.com", server.ResetCode("gary@poke.com"), "umbreon1");
+        Type(reset, "Input_Code", server.ResetCode("gary@poke.com"));
+        Click(reset, "Btn_ResetPsw");
         Assert.True(Shows("k2118"));
         ClickOK();
         Assert.True(Shown<Panel_Login2>());

@@ -1,13 +1,13 @@
 // Stands in for the game's account and purchase server: TCP on 127.0.0.1, speaking what the game's TCPHandler
 // sends. Keeps accounts, activations, devices and purchases in memory, answers as UserDispatch and
-// ItemPurchaseDispatcher read.
+// ItemPurchaseDispatcher read. The codes the real server mails are printed to the console ("[Mail] ...").
 // Wire: one line per message, fields URL-escaped and joined by spaces: uuid type area command message...
 //   type 0 init  [gameId, platform, language] -> area 1 [uuid, uploadURL, downloadURL, zipCode, version, maintenance]
 //   type 1 user  area 0 login [email, psw] -> area 1: 10 [id, email, psw, email, active 1/0, devices, key, value],
 //                  3 already logged in, 2 wrong e-mail or password
 //                area 2 sign up [email, psw] -> area 3: 4 ok (activation code sent), 5 taken
 //                area 6 activate [email, code] -> area 7: 7 ok, 8 failed
-//                area 8 new password [email, reset code, psw] -> area 9: 7 ok, 8 failed
+//                area 8 new password [email, reset code, psw] -> area 9: 7 ok (its login ends), 8 failed
 //                area 10 reset code [email] -> area 11: 7 sent, 8 no such account
 //                area 12 bind device [deviceId, model, system, userId] -> area 13: 7 bound, 8 failed (3 devices)
 //   type 2 purchase area 0 add [userId, gameId] -> area 1: 1 ok, 2 no such user
@@ -30,7 +30,8 @@ public class AccountServer : LoopbackServer
     readonly object gate = new object();
     readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
     readonly List<string[]> purchases = new List<string[]>();
-    readonly Random random = new Random();
+    // one seed: the same codes each run (the README's session types them)
+    readonly Random random = new Random(15);
     // the 8-character DES key the init answer gives (the game caches the account with it)
     const string zipCode = "Zk73pQ1x";
 
@@ -141,7 +142,7 @@ public class AccountServer : LoopbackServer
             return 10;
         case 2:
             if (accounts.ContainsKey(m[0])) return 5;
-            NewAccount(m[0], m[1]);
+            Mail(m[0], "activation code " + NewAccount(m[0], m[1]).activationCode);
             return 4;
         case 6:
             if (!accounts.TryGetValue(m[0], out a) || a.active || a.activationCode != m[1]) return 8;
@@ -151,10 +152,12 @@ public class AccountServer : LoopbackServer
             if (!accounts.TryGetValue(m[0], out a) || a.resetCode == null || a.resetCode != m[1]) return 8;
             a.psw = m[2];
             a.resetCode = null;
+            a.session = null;
             return 7;
         case 10:
             if (!accounts.TryGetValue(m[0], out a)) return 8;
             a.resetCode = Code(6);
+            Mail(a.email, "reset code " + a.resetCode);
             return 7;
         case 12:
             a = Find(m[3]);
@@ -168,6 +171,8 @@ public class AccountServer : LoopbackServer
         }
         return 0;
     }
+
+    static void Mail(string to, string text) { Console.WriteLine("[Mail] to " + to + ": " + text); }
 
     Account Find(string userId)
     {
