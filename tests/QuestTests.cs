@@ -16,19 +16,18 @@ public class QuestTests
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "QuestTests_" + Guid.NewGuid().ToString("N"));
         MainScene.Load();
+        Engine.Frame();                     // the map opens on the new game's area
         data = DataManager.I.currData;      // a new game
         map = MapManager.Instance;
         player = PlayerControl.Instance;
     }
 
-    NPCBase Npc(string key, int x, int y, bool active = true)
+    // The NPC as the game loads it: the player goes through the door to its area (RoleManager loads it).
+    NPCBase Npc(string key)
     {
-        NPCBase n = new GameObject(key).AddComponent<NPCBase>();
-        n.nameKey = key;
-        n.loadData = data.GetTaskNPCLoadData(key);
-        n.SetRolePoint(x, y);
-        n.gameObject.SetActive(active);
-        return n;
+        if (TransferManager.Instance.currGameArea != Ld(key).areaType)
+            TransferManager.Instance.Transfer(Ld(key).areaType);
+        return RoleManager.Instance.GetNPCByNameKey(key);
     }
 
     static Mission M(int id) { return MissionManager.Instance.GetMission(id); }
@@ -61,7 +60,7 @@ public class QuestTests
     [Fact]
     public void S_5_1_KardsanTalksAndWalksToHisNextSpot()
     {
-        NPCBase k = Npc("k10033", 10, 10);
+        NPCBase k = Npc("k10033");
         player.SetRolePoint(8, 10);
         Send(10501);
         Play(() => M(10501).state == 3);
@@ -76,7 +75,8 @@ public class QuestTests
     [Fact]
     public void S_5_2_StoryBattleLostThenWon()
     {
-        NPCBase k = Npc("k10033", 16, 16);
+        Ld("k10033").x = Ld("k10033").y = 16;              // where S_5_1 leaves Kardsan
+        NPCBase k = Npc("k10033");
         player.SetRolePoint(16, 15);
         Team(1001, 1);
         Send(10502);
@@ -98,7 +98,7 @@ public class QuestTests
     [Fact]
     public void S_5_3_AwardsAtOnceAndKardsanLeaves()
     {
-        NPCBase k = Npc("k10033", 10, 10);
+        NPCBase k = Npc("k10033");
         player.SetRolePoint(9, 10);
         Send(10503);
         Play(() => !k.gameObject.activeSelf);
@@ -119,7 +119,7 @@ public class QuestTests
     public void S_x_1_and_S_x_2_CollectThreeItems(int n, string key, MapAreaType mapType, GameAreaType area, GameAreaType home, TaskSignType sign)
     {
         int id = 10001 + n * 100;
-        NPCBase npc = Npc(key, 5, 5);
+        NPCBase npc = Npc(key);
         npc.AddTaskSign(TaskSignType.AcceptS);
         GameObject items = new GameObject("Items");
         items.SetActive(false);
@@ -181,7 +181,7 @@ public class QuestTests
     [Fact]
     public void S_30_1_and_S_30_2_YaLiLeadsThePlayerDown()
     {
-        NPCBase yali = Npc("k10063", 20, 30);
+        NPCBase yali = Npc("k10063");
         player.SetRolePoint(20, 29);
         player.SetDirection(RoleDir.up);
         Panel_Control pc = Panel_Control.Instance;
@@ -200,9 +200,8 @@ public class QuestTests
     [Fact]
     public void S_30_3_and_S_30_4_GloriaThenTheMachine()
     {
-        NPCBase g = Npc("k14043", 3, 3);
+        NPCBase g = Npc("k14043");
         g.AddTaskSign(TaskSignType.AcceptS);
-        Npc("k14025", 8, 8);
         MissionManager.Instance.AddCacheState(new IdPairState { id = 30105, toState = Mission.State.UnLocked });
         Send(30105);
         Play(() => Ld("k14025").missionId == 30106);
@@ -212,6 +211,7 @@ public class QuestTests
         Send(30105);
         Play(() => GameUIControl.Instance.controlAllowed);
 
+        Npc("k14025");
         Send(30106);
         Play(() => M(30106).state == 3);
         Assert.True(data.isCanClickTiaoheJiqi);
@@ -222,15 +222,15 @@ public class QuestTests
     [Fact]
     public void S_31_1_and_S_31_2_ShuMaiThenTheFarmer()
     {
-        Npc("k12005", 3, 3);
-        NPCBase farmer = Npc("k11005", 9, 9);
-        farmer.SetDirection(RoleDir.left);
+        Npc("k12005");
         MissionManager.Instance.AddCacheState(new IdPairState { id = 30107, toState = Mission.State.UnLocked });
         Send(30107);
         Play(() => Ld("k11005").missionId == 30108);
         Assert.Equal(new object[] { 2, GameAreaType.WI_T1, GameAreaType.WI_F1_A1, TaskSignType.FinishM },
             new object[] { M(30107).state, Ld("k12005").areaType, Ld("k11005").areaType, Ld("k11005").taskSignType });
 
+        NPCBase farmer = Npc("k11005");
+        farmer.SetDirection(RoleDir.left);
         Send(30108);
         Play(() => M(30108).state == 3);
         Assert.Equal(RoleDir.down, farmer.roleDir);
@@ -241,7 +241,7 @@ public class QuestTests
     [Fact]
     public void S_32_1_and_S_32_2_GrandpaWantsALegendaryCreature()
     {
-        NPCBase andy = Npc("k15048", 4, 4);
+        NPCBase andy = Npc("k15048");
         andy.fixedData.defaultDialogId = 150481;
         Send(30109);
         Play(() => M(30109).state == 3);
@@ -262,9 +262,9 @@ public class QuestTests
     [Fact]
     public void M_91_2_DoctorBattleLostThenWon()
     {
-        NPCBase doctor = Npc("k16005", 12, 40);
-        NPCBase fightMan = Npc("k16004", 20, 20, false);
-        NPCBase[] wild = { Npc("k16107", 1, 34, false), Npc("k16108", 1, 37, false), Npc("k16109", 1, 30, false) };
+        NPCBase doctor = Npc("k16005");
+        NPCBase fightMan = Npc("k16004");
+        NPCBase[] wild = { Npc("k16107"), Npc("k16108"), Npc("k16109") };
         player.SetRolePoint(5, 30);
         Team(1001, 1);
         Send(2180);
@@ -289,9 +289,9 @@ public class QuestTests
     [Fact]
     public void M_91_3_ThreeWildCreaturesThenTheCompanion()
     {
-        NPCBase fightMan = Npc("k16004", 20, 20, false);
+        NPCBase fightMan = Npc("k16004");
         fightMan.fixedData.defaultDialogId = 160041;
-        NPCBase[] wild = { Npc("k16107", 1, 34), Npc("k16108", 1, 37), Npc("k16109", 1, 30) };
+        NPCBase[] wild = { Npc("k16107"), Npc("k16108"), Npc("k16109") };
         int[] rows = { 37, 34, 30 };
         for (int i = 0; i < 3; i++)
         {
@@ -314,7 +314,7 @@ public class QuestTests
     [Fact]
     public void M_92_1_CompanionComesAndGoesBack()
     {
-        NPCBase fightMan = Npc("k16004", 0, 0);
+        NPCBase fightMan = Npc("k16004");
         player.SetRolePoint(205, 32);
         Send(2182);
         Play(() => M(2182).state == 3);
@@ -328,7 +328,7 @@ public class QuestTests
     [Fact]
     public void M_92_2_CompanionBattleWon()
     {
-        NPCBase fightMan = Npc("k16004", 124, 213);
+        NPCBase fightMan = Npc("k16004");
         fightMan.AddTaskSign(TaskSignType.ContinueM);
         Team(1001, 60);
         Send(2183);
@@ -342,7 +342,7 @@ public class QuestTests
     [Fact]
     public void M_93_1_ChampionVisitsAndLeaves()
     {
-        NPCBase champion = Npc("k16006", 134, 214);
+        NPCBase champion = Npc("k16006");
         player.SetRolePoint(120, 125);
         Send(2184);
         Play(() => M(2184).state == 3);
@@ -357,7 +357,8 @@ public class QuestTests
     [Fact]
     public void M_94_1_EliteWaterMeetsThePlayer()
     {
-        NPCBase elite = Npc("k16111", 50, 20);
+        Ld("k16111").loadState = LoadState.LoadAndActive;   // as M_93_1 leaves it
+        NPCBase elite = Npc("k16111");
         player.SetRolePoint(47, 21);
         Send(2185);
         Play(() => M(2185).state == 3);
@@ -370,7 +371,8 @@ public class QuestTests
     [Fact]
     public void M_95_1_AssistantLeaves_M_End_ChangesNothing()
     {
-        NPCBase assistant = Npc("k10003", 30, 12);
+        Ld("k10003").loadState = LoadState.LoadAndActive;   // as M_94_1 leaves it
+        NPCBase assistant = Npc("k10003");
         assistant.AddTaskSign(TaskSignType.ContinueM);
         player.SetRolePoint(31, 9);
         Send(2186);
