@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -39,15 +40,23 @@ public class NPCBase : RoleBase
     void OnClick()
     {
         NPCBattleState s = loadData.battleState;
-        if (s == NPCBattleState.BattleAndSendMissionParam)
+        // Its team and awards are in the NPC config.
+        List<NPCCData> cs = RoleManager.Instance.GetNPCCData(loadData.mapType, loadData.areaType);
+        NPCCData c = cs != null ? cs.Find(n => n.nameKey == nameKey) : null;
+        if (s == NPCBattleState.BattleAndSendMissionParam && c != null && c.battlePkmIds.Count > 0)
         {
-            MissionManager.Instance.GetMission(loadData.missionId).StartStroyBattle(SendMissionParam, null, true);
+            // Its own team first, the param on a win.
+            MonoSingleton<BattleMgr>.Instance.Fight(c.battlePkmIds, c.battlePkmLvs, won =>
+            {
+                if (won)
+                {
+                    SendMissionParam();
+                }
+            });
         }
         else if (s == NPCBattleState.BattleAndGetAwards)
         {
-            // A daily fighter: its team and awards are in the NPC config; beaten, it waits for the
-            // next refresh (NamiCaveDailyBattle).
-            NPCCData c = RoleManager.Instance.GetNPCCData(loadData.mapType, loadData.areaType).Find(n => n.nameKey == nameKey);
+            // A daily fighter: beaten, it waits for the next refresh (NamiCaveDailyBattle).
             MonoSingleton<BattleMgr>.Instance.Fight(c.battlePkmIds, c.battlePkmLvs, won =>
             {
                 if (won)
@@ -57,8 +66,9 @@ public class NPCBase : RoleBase
                 }
             });
         }
-        else if (s == NPCBattleState.DoNotBattle && loadData.missionId != 0)
+        else if (s != NPCBattleState.Battling && loadData.missionId != 0)
         {
+            // No team: the mission's script fights where it does.
             SendMissionParam();
         }
         else

@@ -12,7 +12,7 @@ public class NPCCData
     public GameAreaType areaType;
     public RoleFunType roleFunType;
     public int dialogId;    // its default dialog
-    // A daily fighter's team (creature ids and levels) and its awards for a win.
+    // The team it fights with (creature ids and levels) and a daily fighter's awards for a win.
     public List<int> battlePkmIds = new List<int>();
     public List<int> battlePkmLvs = new List<int>();
     public List<ItemData> awards = new List<ItemData>();

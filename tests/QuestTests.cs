@@ -75,11 +75,14 @@ public class QuestTests
     [Fact]
     public void S_5_2_StoryBattleLostThenWon()
     {
-        Ld("k10033").x = Ld("k10033").y = 16;              // where S_5_1 leaves Kardsan
+        NPCLoadData ld = Ld("k10033");                      // as S_5_1 leaves Kardsan
+        ld.x = ld.y = 16;
+        ld.missionId = 10502;
+        ld.battleState = NPCBattleState.BattleAndSendMissionParam;
         NPCBase k = Npc("k10033");
         player.SetRolePoint(16, 15);
         Team(1001, 1);
-        Send(10502);
+        Tap("k10033");
         Play(() => BattleMgr.Instance.round > 0 && !FightManager.Instance.isInFighting);
         Assert.False(BattleMgr.Instance.win);
         Assert.Equal(TaskSignType.ContinueS, Ld("k10033").taskSignType);
@@ -87,8 +90,13 @@ public class QuestTests
         Assert.Equal(new[] { 16, 16 }, new[] { k.tX, k.tY });
 
         Team(1001, 60);
-        Send(10502);
+        int fights = 0;                                     // meeting him fights his mission's battle only
+        Application.LogCallback count = (c, st, t) => fights += c.StartsWith("[FightManager] entered") ? 1 : 0;
+        Application.logMessageReceived += count;
+        Tap("k10033");
         Play(() => M(10502).state == 3);
+        Application.logMessageReceived -= count;
+        Assert.Equal(1, fights);
         Assert.Equal(new[] { 10, 10 }, new[] { k.tX, k.tY });    // facing down: right 1, down 6, left 7
         Assert.Equal(new object[] { 10503, TaskSignType.FinishS, 10, 10, RoleDir.left },
             new object[] { Ld("k10033").missionId, k.taskSign, Ld("k10033").x, Ld("k10033").y, Ld("k10033").dir });
