@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy networking (Network, NetworkPlayer, NetworkView, NetworkViewID, RPCMode).
 // One process plays the server and every peer, each as itself: an object is the peer's that made it, and
-// Network.player / isServer / isClient answer for the peer whose script runs (a message or an RPC runs as
+// Network.player / isServer answer for the peer whose script runs (a message or an RPC runs as
 // its object's peer). An RPC calls the [RPC] method on the components of the NetworkViews that share the
 // view's ID: every peer's (All), the server's (Server) or that player's. Tests and the host simulate peers
 // joining and leaving with Network.SimulateConnect / SimulateDisconnect (the server's scripts get the usual
@@ -51,11 +51,8 @@ namespace UnityEngine
         static int s_NextPlayer;
         internal static int s_Peer;             // the peer whose script runs, else the one the host plays
         internal static int s_Server = -1;
-        static readonly HashSet<int> s_Clients = new HashSet<int>();
 
         public static bool isServer { get { return s_Server == s_Peer; } }
-
-        public static bool isClient { get { return s_Clients.Contains(s_Peer); } }
 
         /// <summary>The running peer's player (the host's first peer is 0).</summary>
         public static NetworkPlayer player { get { return new NetworkPlayer(s_Peer); } }
@@ -75,7 +72,6 @@ namespace UnityEngine
         public static NetworkPlayer SimulateConnect()
         {
             var p = new NetworkPlayer(++s_NextPlayer);
-            s_Clients.Add(p.m_Index);
             Engine.Broadcast("OnPlayerConnected", p);
             s_Peer = p.m_Index;
             return p;
@@ -84,7 +80,6 @@ namespace UnityEngine
         /// <summary>Host/test side: the peer leaves; OnPlayerDisconnected(player) goes to the server's scripts.</summary>
         public static void SimulateDisconnect(NetworkPlayer p)
         {
-            s_Clients.Remove(p.m_Index);
             Engine.Broadcast("OnPlayerDisconnected", p);
         }
 
@@ -92,7 +87,6 @@ namespace UnityEngine
         {
             s_Peer = 0;
             s_Server = -1;
-            s_Clients.Clear();
             s_NextViewId = 0;
             s_NextPlayer = 0;
         }
