@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Game-wide events by name: listeners added by EventType (or a TCP message type), triggered with a sender
-/// and one datum.
+/// and one datum. Each network peer has its own listeners, as each is its own program (one process plays
+/// them all: see the networking stand-in): an event reaches those the running peer added.
 /// </summary>
 public static class EventManager
 {
@@ -17,6 +18,7 @@ public static class EventManager
 
 	public static void AddEventListener(string type, Action<object, InfoEventArgs> handler)
 	{
+		type = UnityEngine.Network.player + type;
 		List<Action<object, InfoEventArgs>> list;
 		if (!listeners.TryGetValue (type, out list))
 		{
@@ -33,6 +35,7 @@ public static class EventManager
 
 	public static void TriggerEvent(string type, object sender, object data)
 	{
+		type = UnityEngine.Network.player + type;
 		List<Action<object, InfoEventArgs>> list;
 		if (!listeners.TryGetValue (type, out list))
 		{

@@ -155,4 +155,36 @@ public class LanTests : IDisposable
         Engine.Frame();
         Assert.True(onServer[0] == null && onServer[1] == null);
     }
+
+    [Fact]
+    public void SyncManager_AGuestWhoJoinsARoomGetsEachOfItsObjectsOnce()
+    {
+        new GameObject("ConnectManager").AddComponent<ConnectManager>();
+        SyncManager server = Room();
+        Network.InitializeServer(4, 25000, false);
+        NetworkPlayer host = Network.player;
+        Engine.Frame();                                 // Start
+        server.SyncCreate(0, 7, new Vector3(1, 2, 3));
+
+        List<SyncObject> Join(out SyncManager room)     // a guest joins; its lobby loads the room
+        {
+            Network.SimulateConnect();
+            SyncManager r = room = Room();
+            var got = new List<SyncObject>();
+            EventManager.AddEventListener(EventType.ObjectReady, (s, e) => { if (ReferenceEquals(s, r)) got.Add(((ShowObject)e.datas[0]).syncObject); });
+            Engine.Frame();
+            return got;
+        }
+        List<SyncObject> first = Join(out SyncManager firstRoom);
+        Assert.Equal(new[] { 7 }, first.ConvertAll(o => o.identifer));
+        Assert.True(first[0].owner == host);
+        Assert.Equal(new Vector3(1, 2, 3), first[0].showObject.transform.position);
+
+        firstRoom.SyncCreate(0, 8, Vector3.zero);       // made after the join
+        Assert.Equal(new[] { 7, 8 }, first.ConvertAll(o => o.identifer));
+
+        List<SyncObject> second = Join(out _);          // the first guest's room does not answer its join
+        Assert.Equal(new[] { 7, 8 }, second.ConvertAll(o => o.identifer));
+        Assert.Empty(log);
+    }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, run by the host (the example or a test). Holds the scene's
-// objects and runs the frame: posted actions, Start, Update, coroutines, InvokeRepeating, DOTween tweens,
-// particle time, OnWillRenderObject, OnGUI, the frame's destroys, then time advances by a fixed Step.
+// objects and runs the frame: posted actions, Start, held network messages, Update, coroutines,
+// InvokeRepeating, DOTween tweens, particle time, OnWillRenderObject, OnGUI, the frame's destroys, then time advances by a fixed Step.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -126,6 +126,7 @@ namespace UnityEngine
                         CallMessage(b, "Start");
                     }
                 }
+                NetworkView.DeliverHeld();
                 foreach (MonoBehaviour b in list)
                     if (Live(b) && b.m_Started) CallMessage(b, "Update");
 

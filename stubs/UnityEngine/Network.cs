@@ -2,7 +2,9 @@
 // One process plays the server and every peer, each as itself: an object is the peer's that made it, and
 // Network.player / isServer answer for the peer whose script runs (a message or an RPC runs as
 // its object's peer). An RPC calls the [RPC] method on the components of the NetworkViews that share the
-// view's ID: every peer's (All), the server's (Server) or that player's. Tests and the host simulate peers
+// view's ID: every peer's (All), the server's (Server) or that player's; one sent to a peer that has no
+// view with that ID yet waits, as Unity holds a peer's messages while its level loads, and goes in the
+// first frame after that view's Start. Tests and the host simulate peers
 // joining and leaving with Network.SimulateConnect / SimulateDisconnect (the server's scripts get the usual
 // OnPlayerConnected / OnPlayerDisconnected).
 using System;
@@ -89,12 +91,22 @@ namespace UnityEngine
             s_Server = -1;
             s_NextViewId = 0;
             s_NextPlayer = 0;
+            NetworkView.s_Held.Clear();
         }
     }
 
     public partial class NetworkView : Behaviour
     {
         public NetworkViewID viewID;
+        internal static readonly List<(NetworkView view, string name, object[] args, int peer)> s_Held = new List<(NetworkView, string, object[], int)>();
+
+        /// <summary>The frame, after Start: held RPCs go to the views that have appeared (the rest wait).</summary>
+        internal static void DeliverHeld()
+        {
+            var held = s_Held.ToArray();
+            s_Held.Clear();
+            foreach (var h in held) h.view.Deliver(h.name, h.args, h.peer);
+        }
 
         /// <summary>All: every peer's view with this ID; Server: the server's.</summary>
         public void RPC(string name, RPCMode mode, params object[] args)
@@ -129,6 +141,7 @@ namespace UnityEngine
             var views = new List<NetworkView>();
             foreach (NetworkView v in Object.FindObjectsOfType<NetworkView>())
                 if (v.viewID == viewID && (peer < 0 || v.m_GameObject.m_Peer == peer)) views.Add(v);
+            if (views.Count == 0 && peer >= 0) { s_Held.Add((this, name, args, peer)); return; }
             bool found = false;
             int was = Network.s_Peer;
             foreach (NetworkView v in views)
