@@ -49,9 +49,10 @@ public class BattleMgr : MonoSingleton<BattleMgr>
     /// <summary>
     /// A battle the map starts (a story battle, a daily fighter): the player's team against that
     /// team (creature ids and levels). It enters through FightManager and leaves through it when it
-    /// ends; onEnd then gets whether the player won.
+    /// ends; onEnd then gets whether the player won. The result is GameData.SelfWin while it leaves
+    /// (FightManager's copy boss ending reads it).
     /// </summary>
-    public void Fight(List<int> pkmIds, List<int> pkmLvs, Action<bool> onEnd)
+    public void Fight(List<int> pkmIds, List<int> pkmLvs, Action<bool> onEnd, BattleMode mode = BattleMode.Story)
     {
         List<PokemonData> enemies = new List<PokemonData>();
         for (int i = 0; i < pkmIds.Count; i++)
@@ -59,11 +60,15 @@ public class BattleMgr : MonoSingleton<BattleMgr>
         FightManager.Instance.EnterFighting(FightSceneType.Default, DataManager.I.currData.GetPokemons().Count, enemies.Count, () =>
         {
             Debug.Log("[FightManager] entered " + FightScenes.Instance.sceneType);
-            StartBattle(BattleMode.Story, enemies, PlayerMode.NPC, won => FightManager.Instance.ExitFighting(() =>
+            StartBattle(mode, enemies, PlayerMode.NPC, won =>
             {
-                Debug.Log("[FightManager] left");
-                onEnd(won);
-            }));
+                DataManager.I.currData.SelfWin = won;
+                FightManager.Instance.ExitFighting(() =>
+                {
+                    Debug.Log("[FightManager] left");
+                    onEnd(won);
+                });
+            });
         });
     }
 

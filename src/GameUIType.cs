@@ -12,5 +12,6 @@ public enum GameUIType
     Panel_GetCeleMonsterData,
     panel_Mall,
     Backpack_SelectPanel,
+    Panel_CopyBoss,
     pnl_activities,         // the gift panel (GiftScript; OpenIABHandler finds it by this name)
 }

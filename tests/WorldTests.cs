@@ -184,8 +184,6 @@ public class WorldTests
     {
         FightManager fm = new GameObject("FightManager").AddComponent<FightManager>();
         MapCameraControl cam = new GameObject("MapCamera").AddComponent<MapCameraControl>();
-        Panel_CopyBoss copyBoss = new GameObject("Panel_CopyBoss").AddComponent<Panel_CopyBoss>();
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Panel_Money"));
         Engine.Frame();     // Start: the area lists and heights
         Assert.Equal(FightSceneType.Water, fm.GetFightSceneType(GameAreaType.WA_T1));
         Assert.Equal(FightSceneType.Cave, fm.GetFightSceneType(GameAreaType.NM_F2_A1));
@@ -208,14 +206,10 @@ public class WorldTests
         fm.EnterFighting(FightSceneType.Fire, 1, 1, () => again = true);
         Assert.True(again);     // already fighting: only the callback
 
-        // A won copy boss stage: star level (creatures standing), panel, and the team restored.
+        // Leaving after a wild battle restores the team.
         PokemonData p = PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(50);
         data.CapturePokemon(p);
-        BattleMgr bm = BattleMgr.Instance;
-        bm.StartBattle(BattleMode.CopyBoss, new List<PokemonData> { PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(3) }, PlayerMode.AI, w => data.SelfWin = w);
-        for (int i = 0; i < 10 && bm.battling; i++) { bm.UseSkill(0); Engine.RunUntil(() => !bm.roundRunning); }
         p.health = 1;
-        data.CopyBossIndex = 3;
         bool exited = false;
         fm.ExitFighting(() => exited = true);
         Assert.True(Engine.RunUntil(() => exited, 5f));
@@ -224,11 +218,6 @@ public class WorldTests
         Assert.Null(Panel_Fighting.Instance);
         Assert.True(cam.mapShown);
         Assert.True(Control);
-        Assert.False(data.SelfWin);
-        Assert.Equal(new List<int> { 0, 0, 1 }, data.starLevels);
-        Assert.Contains(2, copyBoss.passedIndexes);
-        Assert.Equal(3, copyBoss.currIndex);
-        Assert.True(Panel_Money.Instance.root.activeSelf);
         Assert.Equal(p.MaxHealth(), p.health);
 
         // A story fight leaves the team as it is.
@@ -241,6 +230,48 @@ public class WorldTests
         fm.ExitFighting(() => exited = true);
         Assert.True(Engine.RunUntil(() => exited, 5f));
         Assert.Equal(1, p.health);
+    }
+
+    // Issue 25: the copy boss panel opened as the program does; a stage's button fights its boss.
+    [Fact]
+    public void CopyBoss_StageButtonFightsItsBossAndAWinRecordsItsStarsOnce()
+    {
+        Engine.Reset();
+        MainScene.Load();
+        Engine.Frame();
+        GameData d = DataManager.I.currData;     // a new game: no creature
+        GameObject panel = null;
+        GameUIControl.Instance.LoadUINP(GameUIType.Panel_CopyBoss, go => panel = go);
+        Engine.Frame();
+        Panel_CopyBoss copyBoss = Panel_CopyBoss.Instance;
+        FightManager fm = FightManager.Instance;
+        BattleMgr bm = BattleMgr.Instance;
+        Action stage1 = () =>
+        {
+            UICamera.Notify(panel.transform.Find("Btn_Stage1").gameObject, "OnClick", null);
+            Assert.True(fm.isInFighting);
+            Assert.True(Engine.RunUntil(() =>
+            {
+                if (bm.battling && !bm.roundRunning) bm.UseSkill(0);
+                return !fm.isInFighting;
+            }, 30f));
+            Assert.Equal(BattleMode.CopyBoss, bm.mode);
+        };
+
+        stage1();       // lost at once: nothing recorded
+        Assert.False(bm.win);
+        Assert.Empty(d.starLevels);
+        Assert.Empty(copyBoss.passedIndexes);
+
+        d.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(60));
+        stage1();
+        Assert.True(bm.win);
+        Assert.False(d.SelfWin);
+        Assert.Equal(new List<int> { 1 }, d.starLevels);
+        Assert.Equal(new List<int> { 0 }, copyBoss.passedIndexes);
+        Assert.Equal(1, copyBoss.currIndex);
+        Assert.True(Panel_Money.Instance.root.activeSelf);
+        Assert.Equal(d.pokemons[0].MaxHealth(), d.pokemons[0].health);
     }
 
     [Fact]
