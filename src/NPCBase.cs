@@ -43,7 +43,10 @@ public class NPCBase : RoleBase
         // Its team and awards are in the NPC config.
         List<NPCCData> cs = RoleManager.Instance.GetNPCCData(loadData.mapType, loadData.areaType);
         NPCCData c = cs != null ? cs.Find(n => n.nameKey == nameKey) : null;
-        if (s == NPCBattleState.BattleAndSendMissionParam && c != null && c.battlePkmIds.Count > 0)
+        // Only a mission not yet finished is played; after it the NPC talks.
+        Mission m = MissionManager.Instance.GetMission(loadData.missionId);
+        bool open = m != null && m.state < (int)Mission.State.Finished;
+        if (s == NPCBattleState.BattleAndSendMissionParam && open && c != null && c.battlePkmIds.Count > 0)
         {
             // Its own team first, the param on a win.
             MonoSingleton<BattleMgr>.Instance.Fight(c.battlePkmIds, c.battlePkmLvs, won =>
@@ -66,7 +69,7 @@ public class NPCBase : RoleBase
                 }
             });
         }
-        else if (s != NPCBattleState.Battling && loadData.missionId != 0)
+        else if (s != NPCBattleState.Battling && open)
         {
             // No team: the mission's script fights where it does.
             SendMissionParam();

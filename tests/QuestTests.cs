@@ -34,6 +34,19 @@ public class QuestTests
     NPCLoadData Ld(string key) { return data.GetTaskNPCLoadData(key); }
     static void Send(int id) { MissionManager.Instance.SendParam(new MissionParam { hashId = id }); }
 
+    // Issue 24: taps the NPC in its area and plays along; the game's log meanwhile.
+    string TapLog(string key)
+    {
+        Npc(key);
+        string log = "";
+        Application.LogCallback add = (c, st, t) => log += c + "\n";
+        Application.logMessageReceived += add;
+        Tap(key);
+        Play(() => GameUIControl.Instance.controlAllowed, 60);
+        Application.logMessageReceived -= add;
+        return log;
+    }
+
     void Team(int id, int lv)
     {
         data.pokemons.Clear();
@@ -225,6 +238,10 @@ public class QuestTests
         Assert.True(data.isCanClickTiaoheJiqi);
         Assert.Equal(NPCBattleState.DoNotBattle, Ld("k14025").battleState);
         Assert.Equal(new[] { 3, 3 }, new[] { M(30105).state, M(3031).state });
+
+        string log = TapLog("k14025");                      // finished: it only talks
+        Assert.DoesNotContain("k301061", log);
+        Assert.DoesNotContain("[TaskTips]", log);
     }
 
     [Fact]
@@ -322,6 +339,8 @@ public class QuestTests
     [Fact]
     public void M_92_1_CompanionComesAndGoesBack()
     {
+        Ld("k16004").loadState = LoadState.LoadAndActive;   // as M_91_3 leaves it, the area entered again
+        TransferManager.Instance.Transfer(GameAreaType.FT_T1_H8_L7);
         NPCBase fightMan = Npc("k16004");
         player.SetRolePoint(205, 32);
         Send(2182);
@@ -336,6 +355,7 @@ public class QuestTests
     [Fact]
     public void M_92_2_CompanionBattleWon()
     {
+        Ld("k16004").missionId = 2183;                      // as M_92_1 leaves it
         NPCBase fightMan = Npc("k16004");
         fightMan.AddTaskSign(TaskSignType.ContinueM);
         Team(1001, 60);
@@ -345,6 +365,11 @@ public class QuestTests
         NPCLoadData c = Ld("k16006"), f = Ld("k16004");
         Assert.Equal(new object[] { 2184, GameAreaType.FT_T1, 134, 214, LoadState.LoadAndActive }, new object[] { c.missionId, c.areaType, c.x, c.y, c.loadState });
         Assert.Equal(new object[] { NPCBattleState.DoNotBattle, GameAreaType.FT_T1_H1_L1 }, new object[] { f.battleState, f.areaType });
+
+        string log = TapLog("k16004");                      // finished: it only talks
+        Assert.Contains("k160041_1", log);
+        Assert.DoesNotContain("[FightManager] entered", log);
+        Assert.DoesNotContain("k21831", log);
     }
 
     [Fact]
@@ -414,9 +439,12 @@ public class QuestTests
     {
         GameData d = NewGameScene();
         Assert.Equal(GameAreaType.FT_T1_H8_L7, TransferManager.Instance.currGameArea);
+        string[] hidden = { "k16004", "k16107", "k16108", "k16109" };
+        Assert.All(hidden, k => Assert.Null(GameObject.Find(k)));      // loaded hidden
         d.CapturePokemon(PokemonMgr.Instance.GetPokemonDataInDB(1001).RandomPokemon(60));
         Tap("k16005");
         Play(() => M(2180).state == 3, 60);
+        Assert.All(hidden, k => Assert.NotNull(GameObject.Find(k)));   // 2180 showed them
         Assert.Equal(2, M(2181).state);
         Assert.Equal(2181, d.GetTaskNPCLoadData("k16005").missionId);
     }
@@ -425,6 +453,8 @@ public class QuestTests
     public void Meeting_WildCreatureBattlesThenSendsItsParamOnAWin()
     {
         GameData d = NewGameScene();
+        Tap("k16005");                                      // the doctor's quest shows it; no team: lost
+        Play(() => GameUIControl.Instance.controlAllowed, 60);
         Tap("k16107");                                      // no team: lost, nothing sent
         Assert.True(FightManager.Instance.isInFighting);
         Play(() => !FightManager.Instance.isInFighting);
