@@ -41,6 +41,8 @@ public class Mission_M_91_2 : Mission
         m_K16007.gameObject.SetActive(true);
         m_K16008.gameObject.SetActive(true);
         m_K16009.gameObject.SetActive(true);
+        // And they load again when the area reloads, until 2181 beats them (DoNotLoad).
+        foreach (NPCBase n in new[] { m_K16007, m_K16008, m_K16009 }) n.loadData.loadState = LoadState.LoadAndActive;
 
         base.HandleParam(mp);
     }

@@ -445,6 +445,9 @@ public class QuestTests
         Tap("k16005");
         Play(() => M(2180).state == 3, 60);
         Assert.All(hidden, k => Assert.NotNull(GameObject.Find(k)));   // 2180 showed them
+        TransferManager.Instance.Transfer(GameAreaType.FT_T1);
+        TransferManager.Instance.Transfer(GameAreaType.FT_T1_H8_L7);
+        Assert.All(new[] { "k16107", "k16108", "k16109" }, k => Assert.True(RoleManager.Instance.GetNPCByNameKey(k).gameObject.activeSelf));   // and after a reload
         Assert.Equal(2, M(2181).state);
         Assert.Equal(2181, d.GetTaskNPCLoadData("k16005").missionId);
     }
