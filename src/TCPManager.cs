@@ -46,7 +46,8 @@ public class TCPManager : MonoBehaviour
     Queue<TCPSendNode> sendQueue;      // 等待发送的数据
     List<TCPSendNode> handleList;      // 等待获取返回的数据
 
-    Queue<byte[]> resQueue;            // 读取到的数据
+    Queue<byte[]> resQueue;            // 读取到的数据（每项一条完整消息）
+    List<byte> rcList = new List<byte>();   // 已读取但还不成一条完整消息的数据
 
     byte[] bufData;
     const int BUF_SIZE = 128;          // buf大小
@@ -116,6 +117,7 @@ public class TCPManager : MonoBehaviour
     {
         rwStream.Close();
         mClient.Close();
+        rcList.Clear();
 
         bInit = false;
         Debug.Log("关闭TCP连接。");
@@ -135,13 +137,13 @@ public class TCPManager : MonoBehaviour
             {
                 TCPSendNode node = sendQueue.Dequeue();
 
-                rwStream.Write(node.mData, 0, node.mData.Length);
-                node.mData = null;
-
                 if (node.useEvent || node.callback != null)
                 {
-                    handleList.Add(node);
+                    handleList.Add(node);       // 写入失败时也等待，超时后通知
                 }
+
+                rwStream.Write(node.mData, 0, node.mData.Length);
+                node.mData = null;
             }
             catch (Exception e)
             {
@@ -158,7 +160,8 @@ public class TCPManager : MonoBehaviour
 
         if (resQueue.Count > 0)
         {
-            byte[] data = resQueue.Dequeue();
+            byte[] data;
+            lock (resQueue) data = resQueue.Dequeue();
 
             byte[] nData;
             int pos = ByteTool.PullBytesFromByteArr(data, 0, out nData);
@@ -223,7 +226,7 @@ public class TCPManager : MonoBehaviour
     {
         try
         {
-            List<byte> list = new List<byte>();
+            List<byte> list = rcList;
 
             int rcVal = rwStream.EndRead(ar);
             AddArrToList(bufData, list, rcVal);
@@ -234,7 +237,13 @@ public class TCPManager : MonoBehaviour
                 AddArrToList(bufData, list, rcVal);
             }
 
-            resQueue.Enqueue(list.ToArray());
+            // 逐条取出完整的消息，不完整的留待下次读取
+            int msgLen;
+            while ((msgLen = GetMsgLength(list)) > 0)
+            {
+                lock (resQueue) resQueue.Enqueue(list.GetRange(0, msgLen).ToArray());
+                list.RemoveRange(0, msgLen);
+            }
             bufData = null;
         }
         catch (Exception e)
@@ -243,6 +252,25 @@ public class TCPManager : MonoBehaviour
         }
 
         isReading = false;
+    }
+
+
+    // 一条消息：类型（长度+数据）、内容（长度+数据）、结束符，同ByteTool.CombinData("sb")；不完整时返回0
+    int GetMsgLength(List<byte> ls)
+    {
+        int pos = 0;
+
+        for (int a = 0; a < 2; a++)
+        {
+            if (ls.Count < pos + 4)
+            {
+                return (0);
+            }
+
+            pos += 4 + BitConverter.ToInt32(ls.GetRange(pos, 4).ToArray(), 0);
+        }
+
+        return (ls.Count > pos) ? (pos + 1) : (0);
     }
 
 

@@ -32,9 +32,14 @@ public class LanTests : IDisposable
         return new List<byte>(buf).GetRange(0, n).ToArray();
     }
 
+    static byte[] Msg(string type, string value)
+    {
+        return ByteTool.CombinData("sb", type, Encoding.UTF8.GetBytes(value));
+    }
+
     static void Answer(NetworkStream s, string type, string value)
     {
-        byte[] data = ByteTool.CombinData("sb", type, Encoding.UTF8.GetBytes(value));
+        byte[] data = Msg(type, value);
         s.Write(data, 0, data.Length);
     }
 
@@ -74,6 +79,23 @@ public class LanTests : IDisposable
 
             Engine.Run(10f);                            // C waits past its 10 s unanswered: callback(null)
             Assert.Null(gotC);
+
+            // two answers in one write, then one answer in two writes: each reaches its message whole
+            var got = new Dictionary<string, string>();
+            foreach (string t in new[] { "D", "E", "F" })
+                tcp.SendMsg(t, new byte[0], b => got[t] = b == null ? null : Encoding.UTF8.GetString(b));
+            Engine.Run(0.2f);
+            List<byte> two = new List<byte>(Msg("D", "4"));
+            two.AddRange(Msg("E", "5"));
+            s.Write(two.ToArray());
+            Assert.True(Engine.RunUntil(() => got.Count == 2, 5f));
+            byte[] f = Msg("F", new string('6', 200));
+            s.Write(f, 0, 10);
+            for (int i = 0; i < 5; i++) { System.Threading.Thread.Sleep(20); Engine.Frame(); }
+            Assert.Equal(2, got.Count);                 // half an answer waits for the rest
+            s.Write(f, 10, f.Length - 10);
+            Assert.True(Engine.RunUntil(() => got.Count == 3, 5f));
+            Assert.Equal(new[] { "4", "5", new string('6', 200) }, new[] { got["D"], got["E"], got["F"] });
 
             tcp.CloseClient();
             Assert.Equal(0, s.Read(new byte[8], 0, 8));  // the peer sees the connection closed
