@@ -31,13 +31,16 @@ public static class SaveOrLoad
 		}
 
 		if (File.Exists (path)) {
+			Stream s = null;
 			try {
 				BinaryFormatter formatter = new BinaryFormatter ();
-				Stream s = File.Open (path, FileMode.Open);
+				s = File.Open (path, FileMode.Open);
 				obj = (T)formatter.Deserialize (s);
 				s.Close ();
 			} catch (Exception e) {
 				Debug.LogWarning (e.ToString ());
+				if (s != null)
+					s.Close ();
 				Debug.LogWarning ("[Error][Load] deserialize failed in path --> " + path);	
 				return false;
 			}
@@ -141,18 +144,23 @@ public static class SaveOrLoad
 		if (!Directory.Exists (pFileName))
 			Directory.CreateDirectory (pFileName);
 
-		if (File.Exists (path))
-			File.Delete (path);
-
+		FileStream fileStream = null;
 		try{
+			// 先写入临时文件，写完再替换原存档，失败时原存档不受影响
 			BinaryFormatter formatter = new BinaryFormatter();
-			FileStream fileStream = File.Create(path);
+			fileStream = File.Create(path + ".tmp");
 			formatter.Serialize (fileStream, obj);
 			fileStream.Close();
+			if (File.Exists (path))
+				File.Delete (path);
+			File.Move (path + ".tmp", path);
 		}catch(Exception e)
 		{
 			Debug.LogWarning (e.ToString ());
+			if (fileStream != null)
+				fileStream.Close ();
 			Debug.LogWarning ("[Error][Save] serialize object failed in path --> " + path);
+			throw;	// 原存档仍在，调用者须由此得知保存失败
 		}
 	}
 
@@ -174,22 +182,29 @@ public static class SaveOrLoad
 		if (!Directory.Exists (pFileName))
 			Directory.CreateDirectory (pFileName);
 
+		FileStream fileStream = null;
 		try {
 			
 			DESCryptoServiceProvider des = new DESCryptoServiceProvider();
 			 des.Key = System.Text.Encoding.ASCII.GetBytes ( cryptic_key);
 			des.IV = System.Text.Encoding.ASCII.GetBytes (cryptic_value);
 
-			FileStream fileStream = File.Create (path);
+			// 先写入临时文件，写完再替换原文件
+			fileStream = File.Create (path + ".tmp");
 			CryptoStream cryptoStream = new CryptoStream(fileStream,des.CreateEncryptor(), CryptoStreamMode.Write);
 
 			BinaryFormatter formatter = new BinaryFormatter ();
 			formatter.Serialize (cryptoStream, obj);
 			cryptoStream.Close ();
 			fileStream.Close ();
+			if (File.Exists (path))
+				File.Delete (path);
+			File.Move (path + ".tmp", path);
 		} catch (Exception e) {
 			
 			Debug.LogWarning (e.ToString ());
+			if (fileStream != null)
+				fileStream.Close ();
 			Debug.LogWarning ("[Error][Save2] serialize object failed in path --> " + path);
 		}
 
