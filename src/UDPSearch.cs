@@ -47,7 +47,7 @@ public class UDPSearch : MonoBehaviour
     // 获取搜索到的节点
     public SearchNode[] searchNodeArr
     {
-        get{ return searchNodeList.ToArray(); }
+        get{ lock (searchNodeList) return searchNodeList.ToArray(); }
     }
 
     public string extraMsg
@@ -90,7 +90,7 @@ public class UDPSearch : MonoBehaviour
     #region Search
     public void SearchOfGame()
     {
-        searchNodeList.Clear();
+        lock (searchNodeList) searchNodeList.Clear();
         StartCoroutine(HandleSearch("SearchGame"));
     }
 
@@ -194,9 +194,16 @@ public class UDPSearch : MonoBehaviour
                             Debug.LogWarning("[Info] 客戶端接收到房間信息, extraMsg:[" + node.extraMsg + "]");
                         }
 
-                        searchNodeList.Add(node);
+                        lock (searchNodeList) searchNodeList.Add(node);
                     }
                 }
+            }
+            catch (FormatException)
+            {
+                // 端口或人数不是数字：丢弃此数据，继续接收
+            }
+            catch (OverflowException)
+            {
             }
             catch
             {
@@ -208,7 +215,7 @@ public class UDPSearch : MonoBehaviour
 
     bool ReceiveMsgCheck(string ip, int port)
     {
-        foreach(SearchNode node in searchNodeList)
+        foreach(SearchNode node in searchNodeArr)
         {
             if(node.IP == ip && node.port == port)
             {
@@ -330,7 +337,7 @@ public class UDPSearch : MonoBehaviour
     {
         ClearUDPClient();
 
-        searchNodeList.Clear();
+        lock (searchNodeList) searchNodeList.Clear();
         StopAllCoroutines();
     }
     #endregion
