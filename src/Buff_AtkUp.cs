@@ -88,9 +88,9 @@ public class Buff_AtkUp : BattleBuff
 
     public override void End(Action callback)
     {
-        // Only resets the multiplier when the count is below zero, so a buff ended earlier keeps
-        // its raised defence.
-        if (affectRound < 0)
+        // Resets the multiplier once the tick that sets it has come; a buff ended earlier never
+        // raised it.
+        if (affectRound <= 0)
         {
             BattlePkm p = Target();
             p.defscale = 1;
@@ -137,7 +137,7 @@ public class Buff_AtkUp : BattleBuff
 
     public override void LEnd()
     {
-        if (affectRound < 0)
+        if (affectRound <= 0)
         {
             LBattlePkm p = LTarget();
             p.defScale = 1;

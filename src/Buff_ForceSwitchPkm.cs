@@ -25,13 +25,13 @@ public class Buff_ForceSwitchPkm : BattleBuff
 
 	private int m_LastSwitchIndex;
 
-	private List<BattlePkm> m_TargetPkmList;
+	private List<BattlePkm> m_TargetPkmList = new List<BattlePkm>();
 
 	private LBattlePkm m_LTarget;
 
 	private LBattlePkm m_LSelf;
 
-	private List<LBattlePkm> m_LTargetPkmList;
+	private List<LBattlePkm> m_LTargetPkmList = new List<LBattlePkm>();
 
 	public override BattleBuff Create()
 	{
@@ -68,7 +68,7 @@ public class Buff_ForceSwitchPkm : BattleBuff
 
 	private void ConfirmNextAction(PlayerMode mode, BattleMode battleMode)
 	{
-		m_TargetPkmList = m_BattlePlayer.GetOwned();
+		m_TargetPkmList = new List<BattlePkm>(m_BattlePlayer.GetOwned());
 		switch (mode)
 		{
 		case PlayerMode.NPC:
@@ -224,9 +224,7 @@ public class Buff_ForceSwitchPkm : BattleBuff
 		if (lifeTime < 0)
 		{
 			m_LSelf.skilllapse = false;
-			// This clears m_TargetPkmList, the list filled on the local path, while the networked
-			// list is only set to null.
-			m_TargetPkmList.Clear();
+			m_LTargetPkmList.Clear();
 			m_LTargetPkmList = null;
 		}
 		base.LTick();

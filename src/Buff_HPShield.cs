@@ -49,10 +49,9 @@ public class Buff_HPShield : BattleBuff
             if (p != null)
             {
                 // Rounded up: 0.1 of 45 damage gives 5 shield.
-                hpShield += Mathf.CeilToInt(totalDmg * dmgScale);
-                // Adds the running total, not just this turn's share, so a second grant counts the
-                // first again.
-                p.hpShield += hpShield;
+                int share = Mathf.CeilToInt(totalDmg * dmgScale);
+                hpShield += share;
+                p.hpShield += share;
             }
         }
 
@@ -96,8 +95,9 @@ public class Buff_HPShield : BattleBuff
             {
                 return; 
             }
-            hpShield += Mathf.CeilToInt(totalDmg * dmgScale);
-            p.hpShield += hpShield;
+            int share = Mathf.CeilToInt(totalDmg * dmgScale);
+            hpShield += share;
+            p.hpShield += share;
         }
     }
 

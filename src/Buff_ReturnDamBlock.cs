@@ -30,10 +30,10 @@ public class Buff_ReturnDamBlock : BattleBuff
 	{
 		int num = MonoSingleton<BattleMgr>.Instance.GetLastSkillTotalDmgs();
 		BattlePkm lastSkillActioner = MonoSingleton<BattleMgr>.Instance.GetLastSkillActioner();
-		float bADS = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute);
-		float bADS2 = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute2);
 		if (lastSkillActioner != null)
 		{
+			float bADS = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute);
+			float bADS2 = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute2);
 			// Worked example: 60 damage with dmgScale 0.5 and both multipliers 1 gives ceil(60 /
 			// 0.6 * 0.5) = 50.
 			int num2 = Mathf.CeilToInt((float)num / 0.6f * dmgScale * bADS * bADS2);

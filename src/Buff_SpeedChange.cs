@@ -47,14 +47,13 @@ public class Buff_SpeedChange : BattleBuff
 	public override void Affect(System.Action callback)
 	{
 		BattlePkm battlePkm = Target();
-		// Target() is used here before the null check that follows.
-		bSpe = battlePkm.GetModifyRanks().SPE;
 		if (battlePkm == null)
 		{
 			lifeTime = 0;
 		}
 		else
 		{
+			bSpe = battlePkm.GetModifyRanks().SPE;
 			battlePkm.ModifyRanksAddValue(modifyRanks);
 			befSpe = modifyRanks.SPE;
 		}

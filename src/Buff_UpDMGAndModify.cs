@@ -113,6 +113,11 @@ public class Buff_UpDMGAndModify : BattleBuff
     public override void LAffect()
     {
         LTarget().ModifyRanksAddValue(modifyRanks);
+        if (!isOther)
+        {
+            LBattlePkm selfPkm = RPCInBattle.Instance.GetLastSkillActioner();
+            selfPkm.ChangeHP(-Convert.ToInt32(selfPkm.health * subHpRare));
+        }
        
       
     }

@@ -496,13 +496,14 @@ public class OnlineBattleTests : System.IDisposable
     }
 
     [Fact]
-    public void UpDMGAndModify_RaisesAttackScaleWithoutTheHealthCostOnline()
+    public void UpDMGAndModify_RaisesAttackScaleForAQuarterOfHealth()
     {
         Start(1092);
         Round(0);
         Assert.Equal(1, L.GetModifyRanks().ATK);
         Assert.Equal(1.5f, L.AtkScale);
-        Assert.Equal(120, Hp(L));
+        Assert.Equal(90, Hp(L)); // as on the shown side
+        Assert.Equal(90, (int)Shown(true, 0).health);
         Round();
         Round();
         Assert.Equal(1f, L.AtkScale);
