@@ -262,12 +262,13 @@ public class CustomMotion : MonoBehaviour {
     /// <summary>   移動時轉向 Routine</summary>
     IEnumerator MoveAndLookAtIn(Transform target, Vector3 moPos, Vector3 laPos, float duration, Action fl) {
         // This temporary object sits at the destination and only supplies the rotation that faces
-        // laPos from there.
+        // laPos from there; it is destroyed as soon as that is read.
         GameObject go = new GameObject("lookat");
         go.transform.position = moPos;
         Quaternion startR = target.rotation;
         go.transform.LookAt(laPos);
         Quaternion endR = go.transform.rotation;
+        Destroy(go);
 
         // DOTween moves the position while this loop turns the rotation over the same duration. fl
         // follows the rotation loop, not the tween's completion.
@@ -285,8 +286,6 @@ public class CustomMotion : MonoBehaviour {
                 break;
             }
         }
-
-        Destroy(go);
 
         if (fl != null)
             fl();

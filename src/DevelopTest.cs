@@ -30,8 +30,8 @@ public class DevelopTest : MonoBehaviour {
             StartCoroutine(HandleFPSCount());
         }
 
-        // Must be set before Start, since Update reads the queue created here whenever the flag is
-        // on.
+        // Must be set before Start: the queue and the log callback are only set up here; switched
+        // on later, Update finds no queue and writes nothing.
         if (isUseAndroidLog) {
             writeTexts = new Queue<string>();
 
@@ -43,6 +43,12 @@ public class DevelopTest : MonoBehaviour {
             // per frame.
             Application.RegisterLogCallback(HandleLog);
         }
+    }
+
+    private void OnDestroy() {
+        // Removes the log callback Start registered, so nothing fills the queue after this object.
+        if (writeTexts != null)
+            Application.RegisterLogCallback(null);
     }
 
     private IEnumerator HandleFPSCount() {
@@ -78,7 +84,7 @@ public class DevelopTest : MonoBehaviour {
     /// 資料寫入
     /// </summary>
     void Update() {
-        if (isUseAndroidLog && writeTexts.Count > 0) {
+        if (isUseAndroidLog && writeTexts != null && writeTexts.Count > 0) {
             // The file is opened in append mode and closed each time, so each frame's entries are
             // added to this session's file and written out at once.
             using (StreamWriter sw = new StreamWriter(outPath, true, Encoding.UTF8)) {
@@ -164,10 +170,13 @@ public class DevelopTest : MonoBehaviour {
 
         itemData.hashId = 3148;
         itemData.amount = 30;
+        DataManager.I.currData.AddItem(itemData);
         itemData.hashId = 3149;
         itemData.amount = 30;
+        DataManager.I.currData.AddItem(itemData);
         itemData.hashId = 3164;
         itemData.amount = 30;
+        DataManager.I.currData.AddItem(itemData);
     }
     /// <summary>
     /// 時光閘門碎片

@@ -119,7 +119,7 @@ public class PokemonAreaSettings
                     //日期+年+年/4+世纪/4-2倍世纪+26*（月份+1）/10+日期-1
                     week = datetime + datetime / 4 + month / 4 - 2 * month + 26 * (days + 1) / 10 + day - 1;
                     if (week < 0)
-                        return week = Mathf.Abs(week);
+                        return week = (week % 7 + 7) % 7;
                    
                     return week = week % 7;//判断最终算出的余数为几（0位星期天，1位星期一）
                 }
@@ -145,8 +145,8 @@ public class PokemonAreaSettings
     /// <param name="truns">檯準</param>
     public float ElvesRunWayRate(int truns)
     {
-        m_Probability = runawayProbability[0];
-        if ((m_Probability < 1) && (runawayProbability.Count > 0))
+        m_Probability = runawayProbability.Count > 0 ? runawayProbability[0] : 0;
+        if ((m_Probability < 1) && (runawayProbability.Count > 1))
         {
             m_Probability = float.Parse((m_Probability + runawayProbability[1] * (truns - 1)).ToString("f2"));
         }
@@ -192,6 +192,7 @@ public class PokemonAreaSettings
     private List<AbnormalState> GetAbnEnmuList()
     {
         List<AbnormalState> abn = new List<AbnormalState>();
+        abnormalStateList = abn;
         for (int i = 0; i < elveCharacteristic.Count; i++)
         {
             RareElfImmuneState Immune = GetElvesCharacteristic(elveCharacteristic[i]);

@@ -17,7 +17,7 @@ public static class SkillTypeData
         {
             return skillData[skillNum];
         }
-        return skillData[skillNum];
+        return BattleProp.None;
     }
 
     /// <summary>

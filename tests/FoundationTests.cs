@@ -151,7 +151,8 @@ public class FoundationTests
         Assert.Equal(40f, p.GetRareElvesAppearProbability());
         Assert.Equal(3, p.GetAssetsWeek());
         Assert.Equal(0.4f, p.ElvesRunWayRate(3));
-        Assert.Equal(new List<AbnormalState> { AbnormalState.Sleep, AbnormalState.Burn }, p.SetImmune());
+        List<AbnormalState> immune = p.SetImmune();
+        Assert.Equal(new List<AbnormalState> { AbnormalState.Sleep, AbnormalState.Burn }, immune);
         Assert.Equal(3, p.GetPokemonAIId(2));
         Assert.Equal(-1, p.GetPokemonAIId(7));
         // Weighted among the area's two (10 and 20): both come up.
@@ -165,12 +166,26 @@ public class FoundationTests
         // 2026-12-16 (a Wednesday) 12:00 UTC in milliseconds, after the server's two characters.
         p.GetStampTime("xx" + new DateTimeOffset(2026, 12, 16, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
         Assert.Equal(3, MapManager.Instance.date);
+        // 2001-03-01, a Thursday: the formula's sum is negative there.
+        p.GetStampTime("xx" + new DateTimeOffset(2001, 3, 1, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
+        Assert.Equal(4, MapManager.Instance.date);
+
+        // A single runaway value is the rate; none is 0.
+        p.runawayProbability = new List<float> { 0.3f };
+        Assert.Equal(0.3f, p.ElvesRunWayRate(3));
+        p.runawayProbability.Clear();
+        Assert.Equal(0f, p.ElvesRunWayRate(3));
+        // Immunities come from the current characteristics alone; the earlier list stays as it was.
+        p.elveCharacteristic = new List<RareElfImmuneState> { RareElfImmuneState.ImmuneFrozen };
+        Assert.Equal(new List<AbnormalState> { AbnormalState.Frozen }, p.SetImmune());
+        Assert.Equal(2, immune.Count);
     }
 
     [Fact]
     public void Tables_RandomName_PlayerNode_Keys()
     {
         Assert.Equal(BattleProp.Wood, SkillTypeData.GetSkilTypeData("skillfx1025"));
+        Assert.Equal(BattleProp.None, SkillTypeData.GetSkilTypeData("skillfx9999"));
         Assert.Equal(BattleSound.WaterXL, SkillTypeData.HasSJ2XL("skillfx1047"));
         Assert.Equal((BattleSound)0, SkillTypeData.HasSJ2XL("skillfx9999"));
 
