@@ -86,7 +86,7 @@ public class Buff_Block : BattleBuff
 
     public override void End(Action callback)
     {
-        if (affectRound < 0)
+        if (affectRound <= 0)
         {
             BattlePkm p = Target();
             p.atkscale = 1;
@@ -130,7 +130,7 @@ public class Buff_Block : BattleBuff
 
     public override void LEnd()
     {
-        if (affectRound < 0)
+        if (affectRound <= 0)
         {
             LBattlePkm p = LTarget();
             p.AtkScale = 1;

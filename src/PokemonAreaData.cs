@@ -109,6 +109,11 @@ public class PokemonAreaSettings
                     {
                         datetime--;
                         days += 12;
+                        if (datetime < 0)   //1、2月且年份为整百年时，退到上一世纪的99年
+                        {
+                            datetime = 99;
+                            month--;
+                        }
                     }
                     //计算：
                     //y为年的后两位，c为年的前两位数；

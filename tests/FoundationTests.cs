@@ -169,6 +169,9 @@ public class FoundationTests
         // 2001-03-01, a Thursday: the formula's sum is negative there.
         p.GetStampTime("xx" + new DateTimeOffset(2001, 3, 1, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
         Assert.Equal(4, MapManager.Instance.date);
+        // 2000-01-01, a Saturday: January counts as the 13th month of 1999.
+        p.GetStampTime("xx" + new DateTimeOffset(2000, 1, 1, 12, 0, 0, TimeSpan.Zero).ToUnixTimeMilliseconds());
+        Assert.Equal(6, MapManager.Instance.date);
 
         // A single runaway value is the rate; none is 0.
         p.runawayProbability = new List<float> { 0.3f };
