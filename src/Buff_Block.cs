@@ -98,6 +98,11 @@ public class Buff_Block : BattleBuff
     public override void LAffect()
     {
         LBattlePkm p = LTarget();
+        // As on the shown side, the last skill user is saved so the tick can check its health.
+        LBattlePkm user = RPCInBattle.Instance.GetLastSkillActioner();
+        bagIndex = user.inBagIndex;
+        mPlayerId = user.playerId;
+        mTeamLeft = user.teamLeft;
         if (p == null)
         {
             lifeTime = 0;
@@ -112,9 +117,7 @@ public class Buff_Block : BattleBuff
         affectRound--;
         if (affectRound == 0)
         {
-            // Logic side checks the creature in this buff's own playerId and slot, not the saved
-            // skill user.
-            if (LBattleMgr.Instance.GetPkmInTeam(playerId, teamLeft, inBagIndex).health > 0)
+            if (LBattleMgr.Instance.GetPkmInTeam(mPlayerId, mTeamLeft, bagIndex).health > 0)
             {
                 LBattlePkm p = LTarget();
                 p.AtkScale = 0.3f;

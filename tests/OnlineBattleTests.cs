@@ -106,6 +106,15 @@ public class OnlineBattleTests : System.IDisposable
         Assert.Equal(0.3f, R.AtkScale);
         Round();
         Assert.Equal(1f, R.AtkScale);
+
+        // The user (the faster 10001) falls in the round it blocks: neither side cuts the attack.
+        Start(new[] { 1001, 1005 }, rightId: 10001, rightCount: 2);
+        for (int i = 0; i < 6; i++)
+            Round(0, 0);
+        Round(0, 3);
+        Assert.True(R.deaded);
+        Assert.Equal(1f, L.AtkScale);
+        Assert.Equal(1f, Shown(true, 0).atkscale);
     }
 
     [Fact]
