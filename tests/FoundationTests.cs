@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-// Issue 3's self-contained jobs, each from its start through the first commit's code.
+// Self-contained jobs (data tables, settings, saves, tools), each from its start.
 public class FoundationTests
 {
     readonly string dir;

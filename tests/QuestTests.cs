@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: each quest script run from MissionManager.SendParam, played through as a player would
+// Each quest script run from MissionManager.SendParam, played through as a player would
 // (dialog lines and confirmations clicked, battle skills used), to its end state on the player loop.
 public class QuestTests
 {
@@ -34,7 +34,7 @@ public class QuestTests
     NPCLoadData Ld(string key) { return data.GetTaskNPCLoadData(key); }
     static void Send(int id) { MissionManager.Instance.SendParam(new MissionParam { hashId = id }); }
 
-    // Issue 24: taps the NPC in its area and plays along; the game's log meanwhile.
+    // Taps the NPC in its area and plays along; the game's log meanwhile.
     string TapLog(string key)
     {
         Npc(key);
@@ -423,7 +423,7 @@ public class QuestTests
         Assert.Equal(new[] { 30, 11 }, new[] { player.tX, player.tY });
     }
 
-    // Issue 18: a new game in the Main scene; the player taps the NPCs of the area.
+    // A new game in the Main scene; the player taps the NPCs of the area.
     static GameData NewGameScene()
     {
         Engine.Reset();

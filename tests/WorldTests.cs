@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: blockers (BlockTheWay), the cave's daily battles (NamiCaveDailyBattle against the stand-in
+// Blockers (BlockTheWay), the cave's daily battles (NamiCaveDailyBattle against the stand-in
 // time server), entering and leaving fights (FightManager), CheckRender.
 public class WorldTests
 {
@@ -232,7 +232,7 @@ public class WorldTests
         Assert.Equal(1, p.health);
     }
 
-    // Issue 25: the copy boss panel opened as the program does; a stage's button fights its boss.
+    // The copy boss panel opened as the program does; a stage's button fights its boss.
     [Fact]
     public void CopyBoss_StageButtonFightsItsBossAndAWinRecordsItsStarsOnce()
     {
