@@ -132,7 +132,7 @@ public class Mission_M_91_2 : Mission
 
             // State only advances when the load data exists; player control is handed back either
             // way.
-            SetState(3);
+            SetState((int)State.Finished);
         }
         GameUIControl.Instance.AllowControl();
     }

@@ -29,7 +29,7 @@ public class Mission_M_91_3 : Mission
         AddStep();
         // State 3 or higher means the step was already reached, so a confirmation box is shown
         // before continuing; lower states hide the creature and hand control back at once.
-        if (state >= 3)
+        if (state >= (int)State.Finished)
         {
             GameUIControl.Instance.NotAllowControl();
             UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k151016"), delegate
@@ -63,7 +63,7 @@ public class Mission_M_91_3 : Mission
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.FinishM;
 
-            SetState(3);
+            SetState((int)State.Finished);
         }
 
         data = DataManager.I.currData.GetTaskNPCLoadData("k16004");
@@ -77,7 +77,7 @@ public class Mission_M_91_3 : Mission
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.ContinueM;
 
-            SetState(3);
+            SetState((int)State.Finished);
         }
         UIDialogMenu.Instance.Open(m_FightMan);
     }
@@ -113,7 +113,7 @@ public class Mission_M_91_3 : Mission
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.ContinueM;
 
-            SetState(3);
+            SetState((int)State.Finished);
         }
 
         UIDialogMenu.Instance.Open(m_FightMan);
@@ -134,7 +134,7 @@ public class Mission_M_91_3 : Mission
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.ContinueM;
 
-            SetState(2);
+            SetState((int)State.PickUped);
         }
         UIDialogMenu.Instance.Open(m_FightMan);
         GameUIControl.Instance.AllowControl();

@@ -108,7 +108,7 @@ public class Mission_M_92_1 : Mission
             data.areaType = GameAreaType.FT_T1_H1_L1;
             data.mapType = MapAreaType.TM_Fighting;
             data.taskSignType = TaskSignType.ContinueM;
-            SetState(3);
+            SetState((int)State.Finished);
 
             // Fixed spawn tile, so the next battle mission finds the companion at (124,213) in the
             // new area.

@@ -85,7 +85,7 @@ public class Mission_M_92_2 : Mission
             data.areaType = GameAreaType.FT_T1_H1_L1;
         }
 
-        SetState(3);
+        SetState((int)State.Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -69,7 +69,7 @@ public class Mission_M_93_1 : Mission
 
                     data.areaType = GameAreaType.FT_T1;
                     data.mapType = MapAreaType.TM_Fighting;
-                    SetState(3);
+                    SetState((int)State.Finished);
                 }
                 m_LeagueChampion.gameObject.SetActive(false);
                 m_Node = null;

@@ -142,7 +142,7 @@ public class Mission_M_94_1 : Mission
         data.missionId = 30109;
         data.taskSignType = TaskSignType.AcceptS;
 
-        SetState(3);
+        SetState((int)State.Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

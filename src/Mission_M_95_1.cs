@@ -109,7 +109,7 @@ public class Mission_M_95_1 : Mission
         data.mapType = MapAreaType.TM_Sanjay;
         data.taskSignType = TaskSignType.None;
 
-        SetState(3);
+        SetState((int)State.Finished);
         GameUIControl.Instance.AllowControl();
     }
 }

@@ -10,9 +10,9 @@ public class Mission_S_11_1 : Mission {
         teddy = RoleManager.Instance.GetNPCByNameKey("k10040");
         // State 1 accepts the quest; state 2 only replays the unfinished dialog. Other states do
         // nothing here.
-        if (state == 1) {
+        if (state == (int)State.UnLocked) {
             UIDialogMenu.Instance.Open(pickUpDialogId, Step1);
-        } else if(state == 2) {
+        } else if(state == (int)State.PickUped) {
             UIDialogMenu.Instance.Open(undoneDialogId, () => {
                 GameUIControl.Instance.AllowControl();
             });
@@ -21,7 +21,7 @@ public class Mission_S_11_1 : Mission {
 
 
     void Step1 () {
-        SetState(2);
+        SetState((int)State.PickUped);
         UIDialogMenu.Instance.PlayTaskTips(true);
         teddy.RemoveTaskSign();
         // Uses the first pickup entry's id, so whenPickUped must hold at least one entry.

@@ -20,7 +20,7 @@ public class Mission_S_15_2 : Mission {
                 Debug.LogWarning("参数有误");
             }
         }
-        if (state >= 3)
+        if (state >= (int)State.Finished)
         {
             UIConfirmationBox.Instance.Show(Localization.Get("k130004"), Step1);
         }

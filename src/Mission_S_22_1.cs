@@ -8,9 +8,9 @@ public class Mission_S_22_1 : Mission {
         // Fetched on every call so Step1 can clear the sign after the dialog.
         Yilanbu = RoleManager.Instance.GetNPCByNameKey("k12029");
         // State 1 accepts; state 2 replays the unfinished dialog; other states are ignored.
-        if (state == 1) {
+        if (state == (int)State.UnLocked) {
             UIDialogMenu.Instance.Open(pickUpDialogId, Step1);
-        } else if(state == 2) {
+        } else if(state == (int)State.PickUped) {
             UIDialogMenu.Instance.Open(undoneDialogId, () => {
                 GameUIControl.Instance.AllowControl();
             });
@@ -19,7 +19,7 @@ public class Mission_S_22_1 : Mission {
 
 
     void Step1 () {
-        SetState(2);
+        SetState((int)State.PickUped);
         UIDialogMenu.Instance.PlayTaskTips(true);
         Yilanbu.RemoveTaskSign();
         // Uses the first pickup entry's id, so whenPickUped must not be empty.

@@ -20,7 +20,7 @@ public class Mission_S_27_2 : Mission {
                 Debug.LogWarning("参数有误");
             }
         }
-        if (state >= 3)
+        if (state >= (int)State.Finished)
         {
             UIConfirmationBox.Instance.Show(Localization.Get("k130007"), Step1);
         }

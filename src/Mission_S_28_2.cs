@@ -42,7 +42,7 @@ public class Mission_S_28_2 : Mission {
         if (pokemon.hashId == list[0].hashId && list[0].lv >= 50)
         {
             DataManager.I.currData.BagRemovePokemon(list[0]);
-            SetState(3);
+            SetState((int)State.Finished);
             // Hands progress to the next quest, whose hashId is this one plus one.
             MissionManager.Instance.SendParam(new MissionParam { hashId = hashId + 1 });
             if (Cancel != null)

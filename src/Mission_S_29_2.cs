@@ -8,7 +8,7 @@ public class Mission_S_29_2 : Mission {
     public override void HandleParam(MissionParam mp)
     {
         // Floor reports only count while the quest is in state 2.
-        if(state == 2)
+        if(state == (int)State.PickUped)
         {
             STFloors param = mp as STFloors;
             // Lower floors are ignored, so currentFloor only rises; clearing floor 5 finishes.
@@ -17,7 +17,7 @@ public class Mission_S_29_2 : Mission {
                 currentFloor = param.currentfloor;
                 if (currentFloor == 5)//完成最后一层
                 {
-                    SetState(3);
+                    SetState((int)State.Finished);
                 }
             }
         }else

@@ -10,9 +10,9 @@ public class Mission_S_30_1 : Mission
     /// </summary>
     public override void HandleParam(MissionParam mp)
     {
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
-            SetState(2);
+            SetState((int)State.PickUped);
 
             YaLi = RoleManager.Instance.GetNPCByNameKey("k10063");
             Debug.Log("YaLi.nameKey =" + YaLi.nameKey );
@@ -97,7 +97,7 @@ public class Mission_S_30_1 : Mission
         nldata.missionId = 30106;
         nldata.taskSignType = TaskSignType.FinishM;
 
-        SetState(3);
+        SetState((int)State.Finished);
 
         GameUIControl.Instance.AllowControl();
     }

@@ -13,7 +13,7 @@ public class Mission_S_30_2 : Mission
     }
     void Step01()
     {
-        SetState(3);
+        SetState((int)State.Finished);
 
         if (immediately)
         {

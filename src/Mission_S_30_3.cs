@@ -8,14 +8,14 @@ public class Mission_S_30_3 : Mission
     {
 
         // State 1 accepts; state 2 replays the unfinished dialog; other states are ignored.
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
-            SetState(2);
+            SetState((int)State.PickUped);
             GameUIControl.Instance.NotAllowControl();
             Gloria = RoleManager.Instance.GetNPCByNameKey("k14043");
             UIDialogMenu.Instance.Open(pickUpDialogId, Step01);
         }
-        else if (state == 2)
+        else if (state == (int)State.PickUped)
         {
             UIDialogMenu.Instance.Open(undoneDialogId, () =>
             {

@@ -13,7 +13,7 @@ public class Mission_S_30_4 : Mission
     {
         // Lets the player use the machine from now on.
         DataManager.I.currData.isCanClickTiaoheJiqi = true;
-        SetState(3);
+        SetState((int)State.Finished);
 
         if (immediately)
         {

@@ -9,14 +9,14 @@ public class Mission_S_31_1 : Mission
     public override void HandleParam(MissionParam mp)
     {
         // State 1 accepts; state 2 replays the unfinished dialog; other states are ignored.
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
-            SetState(2);
+            SetState((int)State.PickUped);
             GameUIControl.Instance.NotAllowControl();
             ShuMai = RoleManager.Instance.GetNPCByNameKey("k12005");
             UIDialogMenu.Instance.Open(pickUpDialogId, Step01);
         }
-        else if (state == 2)
+        else if (state == (int)State.PickUped)
         {
             UIDialogMenu.Instance.Open(undoneDialogId, () =>
             {
@@ -61,7 +61,7 @@ public class Mission_S_31_1 : Mission
             // loop.
             if (data.hashId == 1062)
             {
-                if (data.state >= 3)
+                if (data.state >= (int)State.Finished)
                 {
                     //任务2165
                     for (int j = 0; j < cnt; j++)
@@ -72,10 +72,10 @@ public class Mission_S_31_1 : Mission
                         {
                             // Only untouched quests (state 0) are repaired, so running this twice
                             // changes nothing.
-                            if (data2.state == 0)
+                            if (data2.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = 1;
+                                data2.state = (int)State.UnLocked;
                                 idPairState = new IdPairState();
                                 idPairState.id = 30107;
                                 idPairState.toState = State.UnLocked;
@@ -93,10 +93,10 @@ public class Mission_S_31_1 : Mission
                         }
                         else if (data2.hashId == 3031)
                         {
-                            if (data2.state == 0)
+                            if (data2.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = 1;
+                                data2.state = (int)State.UnLocked;
                                 idPairState = new IdPairState();
                                 idPairState.id = 30105;
                                 idPairState.toState = State.UnLocked;

@@ -17,7 +17,7 @@ public class Mission_S_31_2 : Mission
     {
         // Turns the farmer to face down before his saved battle state is cleared.
         Farmer.SetDirection(RoleDir.down);
-        SetState(3);
+        SetState((int)State.Finished);
 
         if (immediately)
         {

@@ -9,9 +9,9 @@ public class Mission_S_32_1 : Mission
     {
         Debug.Log("xxx");
         // Acts only in state 1; later calls do nothing.
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
-            SetState(2);
+            SetState((int)State.PickUped);
             GameUIControl.Instance.NotAllowControl();
             AndyGrandpa = RoleManager.Instance.GetNPCByNameKey("k15048");
             UIDialogMenu.Instance.Open(pickUpDialogId, Step01);
@@ -24,7 +24,7 @@ public class Mission_S_32_1 : Mission
         AndyGrandpa.AddTaskSign(TaskSignType.ContinueS);
         GameUIControl.Instance.AllowControl();
         // Marks the quest done before saving the grandpa setup and opening his next dialog.
-        SetState(3);
+        SetState((int)State.Finished);
         Procedure03();
         UIDialogMenu.Instance.Open(AndyGrandpa, (isDef)=> {});
     }

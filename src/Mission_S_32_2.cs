@@ -33,7 +33,7 @@ public class Mission_S_32_2 : Mission
 
     void Step02()
     {
-        SetState(3);
+        SetState((int)State.Finished);
 
         if (immediately)
         {

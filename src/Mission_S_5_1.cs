@@ -47,7 +47,7 @@ public class Mission_S_5_1 : Mission
             node.moveDatas.Add(new MoveCtrlData(RoleDir.up, ty, 0.1f));
             kardsan.StartMove(node, delegate
             {
-                SetState(3);
+                SetState((int)State.Finished);
                 NPCLoadData data = DataManager.I.currData.GetTaskNPCLoadData("k10033");
                 data.missionId = whenFinished[0].id;
                 data.areaType = GameAreaType.WO_F4_A1;

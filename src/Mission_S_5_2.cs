@@ -54,7 +54,7 @@ public class Mission_S_5_2 : Mission
         node.moveDatas.Add(new MoveCtrlData(RoleDir.left, left, 0.1f));
         kardsan.StartMove(node, delegate
         {
-            SetState(3);
+            SetState((int)State.Finished);
             NPCLoadData data = DataManager.I.currData.GetTaskNPCLoadData("k10033");
             data.missionId = whenFinished[0].id;
             data.loadState = LoadState.LoadAndActive;

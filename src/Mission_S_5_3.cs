@@ -30,7 +30,7 @@ public class Mission_S_5_3 : Mission
     {
         UIDialogMenu.Instance.Open(pickUpDialogId, () =>
         {
-            SetState(3);
+            SetState((int)State.Finished);
             kardsan.RemoveTaskSign();
 
             // When awards are immediate, they are given and state moves to 4 before the exit walk,
@@ -38,7 +38,7 @@ public class Mission_S_5_3 : Mission
             if (immediately)
             {
                 ApplyAwards();
-                SetState(4);
+                SetState((int)State.Awarded);
             }
 
             GameUIControl.Instance.NotAllowControl();

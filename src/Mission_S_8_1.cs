@@ -30,11 +30,11 @@ public class Mission_S_8_1 : Mission
         duoer = RoleManager.Instance.GetNPCByNameKey("k10020");
         // State 1 shows the pickup dialogue and starts the quest; state 2 repeats the unfinished
         // dialogue; other states do nothing here.
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
             UIDialogMenu.Instance.Open(pickUpDialogId, Step1);
         }
-        else if (state == 2)
+        else if (state == (int)State.PickUped)
         {
             UIDialogMenu.Instance.Open(undoneDialogId, () => 
             {
@@ -45,7 +45,7 @@ public class Mission_S_8_1 : Mission
 
     void Step1() 
     {
-        SetState(2);
+        SetState((int)State.PickUped);
         UIDialogMenu.Instance.PlayTaskTips(true);
         duoer.RemoveTaskSign();
 

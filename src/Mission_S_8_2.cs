@@ -28,7 +28,7 @@ public class Mission_S_8_2 : Mission
 
         // Once state reaches 3, a confirmation box is shown, and k10020 is set up to finish the
         // side quest after it closes.
-        if (state >= 3)
+        if (state >= (int)State.Finished)
         {
             UISingleton<UIConfirmationBox>.Instance.Show(Localization.Get("k130002"), Step1);
         }
