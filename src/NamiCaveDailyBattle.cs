@@ -16,28 +16,28 @@ public class NamiCaveDailyBattle
             {
                 _areaIds = new List<int>()
                 {
-                    100,//奈美洞穴第一层地图
-                    105,//奈美洞穴第二层地图
-                    110,//奈美洞穴第三层地图
-                    115//奈美洞穴第四层地图
+                    (int)GameAreaType.NM_F1_A1,//奈美洞穴第一层地图
+                    (int)GameAreaType.NM_F2_A1,//奈美洞穴第二层地图
+                    (int)GameAreaType.NM_F3_A1,//奈美洞穴第三层地图
+                    (int)GameAreaType.NM_F4_A1//奈美洞穴第四层地图
                 };
             }
             return _areaIds;
         }
     }
 
-    private static List<int[]> _dts;
-    private static List<int[]> dts
+    private static List<int[]> _resetTimes;
+    private static List<int[]> resetTimes
     {
         get
         {
-            if (_dts == null)
+            if (_resetTimes == null)
             {
-                _dts = new List<int[]>();
-                _dts.Add(new[] { 8, 0, 0 });
-                _dts.Add(new[] { 18, 0, 0 });
+                _resetTimes = new List<int[]>();
+                _resetTimes.Add(new[] { 8, 0, 0 });
+                _resetTimes.Add(new[] { 18, 0, 0 });
             }
-            return _dts;
+            return _resetTimes;
         }
     }
 
@@ -136,10 +136,9 @@ public class NamiCaveDailyBattle
     /// </summary>
     static bool HasEvent(int from, int to)
     {
-        int toT = to;
-        switch (toT)
+        switch (to)
         {
-            case 100:
+            case (int)GameAreaType.NM_F1_A1:
                 break;
             default:
                 return false;
@@ -150,7 +149,7 @@ public class NamiCaveDailyBattle
             return false;
         }
 
-        if (!areaIds.Contains(toT)) //目标地图不属于奈美洞穴相关地图
+        if (!areaIds.Contains(to)) //目标地图不属于奈美洞穴相关地图
         {
             return false;
         }
@@ -202,22 +201,22 @@ public class NamiCaveDailyBattle
 
         }
 
-        NPCLoadData npc = DataManager.I.currData.GetNPCLoadData("k10099", GameAreaType.NM_F1_A1);
-        if (npc != null)
+        NPCLoadData npcLoad = DataManager.I.currData.GetNPCLoadData("k10099", GameAreaType.NM_F1_A1);
+        if (npcLoad != null)
         {
-            npc.ignoreBlock = false;
+            npcLoad.ignoreBlock = false;
         }
 
-        npc = DataManager.I.currData.GetNPCLoadData("k10100", GameAreaType.NM_F1_A1);
-        if (npc != null)
+        npcLoad = DataManager.I.currData.GetNPCLoadData("k10100", GameAreaType.NM_F1_A1);
+        if (npcLoad != null)
         {
-            npc.ignoreBlock = false;
+            npcLoad.ignoreBlock = false;
         }
 
-        npc = DataManager.I.currData.GetNPCLoadData("k10101", GameAreaType.NM_F1_A1);
-        if (npc != null)
+        npcLoad = DataManager.I.currData.GetNPCLoadData("k10101", GameAreaType.NM_F1_A1);
+        if (npcLoad != null)
         {
-            npc.ignoreBlock = false;
+            npcLoad.ignoreBlock = false;
         }
 
     }
@@ -233,22 +232,22 @@ public class NamiCaveDailyBattle
             return false;
         }
 
-        DateTime worldData = DateTimeHelper.GetWorldDate(timeStamp);
-        DateTime gameData = GetGameDataTime();
+        DateTime worldDate = DateTimeHelper.GetWorldDate(timeStamp);
+        DateTime savedDate = GetGameDataTime();
         bool refresh = false;
 
         if (string.IsNullOrEmpty(DataManager.I.currData.nami_cd))
         {
             refresh = true;
         }
-        else if (!DateTimeHelper.Cross(worldData, gameData, dts))
+        else if (!DateTimeHelper.Cross(worldDate, savedDate, resetTimes))
         {
             refresh = true;
         }
 
         if (!refresh)
         {
-            Debug.LogWarning("[Info] 世界时间[" + worldData.ToString() + "], 存档时间[" + gameData.ToString() + "]");
+            Debug.LogWarning("[Info] 世界时间[" + worldDate.ToString() + "], 存档时间[" + savedDate.ToString() + "]");
         }
         else
         {
