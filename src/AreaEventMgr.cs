@@ -3,20 +3,20 @@ using System;
 
 public static class AreaEventMgr
 {
-    static Dictionary<Func<int, int, bool>, Action<Action>> dictionary = new Dictionary<Func<int, int, bool>, Action<Action>>();
+    static Dictionary<Func<int, int, bool>, Action<Action>> areaEvents = new Dictionary<Func<int, int, bool>, Action<Action>>();
 
     public static void Add(Func<int, int, bool> hasEvent, Action<Action> handleEvent)
     {
-        dictionary.Add(hasEvent, handleEvent);
+        areaEvents.Add(hasEvent, handleEvent);
     }
 
     public static void OnChange(GameAreaType from, GameAreaType to, Action toCallback)
     {
-        foreach (KeyValuePair<Func<int, int, bool>, Action<Action>> item in dictionary)
+        foreach (KeyValuePair<Func<int, int, bool>, Action<Action>> areaEvent in areaEvents)
         {
-            if (item.Key((int)from, (int)to))
+            if (areaEvent.Key((int)from, (int)to))
             {
-                item.Value(toCallback);
+                areaEvent.Value(toCallback);
                 return;
             }
         }
