@@ -74,12 +74,12 @@ public class BlockTheWay : MonoBehaviour
                     return;
                 }
 
-                MoveCtrlNode node2 = new MoveCtrlNode();
+                MoveCtrlNode pushBack = new MoveCtrlNode();
                 // A step of -1 tiles in the player's earlier direction pushes the player back one
                 // tile before the NPC returns.
-                node2.moveDatas.Add(new MoveCtrlData(playerDir, -1, 0.1f));
+                pushBack.moveDatas.Add(new MoveCtrlData(playerDir, -1, 0.1f));
 
-                player.StartMove(node2, ()=> 
+                player.StartMove(pushBack, ()=> 
                 {
                     playerDir = target.roleDir;
                     System.Action cb = () => 
@@ -229,17 +229,17 @@ public class BlockTheWay : MonoBehaviour
 
     private bool IsHavePokemon()
     {
-        int _num = 0;
-        List<PokemonData> _yourPokemon = DataManager.I.currData.GetPokemons();
-        for(int i = 0,_length = _yourPokemon.Count;i < _length;i++)
+        int count = 0;
+        List<PokemonData> pokemons = DataManager.I.currData.GetPokemons();
+        for(int i = 0,iMax = pokemons.Count;i < iMax;i++)
         {
             // Passes with at least one ultra-rare monster at level 85 or higher.
-            if(_yourPokemon[i].GetDatabase().rare == PkmRare.UltraRare && _yourPokemon[i].lv >= 85)
+            if(pokemons[i].GetDatabase().rare == PkmRare.UltraRare && pokemons[i].lv >= 85)
             {
-                _num++;
+                count++;
             }
         }
-        if(_num >= 1)
+        if(count >= 1)
         {
             return true;
         }
