@@ -11,7 +11,7 @@ public class Mission_S_5_1 : Mission
     PlayerControl player;
     RoleDir dir;
 
-    int ty = 6;
+    int up = 6;
     /// <summary>
     /// TextAsset-Key : 1-6
     /// </summary>
@@ -40,11 +40,11 @@ public class Mission_S_5_1 : Mission
             // shorter (5 instead of 6) and ends on the same row.
             if (dir == RoleDir.right)
             {
-                ty--;
+                up--;
                 node.moveDatas.Add(new MoveCtrlData(RoleDir.up, 1, 0.1f));
             }
             node.moveDatas.Add(new MoveCtrlData(RoleDir.right, 6, 0.1f));
-            node.moveDatas.Add(new MoveCtrlData(RoleDir.up, ty, 0.1f));
+            node.moveDatas.Add(new MoveCtrlData(RoleDir.up, up, 0.1f));
             kardsan.StartMove(node, delegate
             {
                 SetState((int)State.Finished);

@@ -10,10 +10,10 @@ public class Mission_S_8_2 : Mission
     public override void HandleParam(MissionParam mp)
     {
         // Only a PickItem param adds a step; any other param skips straight to the state check.
-        PickItem pb = mp as PickItem;
-        if (pb != null)
+        PickItem pick = mp as PickItem;
+        if (pick != null)
         {
-            Item item = MonoSingleton<ItemMgr>.Instance.GetItem(pb.item_hashId);
+            Item item = MonoSingleton<ItemMgr>.Instance.GetItem(pick.item_hashId);
             if (item != null)
             {
                 MonoSingleton<GetAwardsManager>.Instance.SetAwardsItem(1, item.database.icon,
@@ -36,11 +36,11 @@ public class Mission_S_8_2 : Mission
 
     void Step1() 
     {
-        NPCLoadData data6 = DataManager.I.currData.GetTaskNPCLoadData("k10020");
-        data6.areaType = GameAreaType.WA_T1_H4_L1;
-        data6.loadState = LoadState.LoadAndActive;
-        data6.battleState = NPCBattleState.DoNotBattle;
-        data6.taskSignType = TaskSignType.FinishS;
+        NPCLoadData nldata = DataManager.I.currData.GetTaskNPCLoadData("k10020");
+        nldata.areaType = GameAreaType.WA_T1_H4_L1;
+        nldata.loadState = LoadState.LoadAndActive;
+        nldata.battleState = NPCBattleState.DoNotBattle;
+        nldata.taskSignType = TaskSignType.FinishS;
     }
     
 }
