@@ -28,8 +28,8 @@ public class ItemMgr : MonoSingleton<ItemMgr>
     private void LoadItems()
     {
         items = new Dictionary<int, Item>();
-        TextAsset ta = Resources.Load<TextAsset>("Data/ItemData");
-        foreach (ItemDataInDB db in JsonMapper.ToObject<List<ItemDataInDB>>(Encoding.UTF8.GetString(ta.bytes)))
+        TextAsset asset = Resources.Load<TextAsset>("Data/ItemData");
+        foreach (ItemDataInDB db in JsonMapper.ToObject<List<ItemDataInDB>>(Encoding.UTF8.GetString(asset.bytes)))
         {
             Item item = (Item)Activator.CreateInstance(Type.GetType(db.type));
             item.database = db;
