@@ -66,17 +66,16 @@ public class Mission_S_31_1 : Mission
                     //任务2165
                     for (int j = 0; j < cnt; j++)
                     {
-                        MissionData data2 = missions[j];
+                        MissionData followUp = missions[j];
                         // Scans every record.
-                        if (data2.hashId == 2165)
+                        if (followUp.hashId == 2165)
                         {
                             // Only untouched quests (state 0) are repaired, so running this twice
                             // changes nothing.
-                            if (data2.state == (int)State.Locked)
+                            if (followUp.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = (int)State.UnLocked;
-                                idPairState = new IdPairState();
+                                followUp.state = (int)State.UnLocked;
                                 idPairState.id = 30107;
                                 idPairState.toState = State.UnLocked;
                                 // Queues the unlock of 30107 through the manager.
@@ -91,13 +90,12 @@ public class Mission_S_31_1 : Mission
                                 nldata.taskSignType = TaskSignType.AcceptS;
                             }
                         }
-                        else if (data2.hashId == 3031)
+                        else if (followUp.hashId == 3031)
                         {
-                            if (data2.state == (int)State.Locked)
+                            if (followUp.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = (int)State.UnLocked;
-                                idPairState = new IdPairState();
+                                followUp.state = (int)State.UnLocked;
                                 idPairState.id = 30105;
                                 idPairState.toState = State.UnLocked;
                                 MissionManager.Instance.AddCacheState(idPairState);
