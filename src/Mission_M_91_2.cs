@@ -9,9 +9,9 @@ public class Mission_M_91_2 : Mission
     NPCBase m_FightMan;
     NPCBase m_RegimenDoctor;
 
-    NPCBase m_K16007;
-    NPCBase m_K16008;
-    NPCBase m_K16009;
+    NPCBase m_K16107;
+    NPCBase m_K16108;
+    NPCBase m_K16109;
 
     PlayerControl player;
     MoveCtrlNode m_Node;
@@ -27,9 +27,9 @@ public class Mission_M_91_2 : Mission
 
         FindNPCInCurrArea((npc) => { m_RegimenDoctor = npc; }, "k16005", () => {
             FindNPCInCurrArea((npcF) => { m_FightMan = npcF; }, "k16004", () => {
-                FindNPCInCurrArea((npc7) => { m_K16007 = npc7; }, "k16107", () => {
-                    FindNPCInCurrArea((npc8) => { m_K16008 = npc8; }, "k16108", () => {
-                        FindNPCInCurrArea((npc9) => { m_K16009 = npc9; }, "k16109", () => {
+                FindNPCInCurrArea((npc7) => { m_K16107 = npc7; }, "k16107", () => {
+                    FindNPCInCurrArea((npc8) => { m_K16108 = npc8; }, "k16108", () => {
+                        FindNPCInCurrArea((npc9) => { m_K16109 = npc9; }, "k16109", () => {
                              Procedure00();
                         });
                     });
@@ -38,11 +38,11 @@ public class Mission_M_91_2 : Mission
         });
         // These run right after the FindNPCInCurrArea chain is started, so they assume the chain
         // has already filled all three fields by now.
-        m_K16007.gameObject.SetActive(true);
-        m_K16008.gameObject.SetActive(true);
-        m_K16009.gameObject.SetActive(true);
+        m_K16107.gameObject.SetActive(true);
+        m_K16108.gameObject.SetActive(true);
+        m_K16109.gameObject.SetActive(true);
         // And they load again when the area reloads, until 2181 beats them (DoNotLoad).
-        foreach (NPCBase n in new[] { m_K16007, m_K16008, m_K16009 }) n.loadData.loadState = LoadState.LoadAndActive;
+        foreach (NPCBase n in new[] { m_K16107, m_K16108, m_K16109 }) n.loadData.loadState = LoadState.LoadAndActive;
 
         base.HandleParam(mp);
     }
