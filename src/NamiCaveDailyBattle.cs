@@ -102,9 +102,9 @@ public class NamiCaveDailyBattle
             LogicHelper.ExcuteCB(callback);
         };
 
-        Action<string> cb = (str) =>
+        Action<string> cb = (answer) =>
         {
-            if (string.IsNullOrEmpty(str))
+            if (string.IsNullOrEmpty(answer))
             {
                 failed = true;
                 checkEvent();
@@ -113,9 +113,9 @@ public class NamiCaveDailyBattle
 
             string timeStamp = string.Empty;
 
-            if (str.Length > 2)
+            if (answer.Length > 2)
             {
-                timeStamp = str.Substring(2);
+                timeStamp = answer.Substring(2);
             }
 
 
