@@ -9,14 +9,14 @@ public class Mission_S_31_1 : Mission
     public override void HandleParam(MissionParam mp)
     {
         // State 1 accepts; state 2 replays the unfinished dialog; other states are ignored.
-        if (state == 1)
+        if (state == (int)State.UnLocked)
         {
-            SetState(2);
+            SetState((int)State.PickUped);
             GameUIControl.Instance.NotAllowControl();
             ShuMai = RoleManager.Instance.GetNPCByNameKey("k12005");
             UIDialogMenu.Instance.Open(pickUpDialogId, Step01);
         }
-        else if (state == 2)
+        else if (state == (int)State.PickUped)
         {
             UIDialogMenu.Instance.Open(undoneDialogId, () =>
             {
@@ -61,22 +61,21 @@ public class Mission_S_31_1 : Mission
             // loop.
             if (data.hashId == 1062)
             {
-                if (data.state >= 3)
+                if (data.state >= (int)State.Finished)
                 {
                     //任务2165
                     for (int j = 0; j < cnt; j++)
                     {
-                        MissionData data2 = missions[j];
+                        MissionData followUp = missions[j];
                         // Scans every record.
-                        if (data2.hashId == 2165)
+                        if (followUp.hashId == 2165)
                         {
                             // Only untouched quests (state 0) are repaired, so running this twice
                             // changes nothing.
-                            if (data2.state == 0)
+                            if (followUp.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = 1;
-                                idPairState = new IdPairState();
+                                followUp.state = (int)State.UnLocked;
                                 idPairState.id = 30107;
                                 idPairState.toState = State.UnLocked;
                                 // Queues the unlock of 30107 through the manager.
@@ -91,13 +90,12 @@ public class Mission_S_31_1 : Mission
                                 nldata.taskSignType = TaskSignType.AcceptS;
                             }
                         }
-                        else if (data2.hashId == 3031)
+                        else if (followUp.hashId == 3031)
                         {
-                            if (data2.state == 0)
+                            if (followUp.state == (int)State.Locked)
                             {
                                 IdPairState idPairState = new IdPairState();
-                                data2.state = 1;
-                                idPairState = new IdPairState();
+                                followUp.state = (int)State.UnLocked;
                                 idPairState.id = 30105;
                                 idPairState.toState = State.UnLocked;
                                 MissionManager.Instance.AddCacheState(idPairState);
