@@ -31,11 +31,11 @@ public class Buff_AbnormalAndCantLeaveBattle : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_AbnormalAndCantLeaveBattle buff_AbnormalAndCantLeaveBattle = rawBuff as Buff_AbnormalAndCantLeaveBattle;
-		abnormalState = buff_AbnormalAndCantLeaveBattle.abnormalState;
-		round = buff_AbnormalAndCantLeaveBattle.round;
-		abOdds = buff_AbnormalAndCantLeaveBattle.abOdds;
-		skillid = buff_AbnormalAndCantLeaveBattle.skillid;
+		Buff_AbnormalAndCantLeaveBattle raw = rawBuff as Buff_AbnormalAndCantLeaveBattle;
+		abnormalState = raw.abnormalState;
+		round = raw.round;
+		abOdds = raw.abOdds;
+		skillid = raw.skillid;
 	}
 
 	public override void Affect(System.Action callback)
@@ -62,10 +62,10 @@ public class Buff_AbnormalAndCantLeaveBattle : BattleBuff
 	public override void Refresh(BattleBuff same)
 	{
 		base.Refresh(same);
-		Buff_AbnormalAndCantLeaveBattle buff_AbnormalAndCantLeaveBattle = (Buff_AbnormalAndCantLeaveBattle)same;
-		buff_AbnormalAndCantLeaveBattle.lifeTime = lifeTime;
-		buff_AbnormalAndCantLeaveBattle.round = round;
-		buff_AbnormalAndCantLeaveBattle.Affect(null);
+		Buff_AbnormalAndCantLeaveBattle sameBuff = (Buff_AbnormalAndCantLeaveBattle)same;
+		sameBuff.lifeTime = lifeTime;
+		sameBuff.round = round;
+		sameBuff.Affect(null);
 	}
 
 	public override void End(System.Action callback)
@@ -97,9 +97,9 @@ public class Buff_AbnormalAndCantLeaveBattle : BattleBuff
 	public override void LRefresh(BattleBuff same)
 	{
 		base.LRefresh(same);
-		Buff_AbnormalAndCantLeaveBattle buff_AbnormalAndCantLeaveBattle = (Buff_AbnormalAndCantLeaveBattle)same;
-		buff_AbnormalAndCantLeaveBattle.lifeTime = lifeTime;
-		buff_AbnormalAndCantLeaveBattle.round = round;
-		buff_AbnormalAndCantLeaveBattle.LAffect();
+		Buff_AbnormalAndCantLeaveBattle sameBuff = (Buff_AbnormalAndCantLeaveBattle)same;
+		sameBuff.lifeTime = lifeTime;
+		sameBuff.round = round;
+		sameBuff.LAffect();
 	}
 }

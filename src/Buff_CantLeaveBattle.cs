@@ -46,10 +46,10 @@ public class Buff_CantLeaveBattle : BattleBuff
 	/// </summary>
 	public override void Refresh(BattleBuff same)
 	{
-		Buff_CantLeaveBattle buff_CantLeaveBattle = (Buff_CantLeaveBattle)same;
-		buff_CantLeaveBattle.lifeTime = lifeTime;
-		buff_CantLeaveBattle.round = round;
-		buff_CantLeaveBattle.Affect(null);
+		Buff_CantLeaveBattle sameBuff = (Buff_CantLeaveBattle)same;
+		sameBuff.lifeTime = lifeTime;
+		sameBuff.round = round;
+		sameBuff.Affect(null);
 	}
 
 	public override void End(System.Action callback)
@@ -76,9 +76,9 @@ public class Buff_CantLeaveBattle : BattleBuff
 
 	public override void LRefresh(BattleBuff same)
 	{
-		Buff_CantLeaveBattle buff_CantLeaveBattle = (Buff_CantLeaveBattle)same;
-		buff_CantLeaveBattle.lifeTime = lifeTime;
-		buff_CantLeaveBattle.round = round;
-		buff_CantLeaveBattle.LAffect();
+		Buff_CantLeaveBattle sameBuff = (Buff_CantLeaveBattle)same;
+		sameBuff.lifeTime = lifeTime;
+		sameBuff.round = round;
+		sameBuff.LAffect();
 	}
 }

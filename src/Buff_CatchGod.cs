@@ -17,8 +17,8 @@ public class Buff_CatchGod : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_CatchGod buff_CatchGod = rawBuff as Buff_CatchGod;
-		percent = buff_CatchGod.percent;
+		Buff_CatchGod raw = rawBuff as Buff_CatchGod;
+		percent = raw.percent;
 	}
 
 	public override BattleBuff Create()

@@ -31,12 +31,12 @@ public class Buff_ContinueToAttack : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_ContinueToAttack buff_ContinueToAttack = rawBuff as Buff_ContinueToAttack;
-		affectRound = buff_ContinueToAttack.affectRound;
+		Buff_ContinueToAttack raw = rawBuff as Buff_ContinueToAttack;
+		affectRound = raw.affectRound;
 		// mDmg and mCurrentHp are copied as well, so a copy carries over any damage already
 		// recorded.
-		mDmg = buff_ContinueToAttack.mDmg;
-		mCurrentHp = buff_ContinueToAttack.mCurrentHp;
+		mDmg = raw.mDmg;
+		mCurrentHp = raw.mCurrentHp;
 	}
 
 	public override void Affect(System.Action callback)

@@ -21,8 +21,8 @@ public class Buff_DmgFailureAndRises : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_DmgFailureAndRises buff_DmgFailureAndRises = rawBuff as Buff_DmgFailureAndRises;
-		recoveryHpProportion = buff_DmgFailureAndRises.recoveryHpProportion;
+		Buff_DmgFailureAndRises raw = rawBuff as Buff_DmgFailureAndRises;
+		recoveryHpProportion = raw.recoveryHpProportion;
 	}
 
 	public override void Affect(System.Action callback)

@@ -23,8 +23,8 @@ public class Buff_FailureToUse : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_FailureToUse buff_FailureToUse = rawBuff as Buff_FailureToUse;
-		affectRound = buff_FailureToUse.affectRound;
+		Buff_FailureToUse raw = rawBuff as Buff_FailureToUse;
+		affectRound = raw.affectRound;
 	}
 
 	public override void Affect(System.Action callback)

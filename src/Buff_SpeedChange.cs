@@ -98,15 +98,15 @@ public class Buff_SpeedChange : BattleBuff
 		// The stacked amount equals the stack count times the per-application SPE: with 2 stacks
 		// and SPE 1, that is 2.
 		overSpeed = mNum * modifyRanks.SPE;
-		Buff_SpeedChange buff_SpeedChange = (Buff_SpeedChange)same;
+		Buff_SpeedChange sameBuff = (Buff_SpeedChange)same;
 		// Each stack adds another full scRound to the remaining life of the existing instance.
-		buff_SpeedChange.lifeTime += scRound;
-		buff_SpeedChange.scRound = scRound;
-		buff_SpeedChange.overSpeed = overSpeed;
-		buff_SpeedChange.mNum = mNum;
+		sameBuff.lifeTime += scRound;
+		sameBuff.scRound = scRound;
+		sameBuff.overSpeed = overSpeed;
+		sameBuff.mNum = mNum;
 		// Affect is called again so the existing instance applies its ranks once more and saves
 		// bSpe and befSpe again.
-		buff_SpeedChange.Affect(null);
+		sameBuff.Affect(null);
 		base.Overlap(same);
 	}
 
@@ -160,12 +160,12 @@ public class Buff_SpeedChange : BattleBuff
 	{
 		mNum = ((Buff_SpeedChange)same).mNum + 1;
 		overSpeed = mNum * modifyRanks.SPE;
-		Buff_SpeedChange buff_SpeedChange = (Buff_SpeedChange)same;
-		buff_SpeedChange.lifeTime += scRound;
-		buff_SpeedChange.scRound = scRound;
-		buff_SpeedChange.overSpeed = overSpeed;
-		buff_SpeedChange.mNum = mNum;
-		buff_SpeedChange.LAffect();
+		Buff_SpeedChange sameBuff = (Buff_SpeedChange)same;
+		sameBuff.lifeTime += scRound;
+		sameBuff.scRound = scRound;
+		sameBuff.overSpeed = overSpeed;
+		sameBuff.mNum = mNum;
+		sameBuff.LAffect();
 		base.LOverlap(same);
 	}
 }
