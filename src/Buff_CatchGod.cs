@@ -33,7 +33,7 @@ public class Buff_CatchGod : BattleBuff
 		{
 			// With the default percent of 0.1 and max health 500, catching is enabled at 50 health
 			// or less.
-			if (battlePkm.health <= (HideValue)((float)battlePkm.maxHealth * percent))
+			if (battlePkm.health <= (HideValue)(battlePkm.maxHealth * percent))
 			{
 				Debug.Log("血够少了");
 				// The flag is set on the player of the first left-team creature, and it is checked

@@ -100,7 +100,7 @@ public class Buff_ContinueToAttack : BattleBuff
 		LBattlePkm lBattlePkm = LTarget();
 		if (lBattlePkm != null)
 		{
-			int num = Mathf.CeilToInt((float)lastTotalDmgs);
+			int num = Mathf.CeilToInt(lastTotalDmgs);
 			if (lBattlePkm.health > 0)
 			{
 				num = Mathf.Clamp(num, 0, (int)lBattlePkm.health);

@@ -38,7 +38,7 @@ public class Buff_DmgFailureAndRises : BattleBuff
 			// with proportion 0.25 and max 400, the heal is 100.
 			if (battlePkm.health > 0 && battlePkm.health < battlePkm.maxHealth)
 			{
-				battlePkm.ChangeHealth((int)((float)battlePkm.maxHealth * recoveryHpProportion));
+				battlePkm.ChangeHealth((int)(battlePkm.maxHealth * recoveryHpProportion));
 			}
 		}
 		else
@@ -58,7 +58,7 @@ public class Buff_DmgFailureAndRises : BattleBuff
 			BattleMsg.Log(string.Format("{0}精灵本回合使用技能{1}免疫伤害", lBattlePkm.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName()));
 			if (lBattlePkm.health > 0 && lBattlePkm.health < lBattlePkm.maxHealth)
 			{
-				lBattlePkm.ChangeHP((int)((float)lBattlePkm.maxHealth * recoveryHpProportion));
+				lBattlePkm.ChangeHP((int)(lBattlePkm.maxHealth * recoveryHpProportion));
 			}
 		}
 		base.LAffect();

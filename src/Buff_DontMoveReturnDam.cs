@@ -62,11 +62,11 @@ public class Buff_DontMoveReturnDam : BattleBuff
 				string name = SkillDataMgr.Instance.GetData(hashId).GetName();
 				string msg = string.Format(Localization.Get("k900017"), name, allPkms[0].pkmName);
 				BattleMsg.Log(battlePkm.teamLeft, msg);
-				int num = Mathf.CeilToInt((float)totalDmg * dmgScale);
+				int num = Mathf.CeilToInt(totalDmg * dmgScale);
 				// Creatures flagged by IsGod take 80% of the amount, floored: 50 becomes 40.
 				if (PokemonMgr.IsGod(allPkms[0].hashId))
 				{
-					num = Mathf.FloorToInt((float)num * 0.8f);
+					num = Mathf.FloorToInt(num * 0.8f);
 				}
 				allPkms[0].ChangeHealth(-num);
 			}
@@ -101,10 +101,10 @@ public class Buff_DontMoveReturnDam : BattleBuff
 				string name = SkillDataMgr.Instance.GetData(hashId).GetName();
 				string text = string.Format(Localization.Get("k900017"), name, pkmsInTeam[0].pkmName);
 				MonoSingleton<RPCInBattle>.Instance.SyncBattleMsgLog2(text);
-				int num = Mathf.CeilToInt((float)totalDmg * dmgScale);
+				int num = Mathf.CeilToInt(totalDmg * dmgScale);
 				if (PokemonMgr.IsGod(pkmsInTeam[0].hashId))
 				{
-					num = Mathf.FloorToInt((float)num * 0.8f);
+					num = Mathf.FloorToInt(num * 0.8f);
 				}
 				pkmsInTeam[0].ChangeHP(-num);
 			}

@@ -36,7 +36,7 @@ public class Buff_ReturnDamBlock : BattleBuff
 			float bADS2 = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute2);
 			// Worked example: 60 damage with dmgScale 0.5 and both multipliers 1 gives ceil(60 /
 			// 0.6 * 0.5) = 50.
-			int num2 = Mathf.CeilToInt((float)num / 0.6f * dmgScale * bADS * bADS2);
+			int num2 = Mathf.CeilToInt(num / 0.6f * dmgScale * bADS * bADS2);
 			// A creature at 1 health takes nothing; otherwise the reflected amount is capped at
 			// health - 1 so it cannot be knocked out.
 			if (lastSkillActioner.health - 1 > 0)
@@ -60,7 +60,7 @@ public class Buff_ReturnDamBlock : BattleBuff
 		LBattlePkm lastSkillActioner = MonoSingleton<RPCInBattle>.Instance.GetLastSkillActioner();
 		if (lastSkillActioner != null)
 		{
-			int num = Mathf.CeilToInt((float)lastTotalDmgs * dmgScale);
+			int num = Mathf.CeilToInt(lastTotalDmgs * dmgScale);
 			if (lastSkillActioner.health - 1 > 0)
 			{
 				num = Mathf.Clamp(num, 0, (int)(lastSkillActioner.health - 1));
