@@ -48,13 +48,13 @@ public class Buff_ContinueToAttack : BattleBuff
 		BattlePkm battlePkm = Target();
 		if (battlePkm != null)
 		{
-			int num = Mathf.CeilToInt(lastSkillTotalDmgs);
+			int dmg = Mathf.CeilToInt(lastSkillTotalDmgs);
 			if (battlePkm.health > 0)
 			{
 				// The recorded damage is capped at the target's current health; a target with 0
 				// health leaves mDmg at 0.
-				num = Mathf.Clamp(num, 0, (int)battlePkm.health);
-				mDmg = num;
+				dmg = Mathf.Clamp(dmg, 0, (int)battlePkm.health);
+				mDmg = dmg;
 			}
 		}
 		base.Affect(callback);
@@ -100,11 +100,11 @@ public class Buff_ContinueToAttack : BattleBuff
 		LBattlePkm lBattlePkm = LTarget();
 		if (lBattlePkm != null)
 		{
-			int num = Mathf.CeilToInt(lastTotalDmgs);
+			int dmg = Mathf.CeilToInt(lastTotalDmgs);
 			if (lBattlePkm.health > 0)
 			{
-				num = Mathf.Clamp(num, 0, (int)lBattlePkm.health);
-				mDmg = num;
+				dmg = Mathf.Clamp(dmg, 0, (int)lBattlePkm.health);
+				mDmg = dmg;
 			}
 		}
 		base.LAffect();

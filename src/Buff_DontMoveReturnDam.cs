@@ -62,13 +62,13 @@ public class Buff_DontMoveReturnDam : BattleBuff
 				string name = SkillDataMgr.Instance.GetData(hashId).GetName();
 				string msg = string.Format(Localization.Get("k900017"), name, allPkms[0].pkmName);
 				BattleMsg.Log(battlePkm.teamLeft, msg);
-				int num = Mathf.CeilToInt(totalDmg * dmgScale);
+				int returnDmg = Mathf.CeilToInt(totalDmg * dmgScale);
 				// Creatures flagged by IsGod take 80% of the amount, floored: 50 becomes 40.
 				if (PokemonMgr.IsGod(allPkms[0].hashId))
 				{
-					num = Mathf.FloorToInt(num * 0.8f);
+					returnDmg = Mathf.FloorToInt(returnDmg * 0.8f);
 				}
-				allPkms[0].ChangeHealth(-num);
+				allPkms[0].ChangeHealth(-returnDmg);
 			}
 		}
 		base.End(callback);
@@ -99,14 +99,14 @@ public class Buff_DontMoveReturnDam : BattleBuff
 			if (pkmsInTeam.Count > 0)
 			{
 				string name = SkillDataMgr.Instance.GetData(hashId).GetName();
-				string text = string.Format(Localization.Get("k900017"), name, pkmsInTeam[0].pkmName);
-				MonoSingleton<RPCInBattle>.Instance.SyncBattleMsgLog2(text);
-				int num = Mathf.CeilToInt(totalDmg * dmgScale);
+				string msg = string.Format(Localization.Get("k900017"), name, pkmsInTeam[0].pkmName);
+				MonoSingleton<RPCInBattle>.Instance.SyncBattleMsgLog2(msg);
+				int returnDmg = Mathf.CeilToInt(totalDmg * dmgScale);
 				if (PokemonMgr.IsGod(pkmsInTeam[0].hashId))
 				{
-					num = Mathf.FloorToInt(num * 0.8f);
+					returnDmg = Mathf.FloorToInt(returnDmg * 0.8f);
 				}
-				pkmsInTeam[0].ChangeHP(-num);
+				pkmsInTeam[0].ChangeHP(-returnDmg);
 			}
 		}
 	}

@@ -28,7 +28,7 @@ public class Buff_ReturnDamBlock : BattleBuff
 
 	public override void Affect(System.Action callback)
 	{
-		int num = MonoSingleton<BattleMgr>.Instance.GetLastSkillTotalDmgs();
+		int totalDmg = MonoSingleton<BattleMgr>.Instance.GetLastSkillTotalDmgs();
 		BattlePkm lastSkillActioner = MonoSingleton<BattleMgr>.Instance.GetLastSkillActioner();
 		if (lastSkillActioner != null)
 		{
@@ -36,16 +36,16 @@ public class Buff_ReturnDamBlock : BattleBuff
 			float bADS2 = BattleDataMgr.Instance.GetBADS(BattleAdditionType.EDC, lastSkillActioner.attribute2);
 			// Worked example: 60 damage with dmgScale 0.5 and both multipliers 1 gives ceil(60 /
 			// 0.6 * 0.5) = 50.
-			int num2 = Mathf.CeilToInt(num / 0.6f * dmgScale * bADS * bADS2);
+			int reflectDmg = Mathf.CeilToInt(totalDmg / 0.6f * dmgScale * bADS * bADS2);
 			// A creature at 1 health takes nothing; otherwise the reflected amount is capped at
 			// health - 1 so it cannot be knocked out.
 			if (lastSkillActioner.health - 1 > 0)
 			{
-				num2 = Mathf.Clamp(num2, 0, (int)(lastSkillActioner.health - 1));
-				if (num2 > 0)
+				reflectDmg = Mathf.Clamp(reflectDmg, 0, (int)(lastSkillActioner.health - 1));
+				if (reflectDmg > 0)
 				{
-					BattleMsg.Log(string.Format(Localization.Get("k5049"), lastSkillActioner.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), num2));
-					lastSkillActioner.ChangeHealth(-num2);
+					BattleMsg.Log(string.Format(Localization.Get("k5049"), lastSkillActioner.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), reflectDmg));
+					lastSkillActioner.ChangeHealth(-reflectDmg);
 				}
 			}
 		}
@@ -60,14 +60,14 @@ public class Buff_ReturnDamBlock : BattleBuff
 		LBattlePkm lastSkillActioner = MonoSingleton<RPCInBattle>.Instance.GetLastSkillActioner();
 		if (lastSkillActioner != null)
 		{
-			int num = Mathf.CeilToInt(lastTotalDmgs * dmgScale);
+			int reflectDmg = Mathf.CeilToInt(lastTotalDmgs * dmgScale);
 			if (lastSkillActioner.health - 1 > 0)
 			{
-				num = Mathf.Clamp(num, 0, (int)(lastSkillActioner.health - 1));
-				if (num > 0)
+				reflectDmg = Mathf.Clamp(reflectDmg, 0, (int)(lastSkillActioner.health - 1));
+				if (reflectDmg > 0)
 				{
-					MonoSingleton<RPCInBattle>.Instance.SyncBattleMsgLog2(string.Format(Localization.Get("k5049"), lastSkillActioner.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), num));
-					lastSkillActioner.ChangeHP(-num);
+					MonoSingleton<RPCInBattle>.Instance.SyncBattleMsgLog2(string.Format(Localization.Get("k5049"), lastSkillActioner.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), reflectDmg));
+					lastSkillActioner.ChangeHP(-reflectDmg);
 				}
 			}
 		}

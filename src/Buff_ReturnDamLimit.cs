@@ -48,17 +48,17 @@ public class Buff_ReturnDamLimit : BattleBuff
                 {
                     // Rounded up, then clamped to the user's health: 0.5 of 15 damage gives 8, at
                     // most current health.
-                    int num = Mathf.CeilToInt(totalDmg * dmgScale);
+                    int reflectDmg = Mathf.CeilToInt(totalDmg * dmgScale);
                     // Shown side passes health 0 while the logic side needs it above 0; both skip
                     // when the clamped value is 0.
                     if (p.health >= 0)
                     {
-                        num = Mathf.Clamp(num, 0, (int)p.health);
-                        if (num > 0)
+                        reflectDmg = Mathf.Clamp(reflectDmg, 0, (int)p.health);
+                        if (reflectDmg > 0)
                         {
                             // The message names this buff's skill, looked up by hashId.
-                            BattleMsg.Log(string.Format(Localization.Get("k5049"), p.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), num), null);
-                            p.ChangeHealth(-num);
+                            BattleMsg.Log(string.Format(Localization.Get("k5049"), p.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), reflectDmg), null);
+                            p.ChangeHealth(-reflectDmg);
                         }
                     }
                 }
@@ -80,15 +80,15 @@ public class Buff_ReturnDamLimit : BattleBuff
             LBattlePkm p = RPCInBattle.Instance.GetLastSkillActioner();
             if (p != null)
             {
-                int num = Mathf.CeilToInt(totalDmg * dmgScale);
+                int reflectDmg = Mathf.CeilToInt(totalDmg * dmgScale);
                 if (p.health > 0)
                 {
-                    num = Mathf.Clamp(num, 0, (int)p.health);
-                    if (num > 0)
+                    reflectDmg = Mathf.Clamp(reflectDmg, 0, (int)p.health);
+                    if (reflectDmg > 0)
                     {
                         // The message is sent to other players before health changes.
-                        RPCInBattle.Instance.SyncBattleMsgLog2(string.Format(Localization.Get("k5049"), p.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), num));
-                        p.ChangeHP(-num);
+                        RPCInBattle.Instance.SyncBattleMsgLog2(string.Format(Localization.Get("k5049"), p.pkmName, SkillDataMgr.Instance.GetData(hashId).GetName(), reflectDmg));
+                        p.ChangeHP(-reflectDmg);
                     }
                 }
             }
