@@ -86,18 +86,17 @@ public class Buff_GetHpForEveryTurn : BattleBuff
             int maxHp = (int)defer0.maxHealth;
             // HpPrecent is a divisor, not a percent; for example maxHealth 160 with HpPrecent 8
             // drains 20.
-            float v = maxHp * 1f / HpPrecent;
-            int iv = Mathf.FloorToInt(v);
+            int drain = Mathf.FloorToInt(maxHp * 1f / HpPrecent);
             // Single-player may drain down to 0 HP, clamped to current HP.
             if (defer0.health - 1 > 0 || defer0.health > 0)
             {
-                iv = Mathf.Clamp(iv, 1, (int)defer0.health);
-                if (iv > 0)
+                drain = Mathf.Clamp(drain, 1, (int)defer0.health);
+                if (drain > 0)
                 {
-                    defer0.ChangeHealth(-iv);
+                    defer0.ChangeHealth(-drain);
                     if (this.way == UseWay.Absorption)
                     {
-                        atker0.ChangeHealth(iv);
+                        atker0.ChangeHealth(drain);
                     }
                 }
             }
@@ -131,18 +130,17 @@ public class Buff_GetHpForEveryTurn : BattleBuff
             return;
         }
         int maxhp = (int)defer1.maxHealth;
-        float v = maxhp * 1f / HpPrecent;
-        int iV = Mathf.FloorToInt(v);
+        int drain = Mathf.FloorToInt(maxhp * 1f / HpPrecent);
         // Online always leaves at least 1 HP, so the drain stops once the target is at 1.
         if (defer1.health - 1 > 0)
         {
-            iV = Mathf.Clamp(iV, 0, (int)defer1.health - 1);
-            if (iV > 0)
+            drain = Mathf.Clamp(drain, 0, (int)defer1.health - 1);
+            if (drain > 0)
             {
-                defer1.ChangeHP(-iV);
+                defer1.ChangeHP(-drain);
                 if (this.way == UseWay.Absorption)
                 {
-                    atker1.ChangeHP(iV);
+                    atker1.ChangeHP(drain);
                 }
             }
         }
