@@ -14,7 +14,7 @@ public class Buff_SpeedChange : BattleBuff
 	/// <summary>
 	/// This holds the SPE value from one application, not the creature's speed before the buff.
 	/// </summary>
-	private int befSpe;
+	private int addedSpe;
 
 	private int overSpeed;
 
@@ -24,7 +24,7 @@ public class Buff_SpeedChange : BattleBuff
 
 	public ModifyRanks modifyRanks = new ModifyRanks();
 
-	private int mNum = 1;
+	private int stackCount = 1;
 
 	public override BattleBuff Create()
 	{
@@ -55,7 +55,7 @@ public class Buff_SpeedChange : BattleBuff
 		{
 			bSpe = battlePkm.GetModifyRanks().SPE;
 			battlePkm.ModifyRanksAddValue(modifyRanks);
-			befSpe = modifyRanks.SPE;
+			addedSpe = modifyRanks.SPE;
 		}
 		base.Affect(callback);
 	}
@@ -68,19 +68,17 @@ public class Buff_SpeedChange : BattleBuff
 			// Only on the final tick, when lifeTime is about to reach 0, is the speed taken back.
 			if (lifeTime - 1 == 0)
 			{
-				if (mNum == 1)
+				if (stackCount == 1)
 				{
-					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
-					modifyRanks.SPE -= befSpe;
+					battlePkm.GetModifyRanks().SPE -= addedSpe;
 				}
-				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
+				else if (overSpeed < battlePkm.GetModifyRanks().SPE && stackCount > 1)
 				{
 					battlePkm.GetModifyRanks().SPE -= overSpeed;
 				}
 				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
 				{
-					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
-					modifyRanks.SPE -= overSpeed;
+					battlePkm.GetModifyRanks().SPE -= overSpeed;
 					overSpeed = 0;
 				}
 			}
@@ -94,18 +92,18 @@ public class Buff_SpeedChange : BattleBuff
 
 	public override void Overlap(BattleBuff same)
 	{
-		mNum = ((Buff_SpeedChange)same).mNum + 1;
+		stackCount = ((Buff_SpeedChange)same).stackCount + 1;
 		// The stacked amount equals the stack count times the per-application SPE: with 2 stacks
 		// and SPE 1, that is 2.
-		overSpeed = mNum * modifyRanks.SPE;
+		overSpeed = stackCount * modifyRanks.SPE;
 		Buff_SpeedChange sameBuff = (Buff_SpeedChange)same;
 		// Each stack adds another full scRound to the remaining life of the existing instance.
 		sameBuff.lifeTime += scRound;
 		sameBuff.scRound = scRound;
 		sameBuff.overSpeed = overSpeed;
-		sameBuff.mNum = mNum;
+		sameBuff.stackCount = stackCount;
 		// Affect is called again so the existing instance applies its ranks once more and saves
-		// bSpe and befSpe again.
+		// bSpe and addedSpe again.
 		sameBuff.Affect(null);
 		base.Overlap(same);
 	}
@@ -121,7 +119,7 @@ public class Buff_SpeedChange : BattleBuff
 		{
 			bSpe = battlePkm.GetModifyRanks().SPE;
 			battlePkm.ModifyRanksAddValue(modifyRanks);
-			befSpe = modifyRanks.SPE;
+			addedSpe = modifyRanks.SPE;
 		}
 	}
 
@@ -132,19 +130,17 @@ public class Buff_SpeedChange : BattleBuff
 		{
 			if (lifeTime - 1 == 0)
 			{
-				if (mNum == 1)
+				if (stackCount == 1)
 				{
-					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
-					modifyRanks.SPE -= befSpe;
+					battlePkm.GetModifyRanks().SPE -= addedSpe;
 				}
-				else if (overSpeed < battlePkm.GetModifyRanks().SPE && mNum > 1)
+				else if (overSpeed < battlePkm.GetModifyRanks().SPE && stackCount > 1)
 				{
 					battlePkm.GetModifyRanks().SPE -= overSpeed;
 				}
 				else if (battlePkm.GetModifyRanks().SPE >= overSpeed)
 				{
-					ModifyRanks modifyRanks = battlePkm.GetModifyRanks();
-					modifyRanks.SPE -= overSpeed;
+					battlePkm.GetModifyRanks().SPE -= overSpeed;
 					overSpeed = 0;
 				}
 			}
@@ -158,13 +154,13 @@ public class Buff_SpeedChange : BattleBuff
 
 	public override void LOverlap(BattleBuff same)
 	{
-		mNum = ((Buff_SpeedChange)same).mNum + 1;
-		overSpeed = mNum * modifyRanks.SPE;
+		stackCount = ((Buff_SpeedChange)same).stackCount + 1;
+		overSpeed = stackCount * modifyRanks.SPE;
 		Buff_SpeedChange sameBuff = (Buff_SpeedChange)same;
 		sameBuff.lifeTime += scRound;
 		sameBuff.scRound = scRound;
 		sameBuff.overSpeed = overSpeed;
-		sameBuff.mNum = mNum;
+		sameBuff.stackCount = stackCount;
 		sameBuff.LAffect();
 		base.LOverlap(same);
 	}
