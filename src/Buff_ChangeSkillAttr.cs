@@ -49,21 +49,21 @@ public class Buff_ChangeSkillAttr : BattleBuff
 
         // Each entry belongs to a running timed override; its values are rewritten here, but its
         // keys stay, so its End restores them.
-        List<Dictionary<int, BattleProp>> days = pkm.changeSkillAttrBuffList;
-        for (int i = 0; i < days.Count; i++)
+        List<Dictionary<int, BattleProp>> savedAttrMaps = pkm.changeSkillAttrBuffList;
+        for (int i = 0; i < savedAttrMaps.Count; i++)
         {
-            Dictionary<int, BattleProp> di = days[i];
+            Dictionary<int, BattleProp> savedAttrs = savedAttrMaps[i];
             // Keys are copied first because assigning to a dictionary while walking its keys
             // throws.
             List<int> keyList = new List<int>();
-            foreach (int key in di.Keys)
+            foreach (int key in savedAttrs.Keys)
             {
                 keyList.Add(key);
             }
             for (int j = 0; j < keyList.Count; j++)
             {
                 int key = keyList[j];
-                di[key] = this.afterSkillAttr;
+                savedAttrs[key] = this.afterSkillAttr;
             }
         }
 
@@ -84,19 +84,19 @@ public class Buff_ChangeSkillAttr : BattleBuff
             }
         }
 
-        List<Dictionary<int, BattleProp>> days = pkm.changeSkillAttrBuffList;
-        for (int i = 0; i < days.Count; i++)
+        List<Dictionary<int, BattleProp>> savedAttrMaps = pkm.changeSkillAttrBuffList;
+        for (int i = 0; i < savedAttrMaps.Count; i++)
         {
-            Dictionary<int, BattleProp> di = days[i];
+            Dictionary<int, BattleProp> savedAttrs = savedAttrMaps[i];
             List<int> keyList = new List<int>();
-            foreach (int key in di.Keys)
+            foreach (int key in savedAttrs.Keys)
             {
                 keyList.Add(key);
             }
             for (int j = 0; j < keyList.Count; j++)
             {
                 int key = keyList[j];
-                di[key] = this.afterSkillAttr;
+                savedAttrs[key] = this.afterSkillAttr;
                 RPCInBattle.Instance.SyncPkmChangeSkillBuff(playerId, inBagIndex, i, key, (int)this.afterSkillAttr);
             }
         }

@@ -34,11 +34,11 @@ public class Buff_ClearModifyRanks : BattleBuff
         ModifyRanks modifyRanks = Target().GetModifyRanks();
         if (this.upOrDown)
         {
-            ClearDownModifyRanksDown(modifyRanks);
+            ClearNegativeRanks(modifyRanks);
         }
         else
         {
-            ClearDownModifyRanksUp(modifyRanks);
+            ClearPositiveRanks(modifyRanks);
         }
 
         base.Affect(callback);
@@ -49,18 +49,18 @@ public class Buff_ClearModifyRanks : BattleBuff
         ModifyRanks modifyRanks = LTarget().GetModifyRanks();
         if (this.upOrDown)
         {
-            ClearDownModifyRanksDown(modifyRanks);
+            ClearNegativeRanks(modifyRanks);
         }
         else
         {
-            ClearDownModifyRanksUp(modifyRanks);
+            ClearPositiveRanks(modifyRanks);
         }
     }
 
     /// <summary>
     /// Only negative values are zeroed, so gains are kept.
     /// </summary>
-    private void ClearDownModifyRanksDown(ModifyRanks modifyRanks)
+    private void ClearNegativeRanks(ModifyRanks modifyRanks)
     {
         if (modifyRanks.ATK < 0)
         {
@@ -95,7 +95,7 @@ public class Buff_ClearModifyRanks : BattleBuff
     /// <summary>
     /// Only positive values are zeroed, so drops are kept.
     /// </summary>
-    private void ClearDownModifyRanksUp(ModifyRanks modifyRanks)
+    private void ClearPositiveRanks(ModifyRanks modifyRanks)
     {
         if (modifyRanks.ATK > 0)
         {
