@@ -116,10 +116,10 @@ public class Buff_ForCountHp : BattleBuff
         }
         // Only lowers the target to the caster's HP, never raises it; for example 120 vs 80 takes
         // 40.
-        int value = (int)(target.health - actioner0.health);
-        if (value > 0)
+        int excess = (int)(target.health - actioner0.health);
+        if (excess > 0)
         {
-            target.ChangeHealth(-value);
+            target.ChangeHealth(-excess);
         }
     }
 
@@ -247,10 +247,10 @@ public class Buff_ForCountHp : BattleBuff
         {
             return;
         }
-        int value = (int)(target.health - actioner1.health);
-        if (value > 0)
+        int excess = (int)(target.health - actioner1.health);
+        if (excess > 0)
         {
-            target.ChangeHP(-value);
+            target.ChangeHP(-excess);
         }
     }
 

@@ -73,7 +73,7 @@ public class Buff_ForceSwitchPkm : BattleBuff
 		{
 		case PlayerMode.NPC:
 		{
-			BattlePkm battlePkm = null;
+			BattlePkm switchIn = null;
 			// With one creature or none owned there is nothing to switch to, so only the message
 			// is logged.
 			if (m_TargetPkmList.Count <= 1)
@@ -82,14 +82,14 @@ public class Buff_ForceSwitchPkm : BattleBuff
 			}
 			else
 			{
-				battlePkm = GetAppearancePkm(m_TargetPkmList);
+				switchIn = GetAppearancePkm(m_TargetPkmList);
 				if (m_Self.speed >= m_Target.speed)
 				{
-					if (battlePkm != null)
+					if (switchIn != null)
 					{
-						MonoSingleton<BattleMgr>.Instance.ChangeLastAction(MainAction.Switch, m_Target, battlePkm);
+						MonoSingleton<BattleMgr>.Instance.ChangeLastAction(MainAction.Switch, m_Target, switchIn);
 					}
-					else if (battlePkm == null)
+					else if (switchIn == null)
 					{
 						Debug.LogWarning("[Error] 没有可以出场的精灵");
 					}
@@ -175,20 +175,20 @@ public class Buff_ForceSwitchPkm : BattleBuff
 		// The list comes from the target's bag, so the check for one creature or none applies to
 		// bag members.
 		m_LTargetPkmList = MonoSingleton<LBattleMgr>.Instance.GetPkmsInBag(m_LTarget.playerId);
-		LBattlePkm lBattlePkm = null;
+		LBattlePkm switchIn = null;
 		if (m_LTargetPkmList.Count <= 1)
 		{
 			BattleMsg.Log("[6dd5d4]" + Localization.Get("k5081") + "[-]");
 			return;
 		}
-		lBattlePkm = LGetAppearancePkm(m_LTargetPkmList);
+		switchIn = LGetAppearancePkm(m_LTargetPkmList);
 		if (m_LSelf.speed >= m_LTarget.speed)
 		{
-			if (lBattlePkm != null)
+			if (switchIn != null)
 			{
-				MonoSingleton<RPCInBattle>.Instance.LChangeLastAction(MainAction.Switch, m_LTarget, lBattlePkm);
+				MonoSingleton<RPCInBattle>.Instance.LChangeLastAction(MainAction.Switch, m_LTarget, switchIn);
 			}
-			else if (lBattlePkm == null)
+			else if (switchIn == null)
 			{
 				Debug.LogWarning("[Error] 没有可以出场的精灵");
 			}

@@ -275,9 +275,9 @@ public class ModifyRanks
     /// <summary>
     /// 改变清除ModifyRanks
     /// </summary>
-    public static void ResetModifyRanks(ModifyRanks mr, int num)
+    public static void ResetModifyRanks(ModifyRanks mr, int rankIndex)
     {
-        switch (num)
+        switch (rankIndex)
         {
             case 0:
                 mr.ATK = 0;

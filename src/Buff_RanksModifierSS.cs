@@ -31,20 +31,20 @@ public class Buff_RanksModifierSS : BattleBuff
 	public override void Affect(System.Action callback)
 	{
 		BattlePkm battlePkm = Target();
-		BattlePkm oneDmgTargets = MonoSingleton<BattleMgr>.Instance.GetOneDmgTargets();
+		BattlePkm hitPkm = MonoSingleton<BattleMgr>.Instance.GetOneDmgTargets();
 		// If either creature is missing, the buff ends at once and neither side's ranks change.
-		if (battlePkm == null || oneDmgTargets == null)
+		if (battlePkm == null || hitPkm == null)
 		{
 			lifeTime = 0;
-			if (oneDmgTargets == null)
+			if (hitPkm == null)
 			{
-				Debug.LogWarning("对方精灵为：" + oneDmgTargets);
+				Debug.LogWarning("对方精灵为：" + hitPkm);
 			}
 		}
 		else
 		{
 			battlePkm.ModifyRanksAddValue(modifyRanks);
-			oneDmgTargets.ModifyRanksAddValue(RightPkmRanks);
+			hitPkm.ModifyRanksAddValue(RightPkmRanks);
 		}
 		base.Affect(callback);
 	}
@@ -52,15 +52,15 @@ public class Buff_RanksModifierSS : BattleBuff
 	public override void LAffect()
 	{
 		LBattlePkm lBattlePkm = LTarget();
-		LBattlePkm oneDmgTargets = MonoSingleton<LBattleMgr>.Instance.GetOneDmgTargets();
-		if (lBattlePkm == null || oneDmgTargets == null)
+		LBattlePkm hitPkm = MonoSingleton<LBattleMgr>.Instance.GetOneDmgTargets();
+		if (lBattlePkm == null || hitPkm == null)
 		{
 			lifeTime = 0;
 		}
 		else
 		{
 			lBattlePkm.ModifyRanksAddValue(modifyRanks);
-			oneDmgTargets.ModifyRanksAddValue(RightPkmRanks);
+			hitPkm.ModifyRanksAddValue(RightPkmRanks);
 		}
 	}
 }
