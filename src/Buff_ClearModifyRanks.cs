@@ -6,19 +6,19 @@ public class Buff_ClearModifyRanks : BattleBuff
     /// <summary>
     /// true clears negative stages; false clears positive ones.
     /// </summary>
-    public bool upOrDown;
+    public bool clearNegative;
 
     public Buff_ClearModifyRanks() { }
 
-    public void Init(bool upOrDown)
+    public void Init(bool clearNegative)
     {
-        this.upOrDown = upOrDown;
+        this.clearNegative = clearNegative;
     }
 
     public override void OnCopyFrom(BattleBuff rawBuff)
     {
         base.OnCopyFrom(rawBuff);
-        this.upOrDown = (rawBuff as Buff_ClearModifyRanks).upOrDown;
+        this.clearNegative = (rawBuff as Buff_ClearModifyRanks).clearNegative;
     }
 
     public override BattleBuff Create()
@@ -32,7 +32,7 @@ public class Buff_ClearModifyRanks : BattleBuff
     public override void Affect(System.Action callback)
     {
         ModifyRanks modifyRanks = Target().GetModifyRanks();
-        if (this.upOrDown)
+        if (this.clearNegative)
         {
             ClearNegativeRanks(modifyRanks);
         }
@@ -47,7 +47,7 @@ public class Buff_ClearModifyRanks : BattleBuff
     public override void LAffect()
     {
         ModifyRanks modifyRanks = LTarget().GetModifyRanks();
-        if (this.upOrDown)
+        if (this.clearNegative)
         {
             ClearNegativeRanks(modifyRanks);
         }

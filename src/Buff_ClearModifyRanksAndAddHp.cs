@@ -12,18 +12,18 @@ public class Buff_ClearModifyRanksAndAddHp : BattleBuff
     /// Divisor of max health, not an amount: 4 heals a quarter, so 200 max health gives 50. Zero
     /// would divide by zero.
     /// </summary>
-    public int addHpNum = 1;
+    public int hpDivisor = 1;
 
-    public void Init(int addHpNum)
+    public void Init(int hpDivisor)
     {
-        this.addHpNum = addHpNum;
+        this.hpDivisor = hpDivisor;
     }
 
     public override void OnCopyFrom(BattleBuff rawBuff)
     {
         base.OnCopyFrom(rawBuff);
 
-        this.addHpNum = (rawBuff as Buff_ClearModifyRanksAndAddHp).addHpNum;
+        this.hpDivisor = (rawBuff as Buff_ClearModifyRanksAndAddHp).hpDivisor;
     }
 
     public override BattleBuff Create()
@@ -39,7 +39,7 @@ public class Buff_ClearModifyRanksAndAddHp : BattleBuff
         ClearDownModifyRanks(mr);
 
         // The cast truncates: 101 / 4 heals 25.
-        Target().ChangeHealth((int)(Target().maxHealth / addHpNum));
+        Target().ChangeHealth((int)(Target().maxHealth / hpDivisor));
 
 
         base.Affect(callback);
@@ -50,7 +50,7 @@ public class Buff_ClearModifyRanksAndAddHp : BattleBuff
 
         ClearDownModifyRanks(mr);
 
-        LTarget().ChangeHP((int)(LTarget().maxHealth / addHpNum));
+        LTarget().ChangeHP((int)(LTarget().maxHealth / hpDivisor));
     }
 
     private void ClearDownModifyRanks(ModifyRanks modifyRanks)

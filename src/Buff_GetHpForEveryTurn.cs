@@ -14,7 +14,7 @@ public class Buff_GetHpForEveryTurn : BattleBuff
         ReduceOther,
     }
     public UseWay way;
-    public float HpPrecent;
+    public float hpDivisor;
 
     private BattlePkm atker0;
     private BattlePkm defer0;
@@ -27,10 +27,10 @@ public class Buff_GetHpForEveryTurn : BattleBuff
 
     public Buff_GetHpForEveryTurn() { }
 
-    public void Init(UseWay way, float HpPrecent)
+    public void Init(UseWay way, float hpDivisor)
     {
         this.way = way;
-        this.HpPrecent = HpPrecent;
+        this.hpDivisor = hpDivisor;
     }
 
     public override void OnCopyFrom(BattleBuff rawBuff)
@@ -38,7 +38,7 @@ public class Buff_GetHpForEveryTurn : BattleBuff
         base.OnCopyFrom(rawBuff);
         Buff_GetHpForEveryTurn cpy = rawBuff as Buff_GetHpForEveryTurn;
         this.way = cpy.way;
-        this.HpPrecent = cpy.HpPrecent;
+        this.hpDivisor = cpy.hpDivisor;
     }
 
     public override BattleBuff Create()
@@ -84,9 +84,8 @@ public class Buff_GetHpForEveryTurn : BattleBuff
         else
         {
             int maxHp = (int)defer0.maxHealth;
-            // HpPrecent is a divisor, not a percent; for example maxHealth 160 with HpPrecent 8
-            // drains 20.
-            int drain = Mathf.FloorToInt(maxHp * 1f / HpPrecent);
+            // For example maxHealth 160 with hpDivisor 8 drains 20.
+            int drain = Mathf.FloorToInt(maxHp * 1f / hpDivisor);
             // Single-player may drain down to 0 HP, clamped to current HP.
             if (defer0.health - 1 > 0 || defer0.health > 0)
             {
@@ -130,7 +129,7 @@ public class Buff_GetHpForEveryTurn : BattleBuff
             return;
         }
         int maxhp = (int)defer1.maxHealth;
-        int drain = Mathf.FloorToInt(maxhp * 1f / HpPrecent);
+        int drain = Mathf.FloorToInt(maxhp * 1f / hpDivisor);
         // Online always leaves at least 1 HP, so the drain stops once the target is at 1.
         if (defer1.health - 1 > 0)
         {
