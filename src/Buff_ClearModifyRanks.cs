@@ -6,19 +6,19 @@ public class Buff_ClearModifyRanks : BattleBuff
     /// <summary>
     /// true clears negative stages; false clears positive ones.
     /// </summary>
-    public bool upOrDown;
+    public bool clearNegative;
 
     public Buff_ClearModifyRanks() { }
 
-    public void Init(bool upOrDown)
+    public void Init(bool clearNegative)
     {
-        this.upOrDown = upOrDown;
+        this.clearNegative = clearNegative;
     }
 
     public override void OnCopyFrom(BattleBuff rawBuff)
     {
         base.OnCopyFrom(rawBuff);
-        this.upOrDown = (rawBuff as Buff_ClearModifyRanks).upOrDown;
+        this.clearNegative = (rawBuff as Buff_ClearModifyRanks).clearNegative;
     }
 
     public override BattleBuff Create()
@@ -32,13 +32,13 @@ public class Buff_ClearModifyRanks : BattleBuff
     public override void Affect(System.Action callback)
     {
         ModifyRanks modifyRanks = Target().GetModifyRanks();
-        if (this.upOrDown)
+        if (this.clearNegative)
         {
-            ClearDownModifyRanksDown(modifyRanks);
+            ClearNegativeRanks(modifyRanks);
         }
         else
         {
-            ClearDownModifyRanksUp(modifyRanks);
+            ClearPositiveRanks(modifyRanks);
         }
 
         base.Affect(callback);
@@ -47,20 +47,20 @@ public class Buff_ClearModifyRanks : BattleBuff
     public override void LAffect()
     {
         ModifyRanks modifyRanks = LTarget().GetModifyRanks();
-        if (this.upOrDown)
+        if (this.clearNegative)
         {
-            ClearDownModifyRanksDown(modifyRanks);
+            ClearNegativeRanks(modifyRanks);
         }
         else
         {
-            ClearDownModifyRanksUp(modifyRanks);
+            ClearPositiveRanks(modifyRanks);
         }
     }
 
     /// <summary>
     /// Only negative values are zeroed, so gains are kept.
     /// </summary>
-    private void ClearDownModifyRanksDown(ModifyRanks modifyRanks)
+    private void ClearNegativeRanks(ModifyRanks modifyRanks)
     {
         if (modifyRanks.ATK < 0)
         {
@@ -95,7 +95,7 @@ public class Buff_ClearModifyRanks : BattleBuff
     /// <summary>
     /// Only positive values are zeroed, so drops are kept.
     /// </summary>
-    private void ClearDownModifyRanksUp(ModifyRanks modifyRanks)
+    private void ClearPositiveRanks(ModifyRanks modifyRanks)
     {
         if (modifyRanks.ATK > 0)
         {

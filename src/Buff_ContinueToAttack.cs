@@ -31,12 +31,12 @@ public class Buff_ContinueToAttack : BattleBuff
 	public override void OnCopyFrom(BattleBuff rawBuff)
 	{
 		base.OnCopyFrom(rawBuff);
-		Buff_ContinueToAttack buff_ContinueToAttack = rawBuff as Buff_ContinueToAttack;
-		affectRound = buff_ContinueToAttack.affectRound;
+		Buff_ContinueToAttack raw = rawBuff as Buff_ContinueToAttack;
+		affectRound = raw.affectRound;
 		// mDmg and mCurrentHp are copied as well, so a copy carries over any damage already
 		// recorded.
-		mDmg = buff_ContinueToAttack.mDmg;
-		mCurrentHp = buff_ContinueToAttack.mCurrentHp;
+		mDmg = raw.mDmg;
+		mCurrentHp = raw.mCurrentHp;
 	}
 
 	public override void Affect(System.Action callback)
@@ -48,13 +48,13 @@ public class Buff_ContinueToAttack : BattleBuff
 		BattlePkm battlePkm = Target();
 		if (battlePkm != null)
 		{
-			int num = Mathf.CeilToInt(lastSkillTotalDmgs);
+			int dmg = Mathf.CeilToInt(lastSkillTotalDmgs);
 			if (battlePkm.health > 0)
 			{
 				// The recorded damage is capped at the target's current health; a target with 0
 				// health leaves mDmg at 0.
-				num = Mathf.Clamp(num, 0, (int)battlePkm.health);
-				mDmg = num;
+				dmg = Mathf.Clamp(dmg, 0, (int)battlePkm.health);
+				mDmg = dmg;
 			}
 		}
 		base.Affect(callback);
@@ -100,11 +100,11 @@ public class Buff_ContinueToAttack : BattleBuff
 		LBattlePkm lBattlePkm = LTarget();
 		if (lBattlePkm != null)
 		{
-			int num = Mathf.CeilToInt((float)lastTotalDmgs);
+			int dmg = Mathf.CeilToInt(lastTotalDmgs);
 			if (lBattlePkm.health > 0)
 			{
-				num = Mathf.Clamp(num, 0, (int)lBattlePkm.health);
-				mDmg = num;
+				dmg = Mathf.Clamp(dmg, 0, (int)lBattlePkm.health);
+				mDmg = dmg;
 			}
 		}
 		base.LAffect();
