@@ -16,8 +16,7 @@ public class GoldMachine : Item
         icount.count = 0;
         
         var useSuccess = false;
-        var msg = Panel_Backpack_SelectPanel.Instance.UseMachine(this, ref useSuccess);
-        return msg;
+        return Panel_Backpack_SelectPanel.Instance.UseMachine(this, ref useSuccess);
     }
     
 }

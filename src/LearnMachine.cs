@@ -16,7 +16,6 @@ public class LearnMachine : Item
         icount.count = 0;
         
         var useSuccess = false;
-        var msg = Panel_Backpack_SelectPanel.Instance.UseMachine(this, ref useSuccess);
-        return msg;
+        return Panel_Backpack_SelectPanel.Instance.UseMachine(this, ref useSuccess);
     }
 }
