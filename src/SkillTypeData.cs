@@ -49,7 +49,7 @@ public static class SkillTypeData
         {
             return BattleSound.SoilXL;
         }
-        return 0;
+        return BattleSound.None;
     }
 
 
