@@ -5,10 +5,10 @@ public class FxAnim_XD : SkillFxAnim
 {
     public override void Play()
     {
-        StartCoroutine(Test());
+        StartCoroutine(CPlay());
     }
 
-    IEnumerator Test()
+    IEnumerator CPlay()
     {
         SetPsOne();
         while (psXL.isPlaying)

@@ -5,11 +5,11 @@ public class FxAnim_XDS : SkillFxAnim
 {
     public override void Play()
     {
-        StartCoroutine(Test());
+        StartCoroutine(CPlay());
     }
 
 
-    IEnumerator Test()
+    IEnumerator CPlay()
     {
         SetPsOne();
         while (psXL.isPlaying)
