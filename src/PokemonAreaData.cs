@@ -93,26 +93,26 @@ public class PokemonAreaSettings
         {
             case ToChangeType.Week:
                 {
-                    string[] str = StampToDateTime(time).ToString("yyyy/MM/dd").Split('/');
+                    string[] dateParts = StampToDateTime(time).ToString("yyyy/MM/dd").Split('/');
 
-                    int month = Convert.ToInt32(str[0].Substring(0, 2));
-                    int datetime = Convert.ToInt32(str[0].Substring(2, 2));
-                    int days = Convert.ToInt32(str[1]);
-                    int day = Convert.ToInt32(str[2]);
+                    int century = Convert.ToInt32(dateParts[0].Substring(0, 2));
+                    int year = Convert.ToInt32(dateParts[0].Substring(2, 2));
+                    int month = Convert.ToInt32(dateParts[1]);
+                    int day = Convert.ToInt32(dateParts[2]);
 
                     //判断月份及年:如果月份小于3则月份加12，且年减1
-                    if (days >= 3 && days <= 14)
+                    if (month >= 3 && month <= 14)
                     {
 
                     }
                     else
                     {
-                        datetime--;
-                        days += 12;
-                        if (datetime < 0)   //1、2月且年份为整百年时，退到上一世纪的99年
+                        year--;
+                        month += 12;
+                        if (year < 0)   //1、2月且年份为整百年时，退到上一世纪的99年
                         {
-                            datetime = 99;
-                            month--;
+                            year = 99;
+                            century--;
                         }
                     }
                     //计算：
@@ -122,7 +122,7 @@ public class PokemonAreaSettings
                     //[y/4]表示y整除以4以后的整数部分；
                     //[26(m+1)/10]表示26(m+1)除以10以后后的整数部分；
                     //日期+年+年/4+世纪/4-2倍世纪+26*（月份+1）/10+日期-1
-                    week = datetime + datetime / 4 + month / 4 - 2 * month + 26 * (days + 1) / 10 + day - 1;
+                    week = year + year / 4 + century / 4 - 2 * century + 26 * (month + 1) / 10 + day - 1;
                     if (week < 0)
                         return week = (week % 7 + 7) % 7;
                    
