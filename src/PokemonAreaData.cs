@@ -78,7 +78,7 @@ public class PokemonAreaSettings
         if(str != string.Empty)
         {
             string timeStamp = (str).Substring(2);      
-            m_GetWeek = System.Convert.ToInt32(TimeToChange(ToChangeType.Week,timeStamp));
+            m_GetWeek = TimeToChange(ToChangeType.Week,timeStamp);
             MapManager.Instance.date = m_GetWeek;
         }
     }
@@ -124,9 +124,9 @@ public class PokemonAreaSettings
                     //日期+年+年/4+世纪/4-2倍世纪+26*（月份+1）/10+日期-1
                     week = year + year / 4 + century / 4 - 2 * century + 26 * (month + 1) / 10 + day - 1;
                     if (week < 0)
-                        return week = (week % 7 + 7) % 7;
+                        return (week % 7 + 7) % 7;
                    
-                    return week = week % 7;//判断最终算出的余数为几（0位星期天，1位星期一）
+                    return week % 7;//判断最终算出的余数为几（0位星期天，1位星期一）
                 }
         }
         return week;
@@ -287,8 +287,7 @@ public class PokemonAreaSettings
             return -1;
         }
 
-        int ai = WeightPM(aiSis, aiSiWeight);
-        return ai;
+        return WeightPM(aiSis, aiSiWeight);
 
 
     }
