@@ -20,8 +20,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.SmallAtkSatk:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3603",()=>
             {
-            GameObject xp=MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3603");
-            if(xp!=null)
+            GameObject prefab=MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3603");
+            if(prefab!=null)
             {
 
                 if (AtkSatk != null)
@@ -31,12 +31,12 @@ public class RoleBfx:MonoBehaviour {
                 }
                 // The old effect is removed before the new one is added so the slot never holds
                 // two effects.
-                AtkSatk=NGUITools.AddChild(PlayerControl.Instance.gameObject,xp);
+                AtkSatk=NGUITools.AddChild(PlayerControl.Instance.gameObject,prefab);
                 AtkSatk.transform.localPosition=new Vector3(0f,0f,0f);
 
                     // The loaded prefab is released once the instance exists, and each later use
                     // loads it again.
-                    MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+                    MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {prefab.name});
             }
             
             });
@@ -44,26 +44,26 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigAtkSatk:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3604", () =>
                 {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3604");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3604");
+                    if (prefab != null)
                     {
                         if (AtkSatk != null)
                         {
                             Destroy(AtkSatk);
                             AtkSatk = null;
                         }
-                        AtkSatk = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        AtkSatk = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         AtkSatk.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {prefab.name});
                     }
                 });
                 break;
             case RankTypeCount.SmallDefSdef:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3605", () =>
                 {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3605");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3605");
+                    if (prefab != null)
                     {
 
                         if (DefSdef != null)
@@ -71,10 +71,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(DefSdef);
                             DefSdef = null;
                         }
-                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
                 });
@@ -82,8 +82,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigDefSdef:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3606", () =>
             {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3606");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3606");
+                    if (prefab != null)
                     {
 
                         if (DefSdef != null)
@@ -91,10 +91,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(DefSdef);
                             DefSdef = null;
                         }
-                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
@@ -102,8 +102,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.SmallExp:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3607",()=>
             {
-                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3607");
-                    if (xp != null)
+                GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3607");
+                    if (prefab != null)
                     {
 
 
@@ -112,10 +112,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(exp);
                             exp = null;
                         }
-                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         exp.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
@@ -123,8 +123,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigExp:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3608",()=>
             {
-                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3608");
-                    if (xp != null)
+                GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3608");
+                    if (prefab != null)
                     {
 
                         if (exp != null)
@@ -132,10 +132,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(exp);
                             exp = null;
                         }
-                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         exp.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
