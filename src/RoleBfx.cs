@@ -149,11 +149,11 @@ public class RoleBfx:MonoBehaviour {
     /// </summary>
     public void endFbx()
     {
-            GameData dd = DataManager.I.currData;
-            if (dd.atkItemCount == 0)
+            GameData gameData = DataManager.I.currData;
+            if (gameData.atkItemCount == 0)
             {
-                dd.listRTC.Remove(dd.Yatk);
-                dd.Yatk = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Yatk);
+                gameData.Yatk = RankTypeCount.Reset;
                 if (AtkSatk != null)
                 {
                     // The reference is not set to null here, so it keeps pointing at the destroyed
@@ -161,19 +161,19 @@ public class RoleBfx:MonoBehaviour {
                     Destroy(AtkSatk);
                 }
             }
-            if (dd.defItemCount == 0)
+            if (gameData.defItemCount == 0)
             {
-                dd.listRTC.Remove(dd.Ydef);
-                dd.Ydef = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Ydef);
+                gameData.Ydef = RankTypeCount.Reset;
                 if (DefSdef != null)
                 {
                     Destroy(DefSdef);
                 }
             }
-            if (dd.expCount <= 0)
+            if (gameData.expCount <= 0)
             {
-                dd.listRTC.Remove(dd.Yexp);
-                dd.Yexp = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Yexp);
+                gameData.Yexp = RankTypeCount.Reset;
                 if (exp != null)
                 {
                     Destroy(exp);
@@ -187,19 +187,19 @@ public class RoleBfx:MonoBehaviour {
     /// </summary>
     private void loadFbx(RankTypeCount newrank,RankTypeCount oldRank)
     {
-        GameData dd = DataManager.I.currData;
+        GameData gameData = DataManager.I.currData;
         bool found = false;
-        for(int i=0;i<dd.listRTC.Count;i++)
+        for(int i=0;i<gameData.listRTC.Count;i++)
         {
-            if(dd.listRTC[i]==oldRank)
+            if(gameData.listRTC[i]==oldRank)
             {
-                dd.listRTC[i]=newrank;
+                gameData.listRTC[i]=newrank;
                 found = true;
             }
         }
         if (!found)
         {
-            dd.listRTC.Add(newrank);
+            gameData.listRTC.Add(newrank);
         }
     }
 }
