@@ -67,10 +67,10 @@ public class FightManager : MonoBehaviour
     /// </summary>
     public int GetFightElvesHeight(int id)
     {
-        var elA = _elvesHightDatas.Find(p => p.mId == id);
-        if (elA != null)
+        var heightData = _elvesHightDatas.Find(p => p.mId == id);
+        if (heightData != null)
         {
-            return elA.heightF;
+            return heightData.heightF;
         }
         else
         {
@@ -110,12 +110,12 @@ public class FightManager : MonoBehaviour
     /// A second call during a fight only runs the callback. The flag is set before the transition
     /// starts so overlapping calls cannot start another fight.
     /// </summary>
-    public void EnterFighting(FightSceneType fsType, int ourCount, int enemyCount, Action fl)
+    public void EnterFighting(FightSceneType fsType, int ourCount, int enemyCount, Action done)
     {
         if (isInFighting)
         {
-            if (fl != null)
-                fl();
+            if (done != null)
+                done();
             return;
         }
 
@@ -154,8 +154,8 @@ public class FightManager : MonoBehaviour
                     areaTran.Play(TranTexType.Fighting, false, () =>
                     {
                         areaTran.ShowPanel(false);
-                        if (fl != null)
-                            fl();
+                        if (done != null)
+                            done();
                     });
 
                 });
@@ -168,13 +168,13 @@ public class FightManager : MonoBehaviour
     /// <summary>
     /// The battle music stops even when no fight is running.
     /// </summary>
-    public void ExitFighting(Action fl)
+    public void ExitFighting(Action done)
     {
         ResourceMgr<AudioClip, AudioManager>.Instance.BattleBGMStop();
         if (!isInFighting)
         {
-            if (fl != null)
-                fl();
+            if (done != null)
+                done();
             return;
         }
         areaTran.ShowPanel(true);
@@ -217,8 +217,8 @@ public class FightManager : MonoBehaviour
                 {
                     MonoSingleton<AutoHPPPTool>.Instance.Process();
                 }
-                if (fl != null)
-                    fl();
+                if (done != null)
+                    done();
             });
 
         });
