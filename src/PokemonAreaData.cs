@@ -73,11 +73,11 @@ public class PokemonAreaSettings
     /// <summary>
     /// 增加每日刷新机制无视返回存档时间
     /// </summary>
-    public void GetStampTime(string str)
+    public void GetStampTime(string worldTime)
     {        
-        if(str != string.Empty)
+        if(worldTime != string.Empty)
         {
-            string timeStamp = (str).Substring(2);      
+            string timeStamp = (worldTime).Substring(2);      
             m_GetWeek = TimeToChange(ToChangeType.Week,timeStamp);
             MapManager.Instance.date = m_GetWeek;
         }
