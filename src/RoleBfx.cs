@@ -20,8 +20,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.SmallAtkSatk:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3603",()=>
             {
-            GameObject xp=MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3603");
-            if(xp!=null)
+            GameObject prefab=MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3603");
+            if(prefab!=null)
             {
 
                 if (AtkSatk != null)
@@ -31,12 +31,12 @@ public class RoleBfx:MonoBehaviour {
                 }
                 // The old effect is removed before the new one is added so the slot never holds
                 // two effects.
-                AtkSatk=NGUITools.AddChild(PlayerControl.Instance.gameObject,xp);
+                AtkSatk=NGUITools.AddChild(PlayerControl.Instance.gameObject,prefab);
                 AtkSatk.transform.localPosition=new Vector3(0f,0f,0f);
 
                     // The loaded prefab is released once the instance exists, and each later use
                     // loads it again.
-                    MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+                    MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {prefab.name});
             }
             
             });
@@ -44,26 +44,26 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigAtkSatk:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3604", () =>
                 {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3604");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3604");
+                    if (prefab != null)
                     {
                         if (AtkSatk != null)
                         {
                             Destroy(AtkSatk);
                             AtkSatk = null;
                         }
-                        AtkSatk = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        AtkSatk = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         AtkSatk.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {xp.name});
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() {prefab.name});
                     }
                 });
                 break;
             case RankTypeCount.SmallDefSdef:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3605", () =>
                 {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3605");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3605");
+                    if (prefab != null)
                     {
 
                         if (DefSdef != null)
@@ -71,10 +71,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(DefSdef);
                             DefSdef = null;
                         }
-                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
                 });
@@ -82,8 +82,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigDefSdef:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3606", () =>
             {
-                    GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3606");
-                    if (xp != null)
+                    GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3606");
+                    if (prefab != null)
                     {
 
                         if (DefSdef != null)
@@ -91,10 +91,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(DefSdef);
                             DefSdef = null;
                         }
-                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        DefSdef = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         DefSdef.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
@@ -102,8 +102,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.SmallExp:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3607",()=>
             {
-                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3607");
-                    if (xp != null)
+                GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3607");
+                    if (prefab != null)
                     {
 
 
@@ -112,10 +112,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(exp);
                             exp = null;
                         }
-                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         exp.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
@@ -123,8 +123,8 @@ public class RoleBfx:MonoBehaviour {
             case RankTypeCount.BigExp:
                 MonoSingleton<BattleBuffMgr>.Instance.Load("3608",()=>
             {
-                GameObject xp = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3608");
-                    if (xp != null)
+                GameObject prefab = MonoSingleton<BattleBuffMgr>.Instance.GetPrefab("3608");
+                    if (prefab != null)
                     {
 
                         if (exp != null)
@@ -132,10 +132,10 @@ public class RoleBfx:MonoBehaviour {
                             Destroy(exp);
                             exp = null;
                         }
-                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, xp);
+                        exp = NGUITools.AddChild(PlayerControl.Instance.gameObject, prefab);
                         exp.transform.localPosition = new Vector3(0f, 0f, 0f);
 
-                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { xp.name });
+                        MonoSingleton<BattleBuffMgr>.Instance.UnLoadPrefabs(new List<string>() { prefab.name });
                     }
 
             });
@@ -149,11 +149,11 @@ public class RoleBfx:MonoBehaviour {
     /// </summary>
     public void endFbx()
     {
-            GameData dd = DataManager.I.currData;
-            if (dd.atkItemCount == 0)
+            GameData gameData = DataManager.I.currData;
+            if (gameData.atkItemCount == 0)
             {
-                dd.listRTC.Remove(dd.Yatk);
-                dd.Yatk = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Yatk);
+                gameData.Yatk = RankTypeCount.Reset;
                 if (AtkSatk != null)
                 {
                     // The reference is not set to null here, so it keeps pointing at the destroyed
@@ -161,19 +161,19 @@ public class RoleBfx:MonoBehaviour {
                     Destroy(AtkSatk);
                 }
             }
-            if (dd.defItemCount == 0)
+            if (gameData.defItemCount == 0)
             {
-                dd.listRTC.Remove(dd.Ydef);
-                dd.Ydef = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Ydef);
+                gameData.Ydef = RankTypeCount.Reset;
                 if (DefSdef != null)
                 {
                     Destroy(DefSdef);
                 }
             }
-            if (dd.expCount <= 0)
+            if (gameData.expCount <= 0)
             {
-                dd.listRTC.Remove(dd.Yexp);
-                dd.Yexp = RankTypeCount.Reset;
+                gameData.listRTC.Remove(gameData.Yexp);
+                gameData.Yexp = RankTypeCount.Reset;
                 if (exp != null)
                 {
                     Destroy(exp);
@@ -187,19 +187,19 @@ public class RoleBfx:MonoBehaviour {
     /// </summary>
     private void loadFbx(RankTypeCount newrank,RankTypeCount oldRank)
     {
-        GameData dd = DataManager.I.currData;
+        GameData gameData = DataManager.I.currData;
         bool found = false;
-        for(int i=0;i<dd.listRTC.Count;i++)
+        for(int i=0;i<gameData.listRTC.Count;i++)
         {
-            if(dd.listRTC[i]==oldRank)
+            if(gameData.listRTC[i]==oldRank)
             {
-                dd.listRTC[i]=newrank;
+                gameData.listRTC[i]=newrank;
                 found = true;
             }
         }
         if (!found)
         {
-            dd.listRTC.Add(newrank);
+            gameData.listRTC.Add(newrank);
         }
     }
 }
