@@ -14,20 +14,20 @@ public class RandomName : MonoBehaviour
     /// </summary>
     public string GetRandomName(int type)
     {
-        string str = string.Empty;
-        string str2 = string.Empty;
-        int index = UnityEngine.Random.Range(0, this.NameType1.Count);
-        int num2 = UnityEngine.Random.Range(0, this.NameType2.Count);
-        int num3 = UnityEngine.Random.Range(0, this.NameType3.Count);
-        str = this.NameType1[index];
+        string firstPart = string.Empty;
+        string secondPart = string.Empty;
+        int index1 = UnityEngine.Random.Range(0, this.NameType1.Count);
+        int index2 = UnityEngine.Random.Range(0, this.NameType2.Count);
+        int index3 = UnityEngine.Random.Range(0, this.NameType3.Count);
+        firstPart = this.NameType1[index1];
         if (type == 0)
         {
-            str2 = this.NameType2[num2];
+            secondPart = this.NameType2[index2];
         }
         else if (type == 1)
         {
-            str2 = this.NameType3[num3];
+            secondPart = this.NameType3[index3];
         }
-        return str + str2;
+        return firstPart + secondPart;
     }
 }
