@@ -15,9 +15,9 @@ public static class SaveOrLoad
 			if (ta != null) {
 				try{
 					BinaryFormatter formatter = new BinaryFormatter ();
-					Stream s = new MemoryStream (ta.bytes);
-					obj = (T)formatter.Deserialize (s);
-					s.Close ();
+					Stream stream = new MemoryStream (ta.bytes);
+					obj = (T)formatter.Deserialize (stream);
+					stream.Close ();
 				}
 				catch(Exception e)
 				{
@@ -31,24 +31,24 @@ public static class SaveOrLoad
 		}
 
 		if (File.Exists (path)) {
-			Stream s = null;
+			Stream stream = null;
 			try {
 				BinaryFormatter formatter = new BinaryFormatter ();
-				s = File.Open (path, FileMode.Open);
-				obj = (T)formatter.Deserialize (s);
-				s.Close ();
+				stream = File.Open (path, FileMode.Open);
+				obj = (T)formatter.Deserialize (stream);
+				stream.Close ();
 			} catch (Exception e) {
 				Debug.LogWarning (e.ToString ());
-				if (s != null)
-					s.Close ();
+				if (stream != null)
+					stream.Close ();
 				Debug.LogWarning ("[Error][Load] deserialize failed in path --> " + path);	
 				return false;
 			}
 			return true;
 		} else {
-			string dPath = Path.GetDirectoryName (path);
-			if (!Directory.Exists (dPath))
-				Directory.CreateDirectory (dPath);
+			string dir = Path.GetDirectoryName (path);
+			if (!Directory.Exists (dir))
+				Directory.CreateDirectory (dir);
 		}
 		Debug.LogWarning ("[Error][Load] not find file in path --> " + path);
 		return false;
@@ -102,7 +102,7 @@ public static class SaveOrLoad
 			CryptoStream cs = null;
 			try {
 
-				DESCryptoServiceProvider des = new DESCryptoServiceProvider () as DESCryptoServiceProvider;
+				DESCryptoServiceProvider des = new DESCryptoServiceProvider ();
 				des.Key = System.Text.Encoding.ASCII.GetBytes (cryptic_key);
 				des.IV = System.Text.Encoding.ASCII.GetBytes (cryptic_value);
 
@@ -124,9 +124,9 @@ public static class SaveOrLoad
 			}
 			return true;
 		} else {
-			string dPath = Path.GetDirectoryName (path);
-			if (!Directory.Exists (dPath))
-				Directory.CreateDirectory (dPath);
+			string dir = Path.GetDirectoryName (path);
+			if (!Directory.Exists (dir))
+				Directory.CreateDirectory (dir);
 		}
 		Debug.LogWarning ("[Error][Load2] not find file in path --> " + path);
 		return false;
@@ -140,9 +140,9 @@ public static class SaveOrLoad
 			return;
 		}
 
-		string pFileName = Path.GetDirectoryName (path);
-		if (!Directory.Exists (pFileName))
-			Directory.CreateDirectory (pFileName);
+		string dir = Path.GetDirectoryName (path);
+		if (!Directory.Exists (dir))
+			Directory.CreateDirectory (dir);
 
 		FileStream fileStream = null;
 		try{
@@ -178,9 +178,9 @@ public static class SaveOrLoad
 			return;
 		}
 
-		string pFileName = Path.GetDirectoryName (path);
-		if (!Directory.Exists (pFileName))
-			Directory.CreateDirectory (pFileName);
+		string dir = Path.GetDirectoryName (path);
+		if (!Directory.Exists (dir))
+			Directory.CreateDirectory (dir);
 
 		FileStream fileStream = null;
 		try {
