@@ -182,26 +182,26 @@ public class SyncManager : MonoBehaviour
 
         SyncDataNode dataNode = syncDataList[cType];
 
-        Transform oj = Instantiate(dataNode.preNode.syncObject);
-        oj.position = position;
-        SyncObject so = oj.GetComponent<SyncObject>();
+        Transform clone = Instantiate(dataNode.preNode.syncObject);
+        clone.position = position;
+        SyncObject so = clone.GetComponent<SyncObject>();
         so.GetComponent<NetworkView>().viewID = viewID;
         dataNode.syncObjList.Add(so);
 
-        oj = Instantiate(dataNode.preNode.showObject);
-        ShowObject sj = oj.GetComponent<ShowObject>();
-        dataNode.showObjList.Add(sj);
+        clone = Instantiate(dataNode.preNode.showObject);
+        ShowObject show = clone.GetComponent<ShowObject>();
+        dataNode.showObjList.Add(show);
 
         if (dataNode.preNode.isItemize)   // 对象需统一管理
         {
             so.transform.parent = dataNode.objParent;
-            sj.transform.parent = dataNode.objParent;
+            show.transform.parent = dataNode.objParent;
         }
 
-        so.Init(owner, sj, dataNode.preNode.autoDelete, identifer);
-        sj.Init(so);
+        so.Init(owner, show, dataNode.preNode.autoDelete, identifer);
+        show.Init(so);
 
-		EventManager.TriggerEvent (EventType.ObjectReady, this, sj);
+		EventManager.TriggerEvent (EventType.ObjectReady, this, show);
 	}
 
 
@@ -247,10 +247,10 @@ public class SyncManager : MonoBehaviour
     }
 
 
-    void HandleRemoveObj(SyncDataNode dn, SyncObject so)
+    void HandleRemoveObj(SyncDataNode dataNode, SyncObject so)
     {
-        dn.syncObjList.Remove(so);
-        dn.showObjList.Remove(so.showObject);
+        dataNode.syncObjList.Remove(so);
+        dataNode.showObjList.Remove(so.showObject);
         if (so.autoDelete)
         {
             Destroy(so.showObject.gameObject);
