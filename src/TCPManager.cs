@@ -163,24 +163,24 @@ public class TCPManager : MonoBehaviour
             byte[] data;
             lock (resQueue) data = resQueue.Dequeue();
 
-            byte[] nData;
-            int pos = ByteTool.PullBytesFromByteArr(data, 0, out nData);
-            string type = Encoding.UTF8.GetString(nData);
+            byte[] typeData;
+            int pos = ByteTool.PullBytesFromByteArr(data, 0, out typeData);
+            string type = Encoding.UTF8.GetString(typeData);
 
             TCPSendNode sNode = GetAndRemoveSendNode(type);
 
             if (sNode != null)
             {
-                byte[] vData;
-                ByteTool.PullBytesFromByteArr(data, pos, out vData);
+                byte[] content;
+                ByteTool.PullBytesFromByteArr(data, pos, out content);
 
                 if(sNode.useEvent)
                 {
-                    EventManager.TriggerEvent(type, null, vData);
+                    EventManager.TriggerEvent(type, null, content);
                 }
                 else if(sNode.callback != null)
                 {
-                    sNode.callback(vData);
+                    sNode.callback(content);
                 }
 
                 sNode.Clear();
@@ -228,13 +228,13 @@ public class TCPManager : MonoBehaviour
         {
             List<byte> list = rcList;
 
-            int rcVal = rwStream.EndRead(ar);
-            AddArrToList(bufData, list, rcVal);
+            int readCount = rwStream.EndRead(ar);
+            AddArrToList(bufData, list, readCount);
 
             while (rwStream.DataAvailable)
             {
-                rcVal = rwStream.Read(bufData, 0, BUF_SIZE);
-                AddArrToList(bufData, list, rcVal);
+                readCount = rwStream.Read(bufData, 0, BUF_SIZE);
+                AddArrToList(bufData, list, readCount);
             }
 
             // 逐条取出完整的消息，不完整的留待下次读取
