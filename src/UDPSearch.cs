@@ -102,15 +102,15 @@ public class UDPSearch : MonoBehaviour
             yield return StartCoroutine(CreateCliClient());
         }
 
-        int mPort = stPort;
+        int port = stPort;
         byte[] sendByte = UTF8Encoding.UTF8.GetBytes(msg);
 
         for (int a = 0; a < maxServerNum; a++)
         {
-            IPEndPoint iep = new IPEndPoint(searchIPAddress, mPort);
-            cliClient.Send(sendByte, sendByte.Length, iep);
+            IPEndPoint endPoint = new IPEndPoint(searchIPAddress, port);
+            cliClient.Send(sendByte, sendByte.Length, endPoint);
 
-            mPort++;
+            port++;
             yield return null;
         }
     }
@@ -160,9 +160,9 @@ public class UDPSearch : MonoBehaviour
         {
             try
             {
-                IPEndPoint sePoint = null;
+                IPEndPoint serverPoint = null;
 
-                byte[] rcData = cliClient.Receive(ref sePoint);
+                byte[] rcData = cliClient.Receive(ref serverPoint);
                 string rcStr = Encoding.UTF8.GetString(rcData, 0, rcData.Length);
                 string[] splits = rcStr.Split('#');
 
@@ -251,23 +251,23 @@ public class UDPSearch : MonoBehaviour
 
     bool HandleCreateSerClient()
     {
-        int mPort = stPort;
+        int port = stPort;
 
         for (int a = 0; a < maxServerNum; a++)
         {
             // 尝试创建UDP
             try
             {
-                serClient = new UdpClient(mPort);
+                serClient = new UdpClient(port);
             }
             catch
             {
                 serClient = null;
-                Debug.LogWarning("端口" + mPort + "已被使用。");
+                Debug.LogWarning("端口" + port + "已被使用。");
             }
 
             // 另开一个UDP
-            mPort++;
+            port++;
 
             if (serClient != null)
             {
