@@ -150,13 +150,13 @@ public class ByteTool
 
     public static void PrintByteValue(byte[] dat)
     {
-        string str = string.Empty;
+        string line = string.Empty;
         foreach(byte b in dat)
         {
-            str += b + "_";
+            line += b + "_";
         }
 
-        Debug.Log(str + "  len=" + dat.Length);
+        Debug.Log(line + "  len=" + dat.Length);
     }
 
 
@@ -231,7 +231,7 @@ public class ByteTool
             }
         }
 
-        res[size] = (byte)0;
+        res[size] = 0;
         return (res);
     }
 }
