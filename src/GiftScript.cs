@@ -186,36 +186,36 @@ public class GiftScript : MonoBehaviour
 
         // A negative difference means the threshold is not reached yet; at or above it the bar is
         // full and the claim sprite becomes "linqu1".
-        float p1 = 0, p1_tmp = currtimes - max_coin;
-        if (p1_tmp >= 0 )
+        float coinProgress = 0, coinOver = currtimes - max_coin;
+        if (coinOver >= 0 )
         {
-            p1 = 1;
+            coinProgress = 1;
             lab_prog_coin.text = max_coin + " / " + max_coin;
             btn_lingqu_coin.spriteName = "linqu1";
         }
         else
         {
             // Example: 12 views of 30 gives a bar value of 0.4 and the label "12 / 30".
-            p1 = (float)currtimes / (float)max_coin;
+            coinProgress = (float)currtimes / max_coin;
             lab_prog_coin.text = currtimes + " / " + this.max_coin;
             btn_lingqu_coin.spriteName = "linqu2";
         }
-        slider_coin.value = p1;
+        slider_coin.value = coinProgress;
 
-        float p2 = 0, p2_tmp = currtimes - max_diamond;
-        if (p2_tmp >= 0)
+        float diamondProgress = 0, diamondOver = currtimes - max_diamond;
+        if (diamondOver >= 0)
         {
-            p2 = 1;
+            diamondProgress = 1;
             lab_prog_diamond.text = max_diamond + " / " + max_diamond;
             btn_lingqu_diamond.spriteName = "linqu1";
         }
         else
         {
-            p2 = (float)currtimes / (float)max_diamond;
+            diamondProgress = (float)currtimes / max_diamond;
             lab_prog_diamond.text = currtimes + " / " + max_diamond;
             btn_lingqu_diamond.spriteName = "linqu2";
         }
-        slider_diamond.value = p2;
+        slider_diamond.value = diamondProgress;
     }
 
     private void btnWatchVideo(GameObject go)
@@ -365,8 +365,8 @@ public class GiftScript : MonoBehaviour
             {
                 this.MonsterInfo.SetActive(true);
                 PokemonDataInDB pokemonDataInDB = PokemonMgr.Instance.GetPokemonDataInDB(this.pokermonId1);
-                UILabel component = this.MonsterInfo.transform.Find("Label").GetComponent<UILabel>();
-                component.text = pokemonDataInDB.GetName();
+                UILabel nameLabel = this.MonsterInfo.transform.Find("Label").GetComponent<UILabel>();
+                nameLabel.text = pokemonDataInDB.GetName();
                 UITexture tex = this.MonsterInfo.transform.Find("Texture").GetComponent<UITexture>();
                 TextureMgr mgr = ResourceMgr<Texture, TextureMgr>.Instance;
                 GiftScript.monster_image = pokemonDataInDB.image;
@@ -433,22 +433,22 @@ public class GiftScript : MonoBehaviour
         // Item slots start at index 4; earlier entries of the icon and amount lists are never used
         // here.
         this.data = this.mgr.GetInData(this.giftId);
-        for (int m = 4; m < this.iconList.Count; m++)
+        for (int i = 4; i < this.iconList.Count; i++)
         {
-            if (this.mgr.GetItemID(this.giftId)[m] != 0)
+            if (this.mgr.GetItemID(this.giftId)[i] != 0)
             {
-                this.iconList[m].transform.parent.gameObject.SetActive(true);
-                this.iconList[m].spriteName = MonoSingleton<ItemMgr>.Instance.GetItem(this.mgr.GetItemID(this.giftId)[m]).database.icon;
-                this.lb[m].text = this.mgr.GetItemAmount(this.giftId)[m].ToString();
+                this.iconList[i].transform.parent.gameObject.SetActive(true);
+                this.iconList[i].spriteName = MonoSingleton<ItemMgr>.Instance.GetItem(this.mgr.GetItemID(this.giftId)[i]).database.icon;
+                this.lb[i].text = this.mgr.GetItemAmount(this.giftId)[i].ToString();
             }
             else
             {
-                this.iconList[m].transform.parent.gameObject.SetActive(false);
+                this.iconList[i].transform.parent.gameObject.SetActive(false);
             }
         }
-        for (int n = 4; n < this.iconList.Count; n++)
+        for (int i = 4; i < this.iconList.Count; i++)
         {
-            UIEventListener.Get(this.iconList[n].gameObject).onClick = new UIEventListener.VoidDelegate(this.ClickIcon);
+            UIEventListener.Get(this.iconList[i].gameObject).onClick = new UIEventListener.VoidDelegate(this.ClickIcon);
         }
         // Handlers are reassigned on every tab switch; NGUI's onClick is a single delegate, so
         // this replaces rather than stacks.
@@ -460,14 +460,14 @@ public class GiftScript : MonoBehaviour
     /// Besides returning its argument, this highlights the given tab and resets every other tab to
     /// idle.
     /// </summary>
-    public GameObject goName(GameObject ca)
+    public GameObject goName(GameObject tab)
     {
         for (int i = 0; i < this.TabButtons.Count; i++)
         {
-            if (ca.name == this.TabButtons[i].name)
+            if (tab.name == this.TabButtons[i].name)
             {
-                ca.transform.Find("selected").gameObject.SetActive(true);
-                ca.transform.Find("idle").gameObject.SetActive(false);
+                tab.transform.Find("selected").gameObject.SetActive(true);
+                tab.transform.Find("idle").gameObject.SetActive(false);
             }
             else
             {
@@ -475,7 +475,7 @@ public class GiftScript : MonoBehaviour
                 this.TabButtons[i].transform.Find("idle").gameObject.SetActive(true);
             }
         }
-        return ca;
+        return tab;
     }
 
     private void ClickIcon(GameObject go)
@@ -578,9 +578,9 @@ public class GiftScript : MonoBehaviour
                 {
                     LogicHelper.WaitForSeconds(delegate
                     {
-                        GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetCeleMonsterData, delegate (GameObject goxd)
+                        GameUIControl.Instance.LoadUINP(GameUIType.Panel_GetCeleMonsterData, delegate (GameObject panel)
                         {
-                            goxd.GetComponent<UICapturedTip>().Open(CapturedTitle.GetANewPkm, pd, null, true);
+                            panel.GetComponent<UICapturedTip>().Open(CapturedTitle.GetANewPkm, pd, null, true);
                         });
                     }, 1.5f);
                 }
@@ -625,10 +625,10 @@ public class GiftScript : MonoBehaviour
         go.GetComponent<BoxCollider>().enabled = false;
     }
 
-    private void GOLingqu(string str)
+    private void GOLingqu(string labelKey)
     {
         this.btn.GetComponent<UISprite>().spriteName = this.button_red;
-        this.btn.transform.Find("Label").GetComponent<UILabel>().text = Localization.Get(str);
+        this.btn.transform.Find("Label").GetComponent<UILabel>().text = Localization.Get(labelKey);
         this.btn.GetComponent<BoxCollider>().enabled = true;
     }
 
