@@ -25,9 +25,9 @@ public class Upgrade_V2_2_0 : Mission
                 Debug.Log("p1.state=" + p1.state + " p1.step=" + p1.step);
                 if (p1.state >= 3)
                 {
-                    GameData c = DataManager.I.currData;
+                    GameData data = DataManager.I.currData;
                     //绿原的加载状态修改
-                    NPCLoadData loadD = c.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1);
+                    NPCLoadData loadD = data.GetNPCLoadData("k12136", GameAreaType.PS_F4_A1);
                     // The k12136 record may be missing; then only the quest and k16111 changes are
                     // applied.
                     if(loadD != null)
@@ -48,7 +48,7 @@ public class Upgrade_V2_2_0 : Mission
                     MissionManager.Instance.AddCacheState(idPairState);
 
                     //苔丽的加载状态修改
-                    loadD = c.GetTaskNPCLoadData("k16111");
+                    loadD = data.GetTaskNPCLoadData("k16111");
                     // Beating k16111 sends mission 2185.
                     loadD.battleState = NPCBattleState.BattleAndSendMissionParam;
                     loadD.missionId = 2185;
