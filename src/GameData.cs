@@ -72,9 +72,9 @@ public class GameData
             NPCLoadData npc = new NPCLoadData();
             foreach (string name in list[i].Keys)
             {
-                FieldInfo f = typeof(NPCLoadData).GetField(name);
-                string v = list[i][name].ToString();
-                f.SetValue(npc, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, v) : Convert.ChangeType(v, f.FieldType));
+                FieldInfo field = typeof(NPCLoadData).GetField(name);
+                string value = list[i][name].ToString();
+                field.SetValue(npc, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType));
             }
             npcs.Add(npc);
         }
