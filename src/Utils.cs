@@ -12,8 +12,8 @@ public static class Utils
 	}
 
 	// 6 to 16 characters, letters and digits only, at least one of each
-	public static bool isNumAndEnch(string str)
+	public static bool isNumAndEnch(string psw)
 	{
-		return str != null && Regex.IsMatch (str, @"^(?=.*[0-9])(?=.*[A-Za-z])[0-9A-Za-z]{6,16}$");
+		return psw != null && Regex.IsMatch (psw, @"^(?=.*[0-9])(?=.*[A-Za-z])[0-9A-Za-z]{6,16}$");
 	}
 }
