@@ -13,12 +13,12 @@ public class ST_Exchange
 
     public ST_Exchange Clone()
     {
-        ST_Exchange _st = new ST_Exchange();
-        _st.id = id;
-        _st.exchangeId = exchangeId;
-        _st.amount = amount;
-        _st.getAmount = getAmount;
-        return _st;
+        ST_Exchange copy = new ST_Exchange();
+        copy.id = id;
+        copy.exchangeId = exchangeId;
+        copy.amount = amount;
+        copy.getAmount = getAmount;
+        return copy;
     }
 }
 
@@ -49,8 +49,8 @@ public class ST_ExchangeDataMgr : ScriptableObject
     //---------------------------------------------------------------------获取兑换列表
     public List<ST_Exchange> GetExchangeList()
     {
-        List<ST_Exchange> _st_List = new List<ST_Exchange>();
-        _st_List.AddRange(st_ExchangeList);
-        return _st_List;
+        List<ST_Exchange> list = new List<ST_Exchange>();
+        list.AddRange(st_ExchangeList);
+        return list;
     }
 }
