@@ -134,9 +134,9 @@ public class Panel_Login2 : UISingleton<Panel_Login2> {
 	}
 
 	//處理郵箱字符檢查
-	private void process_email_status1(GameObject raw_obj,bool status)
+	private void process_email_status1(GameObject go,bool selected)
 	{
-		if (status == true) 
+		if (selected == true) 
 		{
 			warn_email.SetActive (false);
 		} 
@@ -160,9 +160,9 @@ public class Panel_Login2 : UISingleton<Panel_Login2> {
 		}
 	}
 	//處理密碼字符檢查
-	private void process_psw_status1(GameObject raw_obj,bool status)
+	private void process_psw_status1(GameObject go,bool selected)
 	{
-		if (status == true) {
+		if (selected == true) {
 			warm_psw.SetActive (false);
 		} 
 		else 
